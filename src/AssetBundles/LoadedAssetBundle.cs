@@ -1,0 +1,18 @@
+using UnityEngine;
+
+namespace AssetBundles
+{
+    public class LoadedAssetBundle
+    {
+        public AssetBundle m_AssetBundle;
+        public int m_ReferencedCount;
+
+        public LoadedAssetBundle(AssetBundle assetBundle)
+        {
+            m_AssetBundle = assetBundle;
+            // Starts at one because the holder that creates the entry counts as the first
+            // reference.
+            m_ReferencedCount = 1;
+        }
+    }
+}

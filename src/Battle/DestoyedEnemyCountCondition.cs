@@ -1,0 +1,31 @@
+using UnityEngine;
+
+namespace Battle
+{
+    // 以下のSCはスター取得条件と共通
+    // TARGET / SC_TARGET_{星番号}
+    // STAGE_TIME / SC_STAGE_TIME_{星番号}
+    // DESTROYED_ENEMY_COUNT / SC_DESTROYED_ENEMY_COUNT_{星番号}
+    // PLAYER_HP / SC_PLAYER_HP_{星番号}
+    // NONE / SC_NONE_{星番号}
+    // CLEAR_TIME / SC_CLEAR_TIME_{星番号}
+    public class DestoyedEnemyCountCondition : StarConditionBase
+    {
+        private int num;
+
+        public void Init(int starID, int num)
+        {
+            base.Init(starID);
+            this.num = num;
+        }
+
+        public override void CheckCondition(bool isGameFinished)
+        {
+            // Checked on every call, not only at clear, so the star can be earned mid-stage.
+            if (EnemyManagerScript.Instance.DestroyedEnemyCount >= num)
+            {
+                IsAccomplished = true;
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Battle
+{
+    /// <summary>
+    /// Empty component, with no behaviour.
+    /// </summary>
+    public class UserFlickScript : MonoBehaviour
+    {
+    }
+}
