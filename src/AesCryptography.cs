@@ -21,7 +21,7 @@ public class AesCryptography
     /// <summary>
     /// A new random IV is returned with each result, and the caller must store it to decrypt.
     /// </summary>
-    public static void EncryptAesBase64(string xml, out string iv, out string base64)
+    public static void EncryptAesBase64(string xml, out string base64, out string iv)
     {
         byte[] src = System.Text.Encoding.UTF8.GetBytes(xml);
         byte[] dst;
@@ -77,7 +77,7 @@ public class AesCryptography
             using (MemoryStream memoryStream = new MemoryStream(src))
             using (CryptoStream cryptoStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Read))
             {
-                cryptoStream.Read(dst, 0, dst.Length);
+                cryptoStream.ReadAtLeast(dst, dst.Length, false);
             }
         }
     }

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// A mission goal; the manager polls IsCleared.
 /// </summary>
-public abstract class MissionClearConditionBase : Pauser
+public abstract class MissionClearConditionBase : Battle.Pauser
 {
 	public abstract bool IsCleared();
 }

@@ -67,7 +67,7 @@ namespace Battle
                     // object's own position; if none matches, the target is left unchanged.
                     GameObject[] enemys = GameObject.FindGameObjectsWithTag("BattleEnemy");
                     foreach (GameObject enemy in enemys) {
-                        if (enemy.GetComponent<EnemyScript>().TargetFlg == EnemyScript.TARGET.NONE)
+                        if (enemy.GetComponent<EnemyScript>().TargetFlg == Defined.E_CLEAR_ID.NONE)
                         {
                             // Position equality is how this object excludes itself from the tag
                             // search.
@@ -84,7 +84,7 @@ namespace Battle
                     foreach (GameObject ot in Objects) {
                         // The same search but for enemies already flagged as targeted, limited to
                         // IDs up to 6.
-                        if ((ot.GetComponent<EnemyScript>().TargetFlg != EnemyScript.TARGET.NONE)&&(ot.GetComponent<EnemyScript>().ID <= 6))
+                        if ((ot.GetComponent<EnemyScript>().TargetFlg != Defined.E_CLEAR_ID.NONE)&&(ot.GetComponent<EnemyScript>().ID <= 6))
                         {
                             if ((ot.transform.position != this.transform.position))
                             {
@@ -253,7 +253,7 @@ namespace Battle
                             // ターゲットがプレイヤーかつフリック中だったら行わない
                             bool isTargetFlicking =
                                (MasterMove.TargetObject.name=="Player") 
-                               && (MasterMove.TargetObject.GetComponent<PlayerScript>().flickState!=PlayerScript.FLICK_STATE.NONE);
+                               && (MasterMove.TargetObject.GetComponent<PlayerScript>().flickState!=PlayerScript.FLICK_STATE.NEUTRAL);
 
                             // ターゲットとの距離が指定距離未満でも行わない
                             if(!isTargetFlicking && Vector3.Distance(this.transform.position, MasterMove.TargetObject.transform.position) >= MasterMove.NearRange)

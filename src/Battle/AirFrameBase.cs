@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using ModelFormat;
-using DataFormat;
 
 namespace Battle
 {
@@ -63,7 +61,7 @@ namespace Battle
             var enemy_list = GetClosestEnemies();
             foreach (var enemy in enemy_list)
             {
-                if(enemy.GetComponent<EnemyScript>().TargetFlg == EnemyScript.TARGET.NONE)
+                if(enemy.GetComponent<EnemyScript>().TargetFlg == Defined.E_CLEAR_ID.NONE)
                 {
                     closest = enemy;
                     break;

@@ -85,8 +85,8 @@ namespace Battle
         }
 
         /// <summary>
-        /// Constant always fires. Area fires when the target is strictly closer than range, and any
-        /// other condition never fires.
+        /// Constant always fires. InRange fires when the target is strictly closer than range, and
+        /// any other condition never fires.
         /// </summary>
         private bool isMatchedCondition()
         {
@@ -94,7 +94,7 @@ namespace Battle
             {
                 return true;
             }
-            else if (attackCondition == AttackCondition.Area)
+            else if (attackCondition == AttackCondition.InRange)
             {
                 GameObject target = GetTarget(attackConditionTarget);
                 float distance = (target.transform.position - transform.position).magnitude;

@@ -134,7 +134,15 @@ namespace Battle
             /// Sits below CLEAR; each STAR value equals its star count.
             /// </summary>
             NOTHING = -1,
+            /// <summary>
+            /// An enemy with no clear or star flag, as the target searches compare it.
+            /// </summary>
+            NONE = NOTHING,
             CLEAR = 0,
+            /// <summary>
+            /// The clear target; EnemyScript gives it the boss icon and the clear target icon.
+            /// </summary>
+            BOSS = CLEAR,
             STAR_1 = 1,
             STAR_2 = 2,
             STAR_3 = 3,

@@ -50,7 +50,7 @@ namespace Battle
                     shotScript.InitBaseParameter(Hp, En, 0, Speed + player.NowSpeed, Roll, Power, true, player.Element);
                 }
 
-                Common.SoundManager.Instance.PlaySE(Common.SoundManager.SE.Fire01);
+                Common.SoundManager.Instance.PlaySE(Common.SoundManager.SE_TYPE.FIRE);
                 vulcanCnt = 0.0f;
             }
             vulcanCnt += Time.deltaTime;

@@ -665,7 +665,7 @@ namespace Battle
                 EnemyScript enemyPara = enemy.GetComponent<EnemyScript>();
 
                 // Enemies whose TargetFlg is not NONE are skipped.
-                if (enemyPara.TargetFlg != Battle.TargetFlg.NONE)
+                if (enemyPara.TargetFlg != Defined.E_CLEAR_ID.NONE)
                     continue;
 
                 Vector3 toEnemy = enemy.transform.position - transform.position;
@@ -703,7 +703,7 @@ namespace Battle
 
                 EnemyScript enemyPara = enemy.GetComponent<EnemyScript>();
 
-                if (enemyPara.TargetFlg != Battle.TargetFlg.NONE)
+                if (enemyPara.TargetFlg != Defined.E_CLEAR_ID.NONE)
                     continue;
 
                 Vector3 toEnemy = enemy.transform.position - transform.position;

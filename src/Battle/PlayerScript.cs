@@ -497,7 +497,7 @@ namespace Battle {
         }
 
         //アニメーションプレイ用
-        public void AnimationPlay(AnimState animeState, float animeSpeed) {
+        public void AnimationPlay(AnimState animeState, float animeSpeed = 1.0f) {
             for (int i = 0; i < playerAnimators.Length; i++) {
                 playerAnimators[i].speed = animeSpeed;
                 playerAnimators[i].Play(animNames[(int)animeState]);

@@ -72,10 +72,10 @@ namespace Battle
             // then throws.
             switch (master.subType)
             {
-                case (int)PartsSubType.HOMING_MISSILE:
+                case (int)Defined.E_MAIN_WEAPON_TYPE.HOMING_MISSILE:
                     this.weapon = this.gameObject.AddComponent<HomingMissileWeapon>();
                     break;
-                case (int)PartsSubType.BEAM:
+                case (int)Defined.E_MAIN_WEAPON_TYPE.LASER:
                     this.weapon = this.gameObject.AddComponent<BeamWeapon>();
                     break;
                 default:

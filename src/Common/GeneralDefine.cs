@@ -37,6 +37,68 @@ namespace Common {
         }
 
         /// <summary>
+        /// Bit flags of UserPartsHash.status (CheckPartsSell treats bits 1 and 2 as unsellable).
+        /// </summary>
+        public enum PARTS_STATUS {
+            LOCK = 1,
+            SORTIE = 2
+        }
+        public const int PARTSSTATUS_EQUIPMENT = (int)PARTS_STATUS.LOCK;
+        public const int PARTSSTATUS_FIXATION = (int)PARTS_STATUS.SORTIE;
+
+        public const int PARTS_TYPE_HEAD = (int)PARTS_TYPE_ID.CORE_ID;
+        public const int PARTS_TYPE_WEAPON = (int)PARTS_TYPE_ID.MAIN_WEAPON_ID;
+        /// <summary>
+        /// MasterPartsHash.attri with no element (1 to 7 are Fire to Light, see CombatStatus).
+        /// </summary>
+        public const int COLOR_NON = 0;
+
+        /// <summary>
+        /// shop/buy shopId
+        /// </summary>
+        public enum BUY_ID {
+            WARSHIP_LEVEL = 1
+        }
+
+        /// <summary>
+        /// MasterGachaHash.num of the single draw
+        /// </summary>
+        public enum Gacha {
+            Gacha_One = 1
+        }
+
+        /// <summary>
+        /// MasterGachaHash.payType (1 rare metal, 3 metal, as LabManager reads them)
+        /// </summary>
+        public enum Pay {
+            PayType_ChargeRareMetal = 1,
+            PayType_Metal = 3
+        }
+
+        /// <summary>
+        /// Column of a serif CSV row that holds the situation id; column 1 holds the lines.
+        /// </summary>
+        public enum Serif_Situation {
+            Situation_Tap = 0
+        }
+
+        /// <summary>
+        /// Parts of a tap line "line@face".
+        /// </summary>
+        public enum TapSerif_Type {
+            Serif = 0,
+            Face
+        }
+
+        /// <summary>
+        /// MasterStageReleaseHash.condType
+        /// </summary>
+        public enum STAGE_RELEASE_COND_TYPE_ID {
+            NONE = 0,
+            CLEAR_MISSION
+        }
+
+        /// <summary>
         /// The order must match FilterTypeString. ALL through MAIN_WEAPON are 0 to 7, and TYPE_MAX
         /// is the count.
         /// </summary>
@@ -91,6 +153,44 @@ namespace Common {
         /// Indexed by rank id, with index 0 meaning no rank.
         /// </summary>
         public static string[] RankString = { "なし", "D", "C", "B", "A", "S" };
+
+        /// <summary>
+        /// Names of the SoundManager.SE indexes (an index is the SE file's number: 0 decision, 1
+        /// cancel or refusal, 4 transform, 6 item get, 7 equipment change).
+        /// </summary>
+        public enum SE {
+            TapBtnSE = 0,
+            TapPartsIcon = 0,
+            NoTapSE = 1,
+            PartsSellSE = 6,
+            PartsSetSE = 7
+        }
+        public enum SE_ID {
+            TAP = 0,
+            WRONG = 1,
+            SWITCH = 7
+        }
+        public enum SE_Number {
+            SE_ID_Decision = 0,
+            SE_ID_Cancel = 1,
+            SE_ID_Transform = 4
+        }
+        public static class SoundName {
+            public const int SE_ACCEPT = 0;
+            public const int SE_CANCEL = 1;
+        }
+        public const int SE_BTN_YES = 0;
+        public const int SE_BTN_NO = 1;
+
+        /// <summary>
+        /// Names of the SoundManager.BGM indexes; the home and hangar screens play the menu BGM 2.
+        /// </summary>
+        public enum BGM_Number {
+            Bgm_ID_TopPage = 2
+        }
+        public static class BGM_ID {
+            public const int HANGAR = 2;
+        }
 
     }
 }

@@ -392,7 +392,7 @@ public class JsonResponse : MonoBehaviour
 		JsonData jsonData = JsonMapper.ToObject(value);
 		JsonData updateUserPartsSetting = jsonData["response"]["cache"]["other_user_parts_setting"];
 		// The searched friend replaces any earlier search result in the single SearchFriend slot.
-		UserPartsSettingHash targetUserPartsSettingHash = JsonMapper.ToObject<UserPartsSettingHash>(((IDictionary)updateUserPartsSetting).ToString());
+		UserPartsSettingHash targetUserPartsSettingHash = JsonMapper.ToObject<UserPartsSettingHash>(updateUserPartsSetting.ToJson());
 		SaveDataManager.SearchFriend = targetUserPartsSettingHash;
 
 		// The friend's setting gets a fresh parts list filled from the local player's own parts,
@@ -424,10 +424,10 @@ public class JsonResponse : MonoBehaviour
 	{
 		JsonData jsonData = JsonMapper.ToObject(value);
 		JsonData updateUserFriend = jsonData["response"]["replace"]["user_friend"];
-		UserFriendHash targetUserFriendHash = JsonMapper.ToObject<UserFriendHash>(((IDictionary)updateUserFriend).ToString());
+		UserFriendHash targetUserFriendHash = JsonMapper.ToObject<UserFriendHash>(updateUserFriend.ToJson());
 		
 		JsonData updateUserPartsSetting = jsonData["response"]["replace"]["other_user_parts_setting"];
-		UserPartsSettingHash targetUserPartsSettingHash = JsonMapper.ToObject<UserPartsSettingHash>(((IDictionary)updateUserPartsSetting).ToString());
+		UserPartsSettingHash targetUserPartsSettingHash = JsonMapper.ToObject<UserPartsSettingHash>(updateUserPartsSetting.ToJson());
 
 		// The new friend is appended without checking for an existing entry, so registering the
 		// same user twice leaves duplicates.
@@ -461,10 +461,10 @@ public class JsonResponse : MonoBehaviour
 	{
 		JsonData jsonData = JsonMapper.ToObject(value);
 		JsonData updateUserFriend = jsonData["response"]["replace"]["user_friend"];
-		UserFriendHash targetUserFriendHash = JsonMapper.ToObject<UserFriendHash>(((IDictionary)updateUserFriend).ToString());
+		UserFriendHash targetUserFriendHash = JsonMapper.ToObject<UserFriendHash>(updateUserFriend.ToJson());
 
 		JsonData deleteUserCommonFormation = jsonData["response"]["delete"]["other_user_parts_setting"];
-		UserPartsSettingHash targetUserFriendFormationHash = JsonMapper.ToObject<UserPartsSettingHash>(((IDictionary)deleteUserCommonFormation).ToString());
+		UserPartsSettingHash targetUserFriendFormationHash = JsonMapper.ToObject<UserPartsSettingHash>(deleteUserCommonFormation.ToJson());
 
 		// Any existing entry for this user is dropped and the server's updated record added back,
 		// so the friend list keeps one row per target user.
@@ -597,7 +597,7 @@ public class JsonResponse : MonoBehaviour
 		JsonData masterNews = jsonDatas["response"]["cache"]["mst_news"];
 
 		// Only news is merged here; other master tables are left as they are.
-		List<MasterNewsHash> newMasterNewsList = JsonMapper.ToObject<List<MasterNewsHash>>(((IDictionary)masterNews).ToString());
+		List<MasterNewsHash> newMasterNewsList = JsonMapper.ToObject<List<MasterNewsHash>>(masterNews.ToJson());
 
 		for(int i = 0 ; i < newMasterNewsList.Count ; i++){
 			Debug.Log("お知らせマスター"+i);
@@ -682,28 +682,28 @@ public class JsonResponse : MonoBehaviour
 
 		
 
-		List<MasterGachaHash> newMasterGachaList = JsonMapper.ToObject<List<MasterGachaHash>>(((IDictionary)mCharaGachaNumJsonData).ToString());
-		List<MasterGachaLineupHash> newMasterGachaLineupList = JsonMapper.ToObject<List<MasterGachaLineupHash>>(((IDictionary)mGachaLineupJsonData).ToString());
-		List<MasterNewsHash> newMasterNewsList = JsonMapper.ToObject<List<MasterNewsHash>>(((IDictionary)mMessageJsonData).ToString());
-		List<MasterBannerHash> newMasterBannerList = JsonMapper.ToObject<List<MasterBannerHash>>(((IDictionary)mBannerJsonData).ToString());
-		List<MasterPartsHash> newMasterPartsList = JsonMapper.ToObject<List<MasterPartsHash>>(((IDictionary)mPartsJsonData).ToString());
-		List<MasterWeaponParamHash> newMasterWeaponParamList = JsonMapper.ToObject<List<MasterWeaponParamHash>>(((IDictionary)mWeaponParamJsonData).ToString());
-		List<MasterPartsLvHash> newMasterPartsLvList = JsonMapper.ToObject<List<MasterPartsLvHash>>(((IDictionary)mPartsLvJsonData).ToString());
-		List<MasterLvCurveHash> newMasterLvCurveList = JsonMapper.ToObject<List<MasterLvCurveHash>>(((IDictionary)mLvCurveJsonData).ToString());
-		List<MasterRankHash> newMasterRankList = JsonMapper.ToObject<List<MasterRankHash>>(((IDictionary)mRankJsonData).ToString());
-		List<MasterMissionHash> newMasterMissionList = JsonMapper.ToObject<List<MasterMissionHash>>(((IDictionary)mMissionJsonData).ToString());
-		List<MasterSubMissionHash> newMasterSubMissionList = JsonMapper.ToObject<List<MasterSubMissionHash>>(((IDictionary)mSubMissionJsonData).ToString());
-		List<MasterCharaHash> newMasterCharaList = JsonMapper.ToObject<List<MasterCharaHash>>(((IDictionary)mCharaJsonData).ToString());
-		List<MasterItemHash> newMasterItemList = JsonMapper.ToObject<List<MasterItemHash>>(((IDictionary)mItemJsonData).ToString());
-		List<MasterGiftHash> newMasterGiftList = JsonMapper.ToObject<List<MasterGiftHash>>(((IDictionary)mGiftJsonData).ToString());
-		List<MasterLoginBonusHash> newMasterLoginBonusList = JsonMapper.ToObject<List<MasterLoginBonusHash>>(((IDictionary)mLoginBonusJsonData).ToString());
-		List<MasterStageReleaseHash> newMasterStageReleaseList = JsonMapper.ToObject<List<MasterStageReleaseHash>>(((IDictionary)mStageReleaseJsonData).ToString());
-		List<MasterDailyMissionHash> newMasterDailyMissionList = JsonMapper.ToObject<List<MasterDailyMissionHash>>(((IDictionary)mDailyMissionJsonData).ToString());
-		List<MasterCombineExpHash> newMasterCombineExpList = JsonMapper.ToObject<List<MasterCombineExpHash>>(((IDictionary)mCombineExpJsonData).ToString());
-		List<MasterCombinePriceHash> newMasterCombinePriceList = JsonMapper.ToObject<List<MasterCombinePriceHash>>(((IDictionary)mCombinePriceJsonData).ToString());
-		List<MasterNgWordHash> newMasterNgWordList = JsonMapper.ToObject<List<MasterNgWordHash>>(((IDictionary)mNgWordJsonData).ToString());
-		List<MasterConstantHash> newMasterConstantList = JsonMapper.ToObject<List<MasterConstantHash>>(((IDictionary)mConstantJsonData).ToString());
-		List<MasterBankHash> newMasterBankList = JsonMapper.ToObject<List<MasterBankHash>>(((IDictionary)mBankJsonData).ToString());
+		List<MasterGachaHash> newMasterGachaList = JsonMapper.ToObject<List<MasterGachaHash>>(mCharaGachaNumJsonData.ToJson());
+		List<MasterGachaLineupHash> newMasterGachaLineupList = JsonMapper.ToObject<List<MasterGachaLineupHash>>(mGachaLineupJsonData.ToJson());
+		List<MasterNewsHash> newMasterNewsList = JsonMapper.ToObject<List<MasterNewsHash>>(mMessageJsonData.ToJson());
+		List<MasterBannerHash> newMasterBannerList = JsonMapper.ToObject<List<MasterBannerHash>>(mBannerJsonData.ToJson());
+		List<MasterPartsHash> newMasterPartsList = JsonMapper.ToObject<List<MasterPartsHash>>(mPartsJsonData.ToJson());
+		List<MasterWeaponParamHash> newMasterWeaponParamList = JsonMapper.ToObject<List<MasterWeaponParamHash>>(mWeaponParamJsonData.ToJson());
+		List<MasterPartsLvHash> newMasterPartsLvList = JsonMapper.ToObject<List<MasterPartsLvHash>>(mPartsLvJsonData.ToJson());
+		List<MasterLvCurveHash> newMasterLvCurveList = JsonMapper.ToObject<List<MasterLvCurveHash>>(mLvCurveJsonData.ToJson());
+		List<MasterRankHash> newMasterRankList = JsonMapper.ToObject<List<MasterRankHash>>(mRankJsonData.ToJson());
+		List<MasterMissionHash> newMasterMissionList = JsonMapper.ToObject<List<MasterMissionHash>>(mMissionJsonData.ToJson());
+		List<MasterSubMissionHash> newMasterSubMissionList = JsonMapper.ToObject<List<MasterSubMissionHash>>(mSubMissionJsonData.ToJson());
+		List<MasterCharaHash> newMasterCharaList = JsonMapper.ToObject<List<MasterCharaHash>>(mCharaJsonData.ToJson());
+		List<MasterItemHash> newMasterItemList = JsonMapper.ToObject<List<MasterItemHash>>(mItemJsonData.ToJson());
+		List<MasterGiftHash> newMasterGiftList = JsonMapper.ToObject<List<MasterGiftHash>>(mGiftJsonData.ToJson());
+		List<MasterLoginBonusHash> newMasterLoginBonusList = JsonMapper.ToObject<List<MasterLoginBonusHash>>(mLoginBonusJsonData.ToJson());
+		List<MasterStageReleaseHash> newMasterStageReleaseList = JsonMapper.ToObject<List<MasterStageReleaseHash>>(mStageReleaseJsonData.ToJson());
+		List<MasterDailyMissionHash> newMasterDailyMissionList = JsonMapper.ToObject<List<MasterDailyMissionHash>>(mDailyMissionJsonData.ToJson());
+		List<MasterCombineExpHash> newMasterCombineExpList = JsonMapper.ToObject<List<MasterCombineExpHash>>(mCombineExpJsonData.ToJson());
+		List<MasterCombinePriceHash> newMasterCombinePriceList = JsonMapper.ToObject<List<MasterCombinePriceHash>>(mCombinePriceJsonData.ToJson());
+		List<MasterNgWordHash> newMasterNgWordList = JsonMapper.ToObject<List<MasterNgWordHash>>(mNgWordJsonData.ToJson());
+		List<MasterConstantHash> newMasterConstantList = JsonMapper.ToObject<List<MasterConstantHash>>(mConstantJsonData.ToJson());
+		List<MasterBankHash> newMasterBankList = JsonMapper.ToObject<List<MasterBankHash>>(mBankJsonData.ToJson());
 
 		// Init runs before the merges below; each loop then replaces entries by key, so entries
 		// absent from the response survive only if Init keeps them.
@@ -1193,7 +1193,7 @@ public class JsonResponse : MonoBehaviour
 		// The error object is read from response.update.error; ClientAction destroys the loading
 		// panel itself, so callers return without destroying it again.
 		JsonData errorJsonData = hash["response"]["update"]["error"];
-		ErrorHash error = JsonMapper.ToObject<ErrorHash>(((IDictionary)errorJsonData).ToString());
+		ErrorHash error = JsonMapper.ToObject<ErrorHash>(errorJsonData.ToJson());
 		
 		Debug.Log(error.message);
 		Destroy(LoadingPanel);
@@ -1318,7 +1318,7 @@ public class JsonResponse : MonoBehaviour
 					SaveDataManager.ClearRewardId = (int)other[jd];
 				break;
 				case "starRewardIds":
-					SaveDataManager.StarRewardIds = JsonMapper.ToObject<int[]>(((IDictionary)other[jd]).ToString());
+					SaveDataManager.StarRewardIds = JsonMapper.ToObject<int[]>(other[jd].ToJson());
 				break;
 				case "completeRewardId":
 					SaveDataManager.CompleteRewardId = (int)other[jd];
@@ -1343,7 +1343,7 @@ public class JsonResponse : MonoBehaviour
 	}
 
 	private void DeserializeUserContinueReplace(JsonData replace){
-		UserContinueHash targetUserContinueHash = JsonMapper.ToObject<UserContinueHash>(((IDictionary)replace).ToString());
+		UserContinueHash targetUserContinueHash = JsonMapper.ToObject<UserContinueHash>(replace.ToJson());
 		SaveDataManager.UserContinue = targetUserContinueHash;
 	}
 
@@ -1352,7 +1352,7 @@ public class JsonResponse : MonoBehaviour
 		
 		// The server sends either a single object or an array; the first character decides which
 		// shape to parse so both end up as a list.
-		string deleteString = ((IDictionary)delete).ToString();
+		string deleteString = delete.ToJson();
 		List<UserPresentHash> userPresentList = new List<UserPresentHash>();
 		if(!deleteString.StartsWith("[")){
 			userPresentList.Add(JsonMapper.ToObject<UserPresentHash>(deleteString));
@@ -1375,7 +1375,7 @@ public class JsonResponse : MonoBehaviour
 
 	private void DeserializeUserPartsDelete(JsonData delete){
 		
-		string deleteString = ((IDictionary)delete).ToString();
+		string deleteString = delete.ToJson();
 		List<UserPartsHash> userPartsList = new List<UserPartsHash>();
 		if(!deleteString.StartsWith("[")){
 			userPartsList.Add(JsonMapper.ToObject<UserPartsHash>(deleteString));
@@ -1411,7 +1411,7 @@ public class JsonResponse : MonoBehaviour
 	/// <param name="update"></param>
 	private void DeserializeUserPresent(JsonData update){
 		
-		string updateString = ((IDictionary)update).ToString();
+		string updateString = update.ToJson();
 		List<UserPresentHash> userPresentList = new List<UserPresentHash>();
 		if(!updateString.StartsWith("[")){
 			userPresentList.Add(JsonMapper.ToObject<UserPresentHash>(updateString));
@@ -1435,7 +1435,7 @@ public class JsonResponse : MonoBehaviour
 
 	private void DeserializeUserParts(JsonData update){
 		
-		string updateString = ((IDictionary)update).ToString();
+		string updateString = update.ToJson();
 		List<UserPartsHash> userPartsList = new List<UserPartsHash>();
 		if(!updateString.StartsWith("[")){
 			userPartsList.Add(JsonMapper.ToObject<UserPartsHash>(updateString));
@@ -1494,7 +1494,7 @@ public class JsonResponse : MonoBehaviour
 	/// <param name="update"></param>
 	private void DeserializeUserMission(JsonData update){
 		
-		string updateString = ((IDictionary)update).ToString();
+		string updateString = update.ToJson();
 		List<UserMissionHash> userMissionList = new List<UserMissionHash>();
 		if(!updateString.StartsWith("[")){
 			userMissionList.Add(JsonMapper.ToObject<UserMissionHash>(updateString));
@@ -1522,7 +1522,7 @@ public class JsonResponse : MonoBehaviour
 	/// <param name="update"></param>
 	private void DeserializeUserPartsSetting(JsonData update){
 		
-		string updateString = ((IDictionary)update).ToString();
+		string updateString = update.ToJson();
 		List<UserPartsSettingHash> userPartsSettingList = new List<UserPartsSettingHash>();
 		if(!updateString.StartsWith("[")){
 			userPartsSettingList.Add(JsonMapper.ToObject<UserPartsSettingHash>(updateString));
@@ -1562,26 +1562,26 @@ public class JsonResponse : MonoBehaviour
 	}
 
 	private void DeserializeUserGame(JsonData update){
-		UserGameHash targetUserGameHash = JsonMapper.ToObject<UserGameHash>(((IDictionary)update).ToString());
+		UserGameHash targetUserGameHash = JsonMapper.ToObject<UserGameHash>(update.ToJson());
 		SaveDataManager.UserGame = targetUserGameHash;
 		SaveDataManager.USD.friendCode = targetUserGameHash.friendCode;
 		SaveDataManager.WriteUserSaveData();
 	}
 
 	private void DeserializeUser(JsonData update){
-		UserHash targetUserHash = JsonMapper.ToObject<UserHash>(((IDictionary)update).ToString());
+		UserHash targetUserHash = JsonMapper.ToObject<UserHash>(update.ToJson());
 		SaveDataManager.USD.User = targetUserHash;
 		SaveDataManager.WriteUserSaveData();
 	}
 
 	private void DeserializeUserLogin(JsonData update){
-		UserLoginHash targetUserLoginHash = JsonMapper.ToObject<UserLoginHash>(((IDictionary)update).ToString());
+		UserLoginHash targetUserLoginHash = JsonMapper.ToObject<UserLoginHash>(update.ToJson());
 		SaveDataManager.UserLogin = targetUserLoginHash;
 	}
 
 	private void DeserializeUserItem(JsonData update){
 		
-		string updateString = ((IDictionary)update).ToString();
+		string updateString = update.ToJson();
 		List<UserItemHash> userItemList = new List<UserItemHash>();
 		if(!updateString.StartsWith("[")){
 			userItemList.Add(JsonMapper.ToObject<UserItemHash>(updateString));
@@ -1599,7 +1599,7 @@ public class JsonResponse : MonoBehaviour
 
 	private void DeserializeUserGacha(JsonData update){
 		
-		string updateString = ((IDictionary)update).ToString();
+		string updateString = update.ToJson();
 		List<UserGachaHash> userGachaList = new List<UserGachaHash>();
 		if(!updateString.StartsWith("[")){
 			userGachaList.Add(JsonMapper.ToObject<UserGachaHash>(updateString));

@@ -14,5 +14,11 @@ namespace Common
 		public int condType;
 		public int condId;
 		public int condValue;
+
+		public enum CondType
+		{
+			None = 0,
+			BattleClearCount = 2
+		}
 	}		
 }

@@ -11,6 +11,12 @@ namespace Common
 		public int objectId;
 		public int num;
 
+		public const int GIFT_TYPE_METAL = (int)GeneralDefine.GIFT_TYPE_ID.NORMA_METAL;
+		public const int GIFT_TYPE_RARE_METAL = (int)GeneralDefine.GIFT_TYPE_ID.RARE_METAL_CHARGE;
+		public const int GIFT_TYPE_PARTS = (int)GeneralDefine.GIFT_TYPE_ID.PARTS;
+		public const int GIFT_TYPE_LIMITED_RARE_METAL = (int)GeneralDefine.GIFT_TYPE_ID.RARE_METAL_FREE;
+		public const int GIFT_TYPE_ITEM = (int)GeneralDefine.GIFT_TYPE_ID.ITEM;
+
 		// アイテムの名前を取得する。
 		// 0の時は、name = string.Empty を返す
 		public string GetGiftName()

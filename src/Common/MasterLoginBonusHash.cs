@@ -11,5 +11,13 @@ namespace Common
 		public int value;
 		public int giftId;
 		public string message;
+
+		/// <summary>
+		/// Values of type; CONTINUE rows are keyed by consecutive login days (value).
+		/// </summary>
+		public static class LoginBonusType
+		{
+			public const int CONTINUE = 1;
+		}
 	}		
 }

@@ -107,12 +107,12 @@ namespace Common
 		public static UserPartsHash GetMainRoboWeapon(){
 			// Returns the first part of this type in the main setting, or null.
 			return GetMainUserFormation().partsList.Find(f=>MasterAccessor.GetPartsMaster(f.partsId).type 
-					== (int)GeneralDefine.PARTS_TYPE_ID.WEAPON_ROBO_ID);
+					== (int)GeneralDefine.PARTS_TYPE_ID.MAIN_WEAPON_ID);
 		}
 
 		public static UserPartsHash GetMainFighterWeapon(){
 			return GetMainUserFormation().partsList.Find(f=>MasterAccessor.GetPartsMaster(f.partsId).type 
-					== (int)GeneralDefine.PARTS_TYPE_ID.WEAPON_FIGHTER_ID);
+					== (int)GeneralDefine.PARTS_TYPE_ID.SUB_WEAPON_ID);
 		}
 
 		public static UserPartsHash GetParts(long id)

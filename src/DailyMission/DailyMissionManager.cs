@@ -75,9 +75,9 @@ namespace DailyMission
 		public bool IsCleared(int condType, int condId, int condValue) {
 			UpdateConditions ();
 			switch (condType) {
-			case (int)MasterDailyMission.CondType.None: //0 特に条件なし
+			case (int)MasterDailyMissionHash.CondType.None: //0 特に条件なし
 				return true;
-			case (int)MasterDailyMission.CondType.BattleClearCount://2 バトルクリア
+			case (int)MasterDailyMissionHash.CondType.BattleClearCount://2 バトルクリア
 				if (SaveDataManager.USD.DailyMissionBattleClearCount >= condValue) {
 					return true;
 				}

@@ -98,7 +98,7 @@ namespace DailyMission
 			// is stricter than the real reward.
 			for (int cnt = 0; cnt < dailyMissions.Count; cnt++) {
 				//パーツを貰うプレゼントだった時（なのでidはforで数える）
-				if (dailyMissions[cnt].GiftMaster.type == (int)PresentHash.PresentType.Parts) {
+				if (dailyMissions[cnt].GiftMaster.type == (int)GeneralDefine.GIFT_TYPE_ID.PARTS) {
 					num += 1;
 				}
 			}

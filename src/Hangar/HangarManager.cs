@@ -682,14 +682,14 @@ namespace Hangar
 
 			// Main-formation parts count as locked. Their unlock button stays visible but
 			// disabled.
-			if ((tmpUserParts.status &  (int)GeneralDefine.PARTS_STATE.LOCK) != 0
-				|| (tmpUserParts.status & (int)GeneralDefine.PARTS_STATE.MAIN) != 0)
+			if ((tmpUserParts.status &  (int)GeneralDefine.PARTS_STATUS.LOCK) != 0
+				|| (tmpUserParts.status & (int)GeneralDefine.PARTS_STATUS.SORTIE) != 0)
 			{
 				//ロック済み
 				BtnLock.gameObject.SetActive(false);
 				BtnUnLock.gameObject.SetActive(true);
 				//メイン機体
-				if ((tmpUserParts.status & (int)GeneralDefine.PARTS_STATE.MAIN) != 0)
+				if ((tmpUserParts.status & (int)GeneralDefine.PARTS_STATUS.SORTIE) != 0)
 				{
 					BtnUnLock.interactable = false;
 					BtnUnLock.transform.Find("Image").GetComponent<Image>().color = new Color(0.5f, 0.5f, 0.5f, 0.5f);

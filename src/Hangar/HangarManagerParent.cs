@@ -4,7 +4,6 @@ using UnityEngine.SceneManagement;
 using System.Collections.Generic;
 using Common;
 using System.Linq;
-using Menu;
 
 namespace Hangar
 {

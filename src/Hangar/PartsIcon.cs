@@ -235,7 +235,7 @@ namespace Hangar
                     if (SceneManager.GetActiveScene().name == "Hangar")
                     {
                         GameObject popup;
-                        if(masterParts.type == (int)GeneralDefine.PARTS_TYPE_ID.WEAPON_LEFT || masterParts.type == (int)GeneralDefine.PARTS_TYPE_ID.WEAPON_RIGHT)
+                        if(masterParts.type == (int)GeneralDefine.PARTS_TYPE_ID.SUB_WEAPON_ID || masterParts.type == (int)GeneralDefine.PARTS_TYPE_ID.MAIN_WEAPON_ID)
                         {
                             popup = Instantiate(WeaponDetailPopup);
                         }
@@ -380,7 +380,7 @@ namespace Hangar
                             else
                             {
                                 //上限数を超える選択は不可
-                                if(HangarStrengthenManager.SelectMaterialPartsList.Count >= HangarStrengthenManager.MaterialMaxNum)
+                                if(HangarStrengthenManager.SelectMaterialPartsList.Count >= HangarStrengthenManager.PartsMaterial_MAX)
                                 {
                                     SoundManager.Instance.PlaySE((int)GeneralDefine.SE.NoTapSE);
                                     return;

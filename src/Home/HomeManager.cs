@@ -2,9 +2,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Common;
-using Live2D.Cubism.Core;
-using Live2D.Cubism.Framework.Expression;
-using Live2D.Cubism.Framework.LookAt;
 
 namespace Home
 {

@@ -37,8 +37,8 @@ namespace Lab
                     GameObject Prefab;
                     // Right and left weapons use the weapon popup; every other type uses the parts
                     // popup.
-                    if (masterParts.type == (int)GeneralDefine.PARTS_TYPE_ID.RIGHTWEAPON_ID ||
-                        masterParts.type == (int)GeneralDefine.PARTS_TYPE_ID.LEFTWEAPON_ID)
+                    if (masterParts.type == (int)GeneralDefine.PARTS_TYPE_ID.MAIN_WEAPON_ID ||
+                        masterParts.type == (int)GeneralDefine.PARTS_TYPE_ID.SUB_WEAPON_ID)
                     {
                         Prefab = Instantiate(WeaponDetailPopup) as GameObject;
                     }

@@ -205,7 +205,7 @@ namespace LoginBonus
                 //20日目じゃない場合は、スタンプを押すアニメーションを再生する
                 Stamp.transform.Translate((seqLoginNum - 1) % 5 * StampPosX, ((seqLoginNum - 1) / 5) * StampPosY, 0.0f); //ハンコの位置を曜日に基づいたサイズだけ移動する
                 Stamp.gameObject.SetActive(true);   //スタンプオブジェクトをアクティブにして、再生を始める
-                Common.SoundManager.Instance.PlaySE((int)Common.SoundManager.SE.Stomp); //スタンプ音再生
+                Common.SoundManager.Instance.PlaySE((int)Common.SoundManager.SE_TYPE.STAMP); //スタンプ音再生
             }
         }
 

@@ -55,7 +55,7 @@ namespace MetalShop
             UpdateRareMetalText();
 
             //ストア画面のBGMを再生
-            SoundManager.Instance.PlayBGM((int)SoundManager.BGM.Shop);
+            SoundManager.Instance.PlayBGM((int)SoundManager.BGM_TYPE.MENU);
 
             // Panels and BGM come up first; store init waits until the device reports a network,
             // re-showing the retry dialog each time.
@@ -73,7 +73,7 @@ namespace MetalShop
          */
         public void OnClickShikin()
         {
-            SoundManager.Instance.PlaySE((int)SoundManager.SE.System);
+            SoundManager.Instance.PlaySE((int)SoundManager.SE_NAME.TYPE_TAP_BTN);
             ShikinPanelObj.SetActive(true);
         }
 
@@ -82,7 +82,7 @@ namespace MetalShop
          */
         public void OnClickGuideline()
         {
-            SoundManager.Instance.PlaySE((int)SoundManager.SE.System);
+            SoundManager.Instance.PlaySE((int)SoundManager.SE_NAME.TYPE_TAP_BTN);
             GuidelinePanelObj.SetActive(true);
         }
 
@@ -91,7 +91,7 @@ namespace MetalShop
          */
         public void OnClickShoutori()
         {
-            SoundManager.Instance.PlaySE((int)SoundManager.SE.System);
+            SoundManager.Instance.PlaySE((int)SoundManager.SE_NAME.TYPE_TAP_BTN);
             ShoutoriPanelObj.SetActive(true);
         }
 
@@ -100,7 +100,7 @@ namespace MetalShop
          */
         public void OnClickRareMetal()
         {
-            SoundManager.Instance.PlaySE((int)SoundManager.SE.System);
+            SoundManager.Instance.PlaySE((int)SoundManager.SE_NAME.TYPE_TAP_BTN);
             RareMetalPanelObj.SetActive(true);
             MonthlyPremiumBoxPanelObj.SetActive(false);
         }
@@ -110,7 +110,7 @@ namespace MetalShop
          */
         public void OnClickMonthlyPremiumBox()
         {
-            SoundManager.Instance.PlaySE((int)SoundManager.SE.System);
+            SoundManager.Instance.PlaySE((int)SoundManager.SE_NAME.TYPE_TAP_BTN);
             RareMetalPanelObj.SetActive(false);
             MonthlyPremiumBoxPanelObj.SetActive(true);
         }
@@ -120,7 +120,7 @@ namespace MetalShop
          */
         public void OnClickPurchase(MetalPanel metalPanel)
         {
-            SoundManager.Instance.PlaySE((int)SoundManager.SE.System);
+            SoundManager.Instance.PlaySE((int)SoundManager.SE_NAME.TYPE_TAP_BTN);
             this.PurchasePanel.SetBankMaster(metalPanel.BankMaster);
             this.PurchasePanel.gameObject.SetActive(true);
         }

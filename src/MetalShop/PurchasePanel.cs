@@ -37,7 +37,7 @@ namespace MetalShop
          */
         public void OnClickPurchase()
         {
-            SoundManager.Instance.PlaySE((int)SoundManager.SE.System);
+            SoundManager.Instance.PlaySE((int)SoundManager.SE_NAME.TYPE_TAP_BTN);
             // Buys the Google shop id of whichever bank was set last.
             this.MetalShopManager.Purchase(this.bankMaster.googleShopId);
         }
@@ -47,7 +47,7 @@ namespace MetalShop
          */
         public void OnClickCancel()
         {
-            SoundManager.Instance.PlaySE((int)SoundManager.SE.Cencel);
+            SoundManager.Instance.PlaySE((int)SoundManager.SE_TYPE.CANCEL);
             gameObject.SetActive(false);
         }
     }

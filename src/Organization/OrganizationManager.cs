@@ -66,7 +66,8 @@ namespace Organization
 		{
 			Hangar,
 			Friend,
-			Support
+			Support,
+			None = Hangar
 		}
 
 		public static FormationListState NowListState;

@@ -103,8 +103,8 @@ namespace Result {
 			SpeedAfter.text = ((int)MasterAccessor.GetPartsStatus (partsMaster.speedLvType, partsMaster.minSpeedFloat, partsMaster.maxSpeedFloat, lvAfter)).ToString ();
 			AttackBefore.text = ((int)MasterAccessor.GetPartsStatus (partsMaster.attackLvType, partsMaster.minAttackFloat, partsMaster.maxAttackFloat, lvBefore)).ToString ();
 			AttackAfter.text = ((int)MasterAccessor.GetPartsStatus (partsMaster.attackLvType, partsMaster.minAttackFloat, partsMaster.maxAttackFloat, lvAfter)).ToString ();
-			// Only LOCKON parts show a real lock-on count, read from the weapon master.
-			if (partsMaster.type == (int)PartsType.LOCKON) {
+			// Only main weapons show a real lock-on count, read from the weapon master.
+			if (partsMaster.type == (int)GeneralDefine.PARTS_TYPE_ID.MAIN_WEAPON_ID) {
 				var weapon = Common.MasterAccessor.GetWeaponParamMaster (partsMaster.weaponId);
 				LockOn.text = weapon.lockOnNum.ToString ();
 			} else if (LockOn != null) {

@@ -37,11 +37,11 @@ namespace Result {
 				this.PartsLvUpPanel.gameObject.SetActive (false);
 				this.WeaponLvUpPanel.gameObject.SetActive (false);
 				LvUpPanel panel;
-				// WEAPON and LOCKON parts use the weapon layout; all other types use the parts
+				// Sub and main weapons use the weapon layout; all other types use the parts
 				// layout.
 				switch (job.PartsMaster.type) {
-				case (int)PartsType.WEAPON:
-				case (int)PartsType.LOCKON:
+				case (int)GeneralDefine.PARTS_TYPE_ID.SUB_WEAPON_ID:
+				case (int)GeneralDefine.PARTS_TYPE_ID.MAIN_WEAPON_ID:
 					panel = this.WeaponLvUpPanel;
 					break;
 				default:

@@ -1,0 +1,109 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Common;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The start: does Unity's part for the game's scripts. Usage: Player [--server URL] [--data DIR] SCENE [STEP ...]
+/// STEP is Method or Method:arg (presses a button: calls that public method on the scene's components) or
+/// Field=text (types into the InputField, Text or Toggle held in that field of the scene's components).
+/// </summary>
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		string server = Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://127.0.0.1:5080/";
+		string data = Environment.GetEnvironmentVariable("GAME_DATA_PATH") ?? Path.Combine(Directory.GetCurrentDirectory(), ".player-data");
+		var rest = args.ToList();
+		for (int i = 0; i + 1 < rest.Count; i++)
+		{
+			if (rest[i] == "--server") { server = rest[i + 1]; rest.RemoveRange(i--, 2); }
+			else if (rest[i] == "--data") { data = rest[i + 1]; rest.RemoveRange(i--, 2); }
+		}
+		if (rest.Count == 0)
+		{
+			Console.WriteLine("usage: Player [--server URL] [--data DIR] SCENE [STEP ...]");
+			return 2;
+		}
+		Directory.CreateDirectory(data);
+		Start(server, data);
+		SceneManagerLoad(rest[0]);
+		foreach (string step in rest.Skip(1))
+		{
+			Console.WriteLine("> " + step);
+			Perform(step);
+			Engine.RunUntilIdle();
+		}
+		PrintTexts();
+		return 0;
+	}
+
+	/// <summary>Points the game at the server and the data folder and hands scene building to the table.</summary>
+	public static void Start(string server, string dataPath)
+	{
+		Engine.Reset();
+		Application.persistentDataPath = dataPath;
+		SaveDataManager.AccessURLDomain = server.EndsWith("/") ? server : server + "/";
+		Engine.SceneLoading = name => Console.WriteLine("== scene: " + name);
+		Engine.SceneBuilder = Scenes.Build;
+	}
+
+	public static void SceneManagerLoad(string scene)
+	{
+		UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
+		Engine.RunUntilIdle();
+	}
+
+	public static void Perform(string step)
+	{
+		int eq = step.IndexOf('=');
+		if (eq > 0)
+		{
+			Type(step.Substring(0, eq), step.Substring(eq + 1));
+			return;
+		}
+		string[] parts = step.Split(new[] { ':' }, 2);
+		foreach (Component c in Components())
+		{
+			MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+				.FirstOrDefault(x => x.Name == parts[0] && x.GetParameters().Length == parts.Length - 1);
+			if (m == null) continue;
+			object[] args = parts.Length == 1 ? null : new[] { Convert.ChangeType(parts[1], m.GetParameters()[0].ParameterType) };
+			try { m.Invoke(c, args); }
+			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+			return;
+		}
+		Console.WriteLine("(no button " + parts[0] + " in this scene)");
+	}
+
+	static void Type(string field, string text)
+	{
+		foreach (Component c in Components())
+		{
+			FieldInfo f = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (f == null) continue;
+			object target = f.GetValue(c);
+			if (target is InputField input) input.text = text;
+			else if (target is Text label) label.text = text;
+			else if (target is Toggle toggle) toggle.isOn = bool.Parse(text);
+			else continue;
+			return;
+		}
+		Console.WriteLine("(no field " + field + " in this scene)");
+	}
+
+	static Component[] Components()
+	{
+		return Engine.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<MonoBehaviour>()).ToArray();
+	}
+
+	public static void PrintTexts()
+	{
+		Console.WriteLine("== texts in " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		foreach (Text t in Engine.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Text>()))
+			if (!string.IsNullOrEmpty(t.text)) Console.WriteLine(t.name + ": " + t.text);
+	}
+}
