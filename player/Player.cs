@@ -11,7 +11,7 @@ using UnityEngine.UI;
 /// STEP is Method or Method:arg (presses a button: calls that public method on the scene's components) or
 /// Field=text (types into the InputField, Text or Toggle held in that field of the scene's components).
 /// </summary>
-public static class Program
+public static class Player
 {
 	public static int Main(string[] args)
 	{
@@ -103,7 +103,13 @@ public static class Program
 	public static void PrintTexts()
 	{
 		Console.WriteLine("== texts in " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-		foreach (Text t in Engine.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Text>()))
-			if (!string.IsNullOrEmpty(t.text)) Console.WriteLine(t.name + ": " + t.text);
+		foreach (Text t in Texts()) Console.WriteLine(t.name + ": " + t.text);
+	}
+
+	/// <summary>The visible texts of the scene: each active Text with something in it.</summary>
+	public static Text[] Texts()
+	{
+		return Engine.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Text>())
+			.Where(t => !string.IsNullOrEmpty(t.text)).ToArray();
 	}
 }
