@@ -33,6 +33,7 @@ namespace GameServer
 
 		// The request being answered: its form, the response body and the player it is about.
 		Dictionary<string, string> form;
+		string action;
 		JsonObject res;
 		JsonObject me;
 
@@ -51,6 +52,7 @@ namespace GameServer
 			lock (users)
 			{
 				this.form = form;
+				this.action = action;
 				me = null;
 				// A client without master data sends an empty dataVer; there is nothing to compare then.
 				string dataVer = action == "Master/top" || Get("dataVer") != "" ? (string)master["dataVer"] : null;
@@ -467,7 +469,19 @@ namespace GameServer
 			long id = Num("userId");
 			if (id <= 0)
 				throw new ClientError("userId が正しくありません。");
-			me = users.GetValueOrDefault(id) ?? NewUser(id, "ななし", (100000 + id).ToString(), newPlayer["parts"], newPlayer["formation"]);
+			me = users.GetValueOrDefault(id);
+			if (me == null)
+			{
+				// The player's key is not known here, so the first request is trusted.
+				NewUser(id, "ななし", (100000 + id).ToString(), newPlayer["parts"], newPlayer["formation"]);
+				return;
+			}
+			// The client signs "/" + action, "&key=value" for each sorted field and ":" + the player's secret key
+			// (a field sent as "null" was signed empty), as the SHA-256 hex digest in authCode.
+			string signed = "/" + action + string.Concat(form.Where(f => f.Key != "authCode").OrderBy(f => f.Key, StringComparer.CurrentCulture)
+				.Select(f => "&" + f.Key + "=" + (f.Value == "null" ? "" : f.Value))) + ":" + (string)me["user"]["secretKey"];
+			if (Get("authCode") != Convert.ToHexStringLower(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(signed))))
+				throw new ClientError("認証に失敗しました。");
 		}
 
 		long UserId => N(me["user"], "id");

@@ -65,4 +65,21 @@ public class ServerTests : World
 		var dialog = (MessageDialog)UnityEngine.Object.FindObjectOfType(typeof(MessageDialog));
 		Assert.Equal("ガチャが見つかりません。", dialog.Message.text);
 	}
+
+	[Fact]
+	public void RequestsAreSignedWithThePlayersSecretKey()
+	{
+		Send(json.MasterGet);
+		Send(callback => json.MemberRegistration("Pilot", callback));
+		Assert.Equal(2, called);
+		Assert.False(string.IsNullOrEmpty(SaveDataManager.USD.User.secretKey));
+
+		Send(json.Login);
+		Assert.Equal(3, called);
+
+		SaveDataManager.USD.User.secretKey = "not-the-key";
+		Send(json.Login);
+		Assert.Equal(3, called);
+		Assert.Equal("認証に失敗しました。", ((MessageDialog)UnityEngine.Object.FindObjectOfType(typeof(MessageDialog))).Message.text);
+	}
 }
