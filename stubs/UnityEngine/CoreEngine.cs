@@ -384,7 +384,7 @@ namespace UnityEngine
 					{
 						bool asset = f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 || c.gameObject.isAsset;
 						bool plain = ft == typeof(GameObject) || typeof(Transform).IsAssignableFrom(ft);
-						GameObject go = Placeholder(f.Name, asset, asset ? null : c.transform, plain ? null : ft);
+						GameObject go = Placeholder(f.Name, asset, asset ? null : PlaceholderParent(c, ft), plain ? null : ft);
 						f.SetValue(c, ft == typeof(GameObject) ? (object)go : go.GetComponent(ft));
 					}
 					else if ((ft.Namespace == "UnityEngine.Events" || (ft.IsClass && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft)))
@@ -398,6 +398,15 @@ namespace UnityEngine
 				}
 			}
 			finally { fillDepth--; }
+		}
+
+		// Screen content (objects, UI, the project's own components) sits in the scene's Canvas and goes with
+		// the scene; the engine's other components (audio sources, cameras...) sit on the object that holds them.
+		static Transform PlaceholderParent(Component c, Type fieldType)
+		{
+			GameObject canvas = live.FirstOrDefault(g => !g.destroyed && g.tag == "Canvas" && g.scene == c.transform.root.gameObject.scene);
+			bool screen = fieldType == typeof(GameObject) || fieldType.Namespace == "UnityEngine.UI" || fieldType.Assembly != typeof(Engine).Assembly;
+			return screen && canvas != null && canvas != c.gameObject ? canvas.transform : c.transform;
 		}
 
 		internal static IEnumerable<FieldInfo> SerializedFields(Type type)
