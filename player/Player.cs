@@ -66,17 +66,29 @@ public static class Player
 			return;
 		}
 		string[] parts = step.Split(new[] { ':' }, 2);
-		foreach (Component c in Components())
+		// Object.Method presses the button on the object of that name (e.g. one icon of a list).
+		int dot = parts[0].LastIndexOf('.');
+		string target = dot > 0 ? parts[0].Substring(0, dot) : null;
+		if (dot > 0) parts[0] = parts[0].Substring(dot + 1);
+		foreach (Component c in Components().Where(x => target == null || x.gameObject.name == target))
 		{
 			MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
 				.FirstOrDefault(x => x.Name == parts[0] && x.GetParameters().Length == parts.Length - 1);
 			if (m == null) continue;
-			object[] args = parts.Length == 1 ? null : new[] { Convert.ChangeType(parts[1], m.GetParameters()[0].ParameterType) };
+			object[] args = parts.Length == 1 ? null : new[] { Argument(parts[1], m.GetParameters()[0].ParameterType) };
 			try { m.Invoke(c, args); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
 			return;
 		}
 		Console.WriteLine("(no button " + parts[0] + " in this scene)");
+	}
+
+	/// <summary>A string/int argument, or the object an OnClick entry names: the live object of that name, else a prefab of that name.</summary>
+	static object Argument(string arg, Type type)
+	{
+		if (!typeof(UnityEngine.Object).IsAssignableFrom(type)) return Convert.ChangeType(arg, type);
+		GameObject go = GameObject.Find(arg) ?? Resources.Load<GameObject>(arg);
+		return type == typeof(GameObject) ? (object)go : go.GetComponent(type);
 	}
 
 	static void Type(string field, string text)
@@ -86,13 +98,27 @@ public static class Player
 			FieldInfo f = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			if (f == null) continue;
 			object target = f.GetValue(c);
-			if (target is InputField input) input.text = text;
+			if (target is InputField input) TypeInto(input, text);
 			else if (target is Text label) label.text = text;
 			else if (target is Toggle toggle) toggle.isOn = bool.Parse(text);
 			else continue;
 			return;
 		}
-		Console.WriteLine("(no field " + field + " in this scene)");
+		// An input field that no script holds in a field: the object of that name (e.g. the one an OnClick entry passes).
+		InputField named = GameObject.Find(field)?.GetComponent<InputField>();
+		if (named != null) TypeInto(named, text);
+		else Console.WriteLine("(no field " + field + " in this scene)");
+	}
+
+	/// <summary>Types character by character as a keyboard does: each one goes through onValidateInput, and '\0' is dropped.</summary>
+	static void TypeInto(InputField input, string text)
+	{
+		input.text = "";
+		foreach (char ch in text)
+		{
+			char added = input.onValidateInput == null ? ch : input.onValidateInput(input.text, input.text.Length, ch);
+			if (added != '\0') input.text += added;
+		}
 	}
 
 	static Component[] Components()

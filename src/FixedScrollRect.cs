@@ -141,8 +141,9 @@ public class FixedScrollRect : ScrollRect
     {
         {
             // Moves are accepted only when the content sits at or within about one unit of a slot,
-            // so a tap during a snap is ignored.
-            var mod = AnchoredPosition % infinityScroll.itemScale;
+            // so a tap during a snap is ignored. The snap eases in and stops a hair short of the
+            // slot in float maths, so the position is rounded first.
+            var mod = (float)Math.Round(AnchoredPosition) % infinityScroll.itemScale;
             int num = (int)Math.Floor(Mathf.Abs(mod));
 
 
@@ -175,7 +176,7 @@ public class FixedScrollRect : ScrollRect
     public void TapBtnRight()
     {
         {
-            var mod = AnchoredPosition % infinityScroll.itemScale;
+            var mod = (float)Math.Round(AnchoredPosition) % infinityScroll.itemScale;
             int num = (int)Math.Floor(Mathf.Abs(mod));
             if (num == 0 || num == 286 || num == 285)
             {

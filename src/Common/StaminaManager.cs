@@ -34,7 +34,8 @@ namespace Common
             int enRecoveryTime = SaveDataManager.UserGame.en;
 
             // 全回復時刻までの残り時間から現在のENを算出する
-            SaveDataManager.En = SaveDataManager.USD.MaxEn - Mathf.CeilToInt(((float)enRecoveryTime - (float)SaveDataManager.GetNowTime()) / SaveDataManager.USD.EnRecoveryTime);
+            // (the times are subtracted as ints: a float holds a Unix time only to 128 seconds)
+            SaveDataManager.En = SaveDataManager.USD.MaxEn - Mathf.CeilToInt((float)(enRecoveryTime - SaveDataManager.GetNowTime()) / SaveDataManager.USD.EnRecoveryTime);
 
             // Once the full-recovery time has passed the remaining time is negative and En would
             // exceed MaxEn, so it is clamped.

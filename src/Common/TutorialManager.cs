@@ -83,7 +83,7 @@ namespace Common
                     SceneloadManager.Instance.SceneChange("Story");
                     break;
                 case 10:
-                    SceneloadManager.Instance.SceneChange("hangar");
+                    SceneloadManager.Instance.SceneChange("Hangar");
                     break;
                 case 11:
                     SceneloadManager.Instance.SceneChange("Story");

@@ -51,10 +51,11 @@ namespace DailyMission
 		public void UpdateConditions()
 		{
 			// Resets the cleared ids and the battle count once the calendar day of the last change
-			// differs from today's.
+			// differs from today's, and starts the day there, so the ids received later today stay.
 			if (false == IsUpdatedToday()) {
 				SaveDataManager.USD.ClearedDailyMissionIds.Clear ();
 				SaveDataManager.USD.DailyMissionBattleClearCount = 0;
+				SaveDataManager.USD.DailyMissionLastModifiedTime = SaveDataManager.GetNowTime ();
 			}
 		}
 

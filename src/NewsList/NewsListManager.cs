@@ -80,7 +80,7 @@ namespace NewsList
 
 			//チェック時は未読のお知らせのみ表示する。
 			if (ReadCheckToggle.isOn) {
-				MakeNewsList (NoReadNewsList);
+				MakeNewsList (NoReadNewsList.FindAll (f => TypeNo == GeneralDefine.NEWS_TYPE_ID.ALL || f.type == (int)TypeNo));
 			} else {
 				MakeNewsList (AllNewsList);
 			}
@@ -102,7 +102,7 @@ namespace NewsList
 
 			NewsListDelete ();
 
-			// Rebuilds the current tab when the toggle flips. Unlike NewsListCreate, the unread
+			// Rebuilds the current tab when the toggle flips; as in NewsListCreate, the unread
 			// list here is filtered by the current type.
 			List<MasterNewsHash> NoReadNewsList = new List<MasterNewsHash> (SaveDataManager.MasterData.MasterNewsList);
 			if (ReadCheckToggle.isOn) {

@@ -138,8 +138,8 @@ namespace Organization
 
 			this.angle = new Vector3 (0f, 1f, 0f);
 
-			// Builds the hangar list and the total strength for the slots as they stand now.
-			SupportListCallBack();
+			// Asks for the support list; its callback builds the hangar list and the total strength.
+			GetComponent<JsonResponse>().SupportList(SupportListCallBack);
 
 		}
 

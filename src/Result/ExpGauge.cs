@@ -51,6 +51,11 @@ public class ExpGauge : MonoBehaviour
             ResultManager.BeforeUserParts.Find(f => f.id == userParts.id);
 
         rankMaster = MasterAccessor.GetRankMaster(partsMaster.rankId);
+        // A part that levels up queues its window, which ExpPanel shows once the gauges have run.
+        if (beforeUserParts.lv < userParts.lv)
+        {
+            LvUpPanelManager.AddLvUpWindowJob(partsMaster, userParts.exp - beforeUserParts.exp, beforeUserParts.lv, userParts.lv, Robo.Type);
+        }
 
         // 最大Lv
         if (beforeUserParts.lv >= rankMaster.maxLv)

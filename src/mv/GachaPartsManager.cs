@@ -28,7 +28,7 @@ namespace mv
 
 		/// <summary>
 		/// NowPartsNo must stay below the drawn-list count. TapPanel2 resets it to 0 after the last
-		/// part.
+		/// part, and TapBtnSkip when the rest is skipped.
 		/// </summary>
 		public static int NowPartsNo = 0;
 		public GameObject[] StarObject = new GameObject[4];
@@ -174,6 +174,7 @@ namespace mv
 
 		public void TapBtnSkip ()
 		{
+			NowPartsNo = 0;
 			if (PlayerPrefs.HasKey ("TutorialProgress")) {
 				SceneManager.LoadScene ("TutorialGacha");
 			} else {

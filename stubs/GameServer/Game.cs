@@ -34,6 +34,7 @@ namespace GameServer
 		// The request being answered: its form, the response body and the player it is about.
 		Dictionary<string, string> form;
 		string action;
+		int port;
 		JsonObject res;
 		JsonObject me;
 
@@ -43,16 +44,18 @@ namespace GameServer
 			var players = JsonNode.Parse(File.ReadAllText(Path.Combine(dataDir, "players.json")));
 			newPlayer = players["newPlayer"].AsObject();
 			foreach (var u in players["users"].AsArray())
-				NewUser(N(u, "id"), (string)u["name"], (string)u["friendCode"], u["parts"], u["formation"]);
+				// A player may hold a transfer code issued earlier (continueKey, continuePass).
+				NewUser(N(u, "id"), (string)u["name"], (string)u["friendCode"], u["parts"], u["formation"])["user_continue"] = u["user_continue"]?.DeepClone();
 		}
 
 		/// <summary>The JSON text answering action, shaped as JsonResponse's deserializers read it.</summary>
-		public string Answer(string action, Dictionary<string, string> form)
+		public string Answer(string action, Dictionary<string, string> form, int port = 0)
 		{
 			lock (users)
 			{
 				this.form = form;
 				this.action = action;
+				this.port = port;
 				me = null;
 				// A client without master data sends an empty dataVer; there is nothing to compare then.
 				string dataVer = action == "Master/top" || Get("dataVer") != "" ? (string)master["dataVer"] : null;
@@ -169,6 +172,10 @@ namespace GameServer
 			// As VersionCheck, only a newer major version requires the update.
 			if (Get("appVer") != "" && Major(Get("appVer")) < Major((string)master["appVer"]))
 				throw new ClientError("新しいバージョンがあります。", 30, "アップデート");
+			// A build newer than the live one is under store review (VersionCheck.applyFlag) and is sent to the review
+			// server's address; here that is this same server on 127.0.0.1, the port the request came in on.
+			if (Get("appVer") != "" && Version.Parse(Get("appVer")) > Version.Parse((string)master["appVer"]))
+				throw new ClientError("http://127.0.0.1:" + port + "/app/", 40, "接続先切り替え");
 		}
 
 		static int Major(string version)

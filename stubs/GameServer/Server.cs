@@ -35,7 +35,7 @@ namespace GameServer
 				if (ctx.Request.HasFormContentType)
 					foreach (var field in await ctx.Request.ReadFormAsync())
 						form[field.Key] = field.Value.ToString();
-				return Results.Text(game.Answer(action, form), "application/json; charset=utf-8");
+				return Results.Text(game.Answer(action, form, ctx.Connection.LocalPort), "application/json; charset=utf-8");
 			});
 
 			// The asset bundles: the manifest and each bundle, from bundles/ at the project root.

@@ -33,9 +33,10 @@ namespace UnityEngine
 		internal static float time, realTime;
 		static float quietFor;
 
-		/// <summary>Forgets every object, coroutine and scene (a fresh start for a test).</summary>
+		/// <summary>Forgets every object, coroutine, scene and log handler (a fresh start for a test).</summary>
 		public static void Reset()
 		{
+			Application.ForgetLogHandlers();
 			foreach (GameObject g in live) { g.destroyed = true; g.components.ForEach(c => c.destroyed = true); }
 			live.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); sceneOps.Clear();
 			loadedScenes.Clear(); resources.Clear();
@@ -384,7 +385,9 @@ namespace UnityEngine
 					{
 						bool asset = f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 || c.gameObject.isAsset;
 						bool plain = ft == typeof(GameObject) || typeof(Transform).IsAssignableFrom(ft);
-						GameObject go = Placeholder(f.Name, asset, asset ? null : PlaceholderParent(c, ft), plain ? null : ft);
+						// A prefab's own parts (its Texts, Images...) are its children, so its copies carry them; a GameObject field may be another prefab.
+						bool own = c.gameObject.isAsset && ft != typeof(GameObject) && f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) < 0;
+						GameObject go = Placeholder(f.Name, asset, own ? c.transform : asset ? null : PlaceholderParent(c, ft), plain ? null : ft);
 						f.SetValue(c, ft == typeof(GameObject) ? (object)go : go.GetComponent(ft));
 					}
 					else if ((ft.Namespace == "UnityEngine.Events" || (ft.IsClass && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft)))

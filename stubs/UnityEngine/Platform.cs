@@ -62,6 +62,8 @@ namespace UnityEngine
             logMessageReceived?.Invoke(condition, stackTrace, type);
         }
 
+        internal static void ForgetLogHandlers() { logMessageReceived = null; }
+
         static string dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Game");
 
         /// <summary>The folder the game keeps its files in; the host sets it, and it exists once read.</summary>

@@ -245,7 +245,7 @@ namespace UnityEngine.Purchasing
             /// <summary>
             /// Unpaid: the listener hears the user cancelled. Paid (TestPaid): the product gets a
             /// transaction id and a unified receipt ({"Store","TransactionID","Payload"}, the payload
-            /// holding the Google Play purchase data as "json" and an empty "signature") and goes to
+            /// holding the Google Play purchase data as "json" and its "signature", a digest of it, as the stand-in holds no key) and goes to
             /// ProcessPurchase; it stays pending until confirmed unless that returns Complete.
             /// </summary>
             public void InitiatePurchase(Product product)
@@ -265,7 +265,8 @@ namespace UnityEngine.Purchasing
                     purchaseState = 0,
                     purchaseToken = transactionID,
                 }, json);
-                string payload = JsonSerializer.Serialize(new { json = purchaseData, signature = "" }, json);
+                string signature = Convert.ToBase64String(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(purchaseData)));
+                string payload = JsonSerializer.Serialize(new { json = purchaseData, signature }, json);
                 product.transactionID = transactionID;
                 product.receipt = JsonSerializer.Serialize(new { Store = GooglePlay.Name, TransactionID = transactionID, Payload = payload }, json);
                 if (listener.ProcessPurchase(new PurchaseEventArgs(product)) == PurchaseProcessingResult.Complete)

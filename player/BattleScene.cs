@@ -1,0 +1,167 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Battle;
+using Common;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// What the Battle scene file and its stage prefab hold: the scene's single instances (game main, enemy
+/// manager, player, camera, pause, game over and result panels) wired to each other as the inspector wires
+/// them, and under StageRoot the stage of the selected mission: its start point, its enemies and its event
+/// manager, whose event JSON comes from the stage bundle (bundles/stage/Stage{id}.json).
+/// </summary>
+public static class BattleScene
+{
+	//! The mission a scene started on its own plays; the area map and the sortie set SelectedMissionId otherwise
+	public const int DefaultMissionId = 201;
+
+	//! Each stage's enemies: id and clear flag; the ones listed in Appear start hidden until an event shows them
+	static readonly Dictionary<int, (Defined.E_CLEAR_ID flag, bool hidden)[]> Enemies = new Dictionary<int, (Defined.E_CLEAR_ID, bool)[]>
+	{
+		[102] = Enumerable.Range(0, 10).Select(i => (Defined.E_CLEAR_ID.NOTHING, i >= 5)).ToArray(),
+		[103] = new[] { (Defined.E_CLEAR_ID.NOTHING, false), (Defined.E_CLEAR_ID.NOTHING, false), (Defined.E_CLEAR_ID.BOSS, true) },
+		[201] = Enumerable.Range(0, 4).Select(i => (Defined.E_CLEAR_ID.NOTHING, false)).ToArray(),
+	};
+
+	public static readonly Scenes.Root[] Roots =
+	{
+		new Scenes.Root { Name = "UiCharaMsg", Components = new[] { typeof(UiCharaMsgScript) } },
+		new Scenes.Root { Name = "GameMain", Components = new[] { typeof(GameMainScript), typeof(MissionClearManagerScript), typeof(StarConditionScript), typeof(ObjectPool) }, Setup = PlaceStage },
+		new Scenes.Root { Name = "EnemyManager", Components = new[] { typeof(EnemyManagerScript) } },
+		new Scenes.Root { Name = "Player", Tag = "Player", Components = new[] { typeof(FighterScript), typeof(RobotScript), typeof(PlayerScript), typeof(BoxCollider) } },
+		new Scenes.Root { Name = "MainCamera", Components = new[] { typeof(MainCamera) } },
+		new Scenes.Root { Name = "AfterBurnerPos", Tag = "AfterBurnerPos", Components = new System.Type[0] },
+		new Scenes.Root { Name = "RadarCamera", Tag = "RadarCamera", Components = new[] { typeof(Camera), typeof(RadarCameraScript) } },
+		new Scenes.Root { Name = "UICanvas", Components = new[] { typeof(UiButtonScript), typeof(UiElapsedTimeScript), typeof(UiKillsCountScript), typeof(UiScoreScript) } },
+		new Scenes.Root { Name = "BtnFire", Components = new[] { typeof(UiFireButtonScript) } },
+		new Scenes.Root { Name = "OverlayCanvas", Tag = "OverlayCanvas", Components = new System.Type[0], Setup = go =>
+		{
+			Panel(go, "PnlPause", typeof(UiPauseScript));
+			Panel(go, "GameOverPanel", typeof(UiGameOverScript));
+			Panel(go, "PnlResult", typeof(Image), typeof(UiResultScript));
+			WireScene("Battle", new Dictionary<string, string> { ["GameOverPanel"] = "GameOverPanel", ["UiPauseObj"] = "PnlPause" });
+		} },
+	};
+
+	/// <summary>The stage prefab of the selected mission, placed under StageRoot as the stage bundle's copy would be.</summary>
+	static void PlaceStage(GameObject go)
+	{
+		// Started on its own, the scene plays the default mission, with the airframe the tutorial's battles set
+		// when the player has none yet.
+		if (SaveDataManager.SelectedMissionId == -1) SaveDataManager.SelectedMissionId = DefaultMissionId;
+		if (UserAccessor.GetMainUserFormation().GetCoreParts() == null) SaveDataManager.SetTutorialSettings();
+		int id = SaveDataManager.SelectedMissionId;
+		GameObject stage = new GameObject("Stage" + id) { tag = "Stage" };
+		stage.transform.SetParent(go.GetComponent<GameMainScript>().StageRoot.transform, false);
+		new GameObject("PlayerStartPos").transform.SetParent(stage.transform, false);
+		GameObject enemies = new GameObject("Enemies");
+		enemies.transform.SetParent(stage.transform, false);
+		(Defined.E_CLEAR_ID flag, bool hidden)[] list;
+		Enemies.TryGetValue(id, out list);
+		for (int i = 0; list != null && i < list.Length; i++)
+		{
+			GameObject enemy = new GameObject("Enemy" + (i + 1));
+			enemy.transform.SetParent(enemies.transform, false);
+			enemy.transform.localPosition = new Vector3(i * 10f, 0f, 100f);
+			GameObject icon = new GameObject("RadarIcon");
+			icon.AddComponent<SpriteRenderer>();
+			icon.transform.SetParent(enemy.transform, false);
+			EnemyScript script = enemy.AddComponent<EnemyScript>();
+			script.ID = i + 1;
+			script.TargetFlg = list[i].flag;
+			enemy.SetActive(!list[i].hidden);
+		}
+		GameObject events = new GameObject("EventManager");
+		events.SetActive(false);
+		events.transform.SetParent(stage.transform, false);
+		EventManagerScript manager = events.AddComponent<EventManagerScript>();
+		manager.eventJson = (TextAsset)AssetManager.instance.GetAssetFromBundle("stage", "Stage" + id + ".json");
+		events.SetActive(true);
+	}
+
+	static readonly List<GameObject> panels = new List<GameObject>();
+
+	/// <summary>A panel that the scene holds hidden until the game shows it.</summary>
+	internal static GameObject Panel(GameObject parent, string name, params System.Type[] components)
+	{
+		// Like the other scene content it answers for its children and parts, as a placeholder does.
+		GameObject panel = Engine.Placeholder(name, false, parent.transform, components[0]);
+		panel.SetActive(false);
+		foreach (System.Type type in components.Skip(1)) Engine.FillPlaceholders(panel.AddComponent(type));
+		panels.Add(panel);
+		return panel;
+	}
+
+	//! How many each row of the scene's digits, stars and texts holds; digit sprites are 0 to 9
+	static readonly Dictionary<string, int> RowLengths = new Dictionary<string, int> { ["Images"] = 8, ["TimeH"] = 2, ["TimeMin"] = 2, ["TimeS"] = 2, ["Speed"] = 3,
+		["ExpGauges"] = 7, ["Wingman1ExpGauges"] = 7, ["Wingman2ExpGauges"] = 7, ["LvSprites"] = 3 };
+
+	static System.Array Row(System.Type type, string field, Transform parent)
+	{
+		int length = type == typeof(Sprite) ? 10 : RowLengths.TryGetValue(field, out int n) ? n : field.EndsWith("Texts") || field.StartsWith("Star") ? 3 : 4;
+		System.Array row = System.Array.CreateInstance(type, length);
+		for (int i = 0; i < length; i++)
+			row.SetValue(type == typeof(Sprite) ? new Sprite { name = i.ToString() } : type == typeof(GameObject) ? (object)Engine.Placeholder(field + i, false, parent)
+				: Engine.Placeholder(field + i, false, parent, type).GetComponent(type), i);
+		return row;
+	}
+
+	/// <summary>Points every field that names one of the scene's single instances (or, for a GameObject field, one of its
+	/// root objects by name) at it, as the inspector does, and puts away the placeholders that stood there.</summary>
+	internal static void WireScene(string ns, Dictionary<string, string> objectFields)
+	{
+		List<GameObject> roots = Engine.LiveObjects().Where(g => !g.isPlaceholder || panels.Contains(g)).ToList();
+		List<Component> singles = roots.SelectMany(g => g.GetComponents<Component>()).Where(c => c is MonoBehaviour && c.GetType().Namespace == ns).ToList();
+		for (int round = 0; round < 2; round++)
+			foreach (Component c in Engine.LiveObjects().Where(g => g.isPlaceholder).SelectMany(g => g.GetComponents<Component>()).Where(c => c.GetType().Assembly == typeof(GameMainScript).Assembly).ToList())
+				Engine.FillPlaceholders(c);
+		foreach (Component c in Engine.LiveObjects().SelectMany(g => g.GetComponents<Component>()).Where(c => c.GetType().Namespace == ns).ToList())
+			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+				if (f.FieldType.IsArray && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()) && f.GetValue(c) is System.Array a && a.Length == 0)
+					f.SetValue(c, Row(f.FieldType.GetElementType(), f.Name, c.transform));
+		foreach (GameObject g in Engine.LiveObjects().ToList())
+			foreach (Component c in g.GetComponents<Component>())
+				foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+				{
+					if (!(f.GetValue(c) is Object value) || !value) continue;
+					GameObject held = value as GameObject ?? (value as Component)?.gameObject;
+					if (held == null || !held.isPlaceholder) continue;
+					Object real = typeof(Component).IsAssignableFrom(f.FieldType) ? singles.FirstOrDefault(s => f.FieldType.IsInstanceOfType(s))
+						: f.FieldType == typeof(GameObject) && objectFields.TryGetValue(f.Name, out string root) ? roots.First(r => r.name == root) : null;
+					if (real == null) continue;
+					f.SetValue(c, real);
+					held.SetActive(false);
+				}
+		// Copies of the single instances made for fields out of the wiring's reach stay asleep too.
+		HashSet<System.Type> types = new HashSet<System.Type>(singles.Select(s => s.GetType()));
+		foreach (GameObject g in Engine.LiveObjects().Where(g => g.isPlaceholder && !panels.Contains(g) && g.GetComponents<Component>().Any(c => types.Contains(c.GetType()))).ToList())
+			g.SetActive(false);
+	}
+}
+
+/// <summary>
+/// What the Result scene file holds: the result manager with its request component, the animation, reward and
+/// experience panels, the failed popup and the day's mission manager, wired as the inspector wires them.
+/// </summary>
+public static class ResultScene
+{
+	public static readonly Scenes.Root[] Roots =
+	{
+		new Scenes.Root { Name = "DailyMissionManager", Tag = "DailyMissionManager", Components = new[] { typeof(DailyMission.DailyMissionManager) } },
+		new Scenes.Root { Name = "ResultManager", Components = new[] { typeof(Result.ResultManager), typeof(JsonResponse) } },
+		new Scenes.Root { Name = "Panels", Components = new System.Type[0], Setup = Wire },
+	};
+
+	static void Wire(GameObject go)
+	{
+		BattleScene.Panel(go, "RewardPanel", typeof(Result.RewardPanel));
+		BattleScene.Panel(go, "ExpPanel", typeof(Result.ExpPanel));
+		BattleScene.Panel(go, "FaildPopup", typeof(Result.FaildPopup));
+		BattleScene.Panel(go, "LvUpPanelManager", typeof(Result.LvUpPanelManager));
+		BattleScene.Panel(go, "RoboDetailPopup", typeof(Result.RoboDetailPopup));
+		BattleScene.WireScene("Result", new Dictionary<string, string> { ["RewardPanel"] = "RewardPanel", ["ExpPanel"] = "ExpPanel", ["FailtPoupuObj"] = "FaildPopup" });
+		foreach (Result.StarReward star in Engine.LiveObjects().SelectMany(g => g.GetComponents<Result.StarReward>())) star.StarID = star.name.StartsWith("StarRewards") ? int.Parse(star.name.Substring(11)) : 3;
+	}
+}
