@@ -31,6 +31,17 @@ public abstract class GameWorld : World
 		Engine.RunUntilIdle();
 	}
 
+	/// <summary>A registered player who comes back: the title, asset loading and login, then the scene.</summary>
+	protected void ReturningPlayer(string scene = null, string name = "テスト")
+	{
+		Load("Title");
+		JsonResponse json = GameObject.Find("TitleManager").GetComponent<JsonResponse>();
+		json.MasterGet(() => json.MemberRegistration(name, () => { }));
+		Engine.RunUntilIdle();
+		Press("TapTitle");
+		if (scene != null) Load(scene);
+	}
+
 	protected static string Text(string name) { return Player.Texts().LastOrDefault(t => t.name == name)?.text; }
 
 	protected static string ActiveScene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }

@@ -8,17 +8,6 @@ using Xunit;
 /// in the main formation and spares 8 (2001) and 9 (3001).</summary>
 public class HangarTests : GameWorld
 {
-	/// <summary>A registered player who comes back: the title, asset loading and login, then the scene.</summary>
-	void ReturningPlayer(string scene)
-	{
-		Load("Title");
-		JsonResponse json = GameObject.Find("TitleManager").GetComponent<JsonResponse>();
-		json.MasterGet(() => json.MemberRegistration("ハンガー", () => { }));
-		Engine.RunUntilIdle();
-		Press("TapTitle");
-		Load(scene);
-	}
-
 	static UserPartsHash Part(long id) { return SaveDataManager.UserPartsList.Find(p => p.id == id); }
 
 	static string[] Icons(string manager)
@@ -49,7 +38,7 @@ public class HangarTests : GameWorld
 	[Fact]
 	public void HangarShowsATabsPartsEquipsATappedPartAndLocksIt()
 	{
-		ReturningPlayer("Hangar");
+		ReturningPlayer("Hangar", "ハンガー");
 		Assert.Equal("9 / 100", Text("PartsLimitText"));
 		Assert.Equal(new[] { "1" }, Icons("HangarManager"));
 
@@ -73,7 +62,7 @@ public class HangarTests : GameWorld
 	[Fact]
 	public void TheSerifCsvGivesTheIdleLinesAndAShortFormationTheLine27()
 	{
-		ReturningPlayer("Hangar");
+		ReturningPlayer("Hangar", "ハンガー");
 		HangarManager hangar = GameObject.Find("HangarManager").GetComponent<HangarManager>();
 		// Left alone, she speaks within five seconds.
 		for (float t = 0; t < 5.5f && !hangar.SerifWindow.activeSelf; t += Time.deltaTime)
@@ -92,7 +81,7 @@ public class HangarTests : GameWorld
 	[Fact]
 	public void SortAndFilterAreSavedAndRebuildTheList()
 	{
-		ReturningPlayer("HangarSellParts");
+		ReturningPlayer("HangarSellParts", "ハンガー");
 		Assert.Equal("全パーツ / Rank", Text("SortText"));
 		// Equal ranks keep the newest part first.
 		Assert.Equal(new[] { "1", "8", "2", "9", "3", "4", "5", "6", "7" }, Icons("HangarSellPartsManager"));
@@ -112,7 +101,7 @@ public class HangarTests : GameWorld
 	[Fact]
 	public void StrengthenCombinesTheMaterialAndTheBuildupShowsTheLevelUp()
 	{
-		ReturningPlayer("Hangar");
+		ReturningPlayer("Hangar", "ハンガー");
 		Press("TapChoiceMenu:2");
 		Press("TapBtnStrengthen");
 		Assert.Equal("HangarStrengthen", ActiveScene);
@@ -140,7 +129,7 @@ public class HangarTests : GameWorld
 	[Fact]
 	public void TheDetailPopupShowsAPartAndLocksIt_ALockedOrEquippedPartIsNoMaterial()
 	{
-		ReturningPlayer("Hangar");
+		ReturningPlayer("Hangar", "ハンガー");
 		Press("TapChoiceMenu:3");
 		PartsDetailPopup detail = LongPress("HangarManager", "9");
 		Assert.Equal("ノーマルレフトアーム", Text("NameText"));
@@ -166,7 +155,7 @@ public class HangarTests : GameWorld
 	[Fact]
 	public void EvolveTurnsAMaxLevelPartIntoTheNextRankAndShowsTheEvolution()
 	{
-		ReturningPlayer("Hangar");
+		ReturningPlayer("Hangar", "ハンガー");
 		// Three clears of mission 201 by both right arms bring them to Lv.5, the rank's maximum.
 		JsonResponse json = GameObject.Find("HangarManager").GetComponent<JsonResponse>();
 		for (int i = 0; i < 3; i++)
@@ -203,7 +192,7 @@ public class HangarTests : GameWorld
 	[Fact]
 	public void EvolveWithoutAMaterialIsRefused()
 	{
-		ReturningPlayer("Hangar");
+		ReturningPlayer("Hangar", "ハンガー");
 		Press("TapChoiceMenu:4");
 		Press("TapBtnEvo");
 		HangarEvoManager evo = GameObject.Find("HangarEvoManager").GetComponent<HangarEvoManager>();
@@ -218,7 +207,7 @@ public class HangarTests : GameWorld
 	[Fact]
 	public void SellChoosesPartsShowsTheMetalAndSellsThem()
 	{
-		ReturningPlayer("HangarSellParts");
+		ReturningPlayer("HangarSellParts", "ハンガー");
 		Press("8.TapPartsIcon");
 		Press("9.TapPartsIcon");
 		Press("TapBtnSell:SellPartsListPopup");
@@ -236,7 +225,7 @@ public class HangarTests : GameWorld
 	[Fact]
 	public void SellRefusesLockedAndEquippedPartsAndTheHangarShowsWhy()
 	{
-		ReturningPlayer("Hangar");
+		ReturningPlayer("Hangar", "ハンガー");
 		Press("TapChoiceMenu:2");
 		Press("TapBtnSell");
 		Assert.NotNull(GameObject.Find("NotforSellEquipmentPopup(Clone)"));
@@ -256,7 +245,7 @@ public class HangarTests : GameWorld
 	[Fact]
 	public void ASecondCoreTakesAPartOfTheMainFormationThroughTheEquipmentPopupAndBecomesMain()
 	{
-		ReturningPlayer("Hangar");
+		ReturningPlayer("Hangar", "ハンガー");
 		JsonResponse json = GameObject.Find("HangarManager").GetComponent<JsonResponse>();
 		Send(cb => json.PresentGet(new[] { SaveDataManager.UserPresentList.Find(p => p.type == 3 && p.objectId == 1005).id }, cb));
 		long core = SaveDataManager.UserPartsList.Find(p => p.partsId == 1005).id;
@@ -280,7 +269,7 @@ public class HangarTests : GameWorld
 	[Fact]
 	public void TheMoveAlertSavesWhereItLeftAndLoadsItsScene()
 	{
-		ReturningPlayer("Hangar");
+		ReturningPlayer("Hangar", "ハンガー");
 		GameObject alert = new GameObject("Organization");
 		GameObject window = new GameObject("PopupWindow");
 		window.transform.SetParent(alert.transform, false);
@@ -299,7 +288,7 @@ public class HangarTests : GameWorld
 	[Fact]
 	public void WarshipLevelUpBuysTenSlotsWhileRareMetalLasts()
 	{
-		ReturningPlayer("Hangar");
+		ReturningPlayer("Hangar", "ハンガー");
 		Assert.Equal("100", Text("LimitText"));
 		Press("TapWarShipLvUp");
 		Assert.Equal(10, SaveDataManager.UserGame.adjustPartsNum);

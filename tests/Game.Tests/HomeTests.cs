@@ -10,17 +10,6 @@ using Xunit;
 /// returning player runs them.</summary>
 public class HomeTests : GameWorld
 {
-	/// <summary>A registered player who comes back: the title, asset loading and login, then the scene.</summary>
-	void ReturningPlayer(string scene)
-	{
-		Load("Title");
-		JsonResponse json = GameObject.Find("TitleManager").GetComponent<JsonResponse>();
-		json.MasterGet(() => json.MemberRegistration("ホーム", () => { }));
-		Engine.RunUntilIdle();
-		Press("TapTitle");
-		Load(scene);
-	}
-
 	static T One<T>() where T : Component { return (T)UnityEngine.Object.FindObjectOfType(typeof(T)); }
 
 	static HomeManager Home { get { return One<HomeManager>(); } }
@@ -35,7 +24,7 @@ public class HomeTests : GameWorld
 	[Fact]
 	public void HomeShowsThePlayerTheMainMachineAndTheCharacterWithHerLines()
 	{
-		ReturningPlayer("Home");
+		ReturningPlayer("Home", "ホーム");
 		Assert.Equal("ホーム", Text("UserNameText"));
 		Assert.Equal("3,000", Text("MetalText"));
 		Assert.Equal("ノーマル / アイリ", Text("UnitNameText"));
@@ -69,7 +58,7 @@ public class HomeTests : GameWorld
 	[Fact]
 	public void MachineTransformsOnATapAndTurnsWithADragAndTheColourWindowOpensAndCloses()
 	{
-		ReturningPlayer("Home");
+		ReturningPlayer("Home", "ホーム");
 		HomeAirFrame machine = Home.AirFrame.GetComponent<HomeAirFrame>();
 		ObservationCamera.isAutoRotate = false;
 		Tap("Tap");
@@ -99,7 +88,7 @@ public class HomeTests : GameWorld
 	[Fact]
 	public void MissionButtonAndEveryMenuButtonReachTheirScenes()
 	{
-		ReturningPlayer("Home");
+		ReturningPlayer("Home", "ホーム");
 		// The welcome present waits in the box and no news has been read yet.
 		BtnMenu menu = One<BtnMenu>();
 		Assert.True(menu.BadgePresentBox.activeSelf);
@@ -131,7 +120,7 @@ public class HomeTests : GameWorld
 	[Fact]
 	public void NameChangeRefusesNgWordsKeepsTheNameWhenEmptyAndSavesANewOne()
 	{
-		ReturningPlayer("Home");
+		ReturningPlayer("Home", "ホーム");
 		Tap("TapUserName");
 		BtnNameChange popup = One<BtnNameChange>();
 		Assert.Equal("ホーム", popup.NameIF.text);
@@ -159,7 +148,7 @@ public class HomeTests : GameWorld
 	[Fact]
 	public void BannersAdvanceByThemselvesTimeAfterTimeAndATapOpensTheBannersTarget()
 	{
-		ReturningPlayer("Home");
+		ReturningPlayer("Home", "ホーム");
 		RectTransform content = (RectTransform)GameObject.Find("BannerList").transform.GetChild(0);
 		FixedScrollRect carousel = GameObject.Find("BannerList").GetComponent<FixedScrollRect>();
 		var banners = SaveDataManager.MasterData.MasterBannerList;
@@ -187,7 +176,7 @@ public class HomeTests : GameWorld
 	[Fact]
 	public void StatusBarShowsClockAndBatteryAndEnergyRecoversByTheMastersTime()
 	{
-		ReturningPlayer("Home");
+		ReturningPlayer("Home", "ホーム");
 		Assert.Equal(System.DateTime.Now.ToString("HH:mm"), Text("TimeText"));
 		Assert.Equal("100%", Text("BatteryText"));
 		Assert.Equal("50/50", Text("staminatext"));
@@ -212,7 +201,7 @@ public class HomeTests : GameWorld
 	[Fact]
 	public void DebugWindowTogglesItsFlagsAndOpensSortieAndBattle()
 	{
-		ReturningPlayer("Home");
+		ReturningPlayer("Home", "ホーム");
 		DebugWindow window = One<DebugWindow>();
 		Tap("SetIsReleasedAllStages:true");
 		Tap("SetUseDeathblow:true");
@@ -244,7 +233,7 @@ public class HomeTests : GameWorld
 	[Fact]
 	public void NewsListFiltersByTabAndReadStateAndOpeningAnItemMarksItRead()
 	{
-		ReturningPlayer("NewsList");
+		ReturningPlayer("NewsList", "ホーム");
 		NewsListManager news = One<NewsListManager>();
 		string[] Listed() { return news.content.Cast<Transform>().Where(t => t.gameObject.activeInHierarchy).Select(t => t.name + ":" + t.Find("NewsTitle").GetComponent<Text>().text).ToArray(); }
 		// Higher priority first.

@@ -7,40 +7,16 @@ using Xunit;
 /// <summary>The lab (gacha), the tutorial gacha and the metal shop, as the player runs them against the server stand-in.</summary>
 public class LabTests : GameWorld
 {
-	/// <summary>The game's static state as a new process has it, for this test and the next.</summary>
-	static void NewProcess()
-	{
-		SaveDataManager.UserPartsList.Clear();
-		SaveDataManager.UserGachaList.Clear();
-		LabManager.GetGachaPartsList.Clear();
-		LabManager.NowGachaNo = 1;
-		TutorialGachaManager.isResultDisp = true;
-		StandardPurchasingModule.TestPaid = false;
-	}
-
-	public LabTests() { NewProcess(); }
-
-	/// <summary>A registered player who comes back: the title, asset loading and login, then the scene.</summary>
-	void ReturningPlayer(string scene)
-	{
-		Load("Title");
-		JsonResponse json = GameObject.Find("TitleManager").GetComponent<JsonResponse>();
-		json.MasterGet(() => json.MemberRegistration("ラボ", () => { }));
-		Engine.RunUntilIdle();
-		Press("TapTitle");
-		Load(scene);
-	}
-
 	public override void Dispose()
 	{
-		NewProcess();
+		StandardPurchasingModule.TestPaid = false;
 		base.Dispose();
 	}
 
 	[Fact]
 	public void LabShowsTheMastersGachaItsRatesAndDrawsToTheResult()
 	{
-		ReturningPlayer("Lab");
+		ReturningPlayer("Lab", "ラボ");
 		Assert.Equal(new[] { "5", "50", "11回開発", "3,000", "100" }, new[] { "OncepriceText", "ManypriceText", "ManyBtnNumText", "MetalText", "RareMetalText" }.Select(Text));
 
 		Press("TapOpenWindow:GachaRatePopup");
@@ -91,7 +67,7 @@ public class LabTests : GameWorld
 	[Fact]
 	public void LabRefusesADrawItCannotPayOrStore()
 	{
-		ReturningPlayer("Lab");
+		ReturningPlayer("Lab", "ラボ");
 
 		// Short of the price: its popup, no request, the confirmation closed.
 		SaveDataManager.UserGame.freeRareMetal = 40;
@@ -166,7 +142,7 @@ public class LabTests : GameWorld
 	[Fact]
 	public void MetalShopListsTheBankAndCreditsRareMetalOnlyForAPaidPurchase()
 	{
-		ReturningPlayer("MetalShop");
+		ReturningPlayer("MetalShop", "ラボ");
 		var manager = GameObject.Find("MetalShopManager").GetComponent<MetalShop.MetalShopManager>();
 		Assert.Equal("100", manager.RareMetalText.text);
 		Assert.Contains(Player.Texts(), t => t.name == "OtokuText" && t.text == "80個(無償)お得！");
@@ -189,7 +165,7 @@ public class LabTests : GameWorld
 	[Fact]
 	public void MetalShopsOtherButtonsOpenAndCloseTheirPanels()
 	{
-		ReturningPlayer("MetalShop");
+		ReturningPlayer("MetalShop", "ラボ");
 		var manager = GameObject.Find("MetalShopManager").GetComponent<MetalShop.MetalShopManager>();
 		Assert.False(manager.TutorialMenuObj.activeSelf);
 		foreach (string open in new[] { "OnClickShikin", "OnClickGuideline", "OnClickShoutori" })

@@ -9,22 +9,6 @@ using Xunit;
 /// <summary>The area map and its missions, the formation and the sortie, for a returning player.</summary>
 public class MissionTests : GameWorld
 {
-	/// <summary>A registered player who has logged in through the title (asset loading, login).</summary>
-	void ReturningPlayer()
-	{
-		// The game's lists outlive a test in this process: start them as a fresh start of the app would.
-		SaveDataManager.UserMissionList.Clear();
-		SaveDataManager.FriendFormation.Clear();
-		OrganizationManager.OrganizationFormationID = new OrganizationManager.OrganizationID[OrganizationManager.ORGANIZATION_NUM];
-		Load("Title");
-		JsonResponse json = GameObject.Find("TitleManager").GetComponent<JsonResponse>();
-		json.MasterGet(() => { });
-		Engine.RunUntilIdle();
-		json.MemberRegistration("テスト", () => { });
-		Engine.RunUntilIdle();
-		Press("TapTitle");
-	}
-
 	/// <summary>A request through the game's own JsonResponse (the loader's, which lives on), run until it is answered.</summary>
 	static void Send(System.Action<JsonResponse, JsonResponse.CallbackFunc> request)
 	{

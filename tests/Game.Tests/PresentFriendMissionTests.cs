@@ -6,41 +6,6 @@ using Xunit;
 /// <summary>Present box, friends and record, daily missions: each from its scene, as a returning player.</summary>
 public class PresentFriendMissionTests : GameWorld
 {
-	/// <summary>A returning player, as a fresh start of the app has one: registered by the game's own request,
-	/// then through the title, the asset loading and the login, and on to the scene.</summary>
-	void Returning(string scene)
-	{
-		Fresh();
-		Load("Title");
-		JsonResponse json = GameObject.Find("TitleManager").GetComponent<JsonResponse>();
-		json.MasterGet(() => json.MemberRegistration("テスト", () => { }));
-		Engine.RunUntilIdle();
-		Press("TapTitle");
-		Assert.Contains("AssetLoading", SceneChanges);
-		Load(scene);
-	}
-
-	/// <summary>The player's lists as a fresh start of the app has them, before and after each test.</summary>
-	static void Fresh()
-	{
-		SaveDataManager.UserGame = new UserGameHash();
-		SaveDataManager.UserPresentList = new List<UserPresentHash>();
-		SaveDataManager.UserPartsList = new List<UserPartsHash>();
-		SaveDataManager.UserPartsSettingMain = new UserPartsSettingHash();
-		SaveDataManager.UserMissionList = new List<UserMissionHash>();
-		SaveDataManager.UserItemList = new List<UserItemHash>();
-		SaveDataManager.UserGachaList = new List<UserGachaHash>();
-		SaveDataManager.UserFriendList = new List<UserFriendHash>();
-		SaveDataManager.FriendFormation = new List<UserPartsSettingHash>();
-		SaveDataManager.SearchFriend = new UserPartsSettingHash();
-	}
-
-	public override void Dispose()
-	{
-		Fresh();
-		base.Dispose();
-	}
-
 	/// <summary>The popups of that name open on the Canvas.</summary>
 	static GameObject[] Popups(string name) { return GameObject.Find("Canvas").transform.Cast<Transform>().Where(t => t.name == name).Select(t => t.gameObject).ToArray(); }
 
@@ -53,7 +18,7 @@ public class PresentFriendMissionTests : GameWorld
 	[Fact]
 	public void PresentBoxListsTheGiftsAndReceivingAllCreditsEachTypeThenLogsThem()
 	{
-		Returning("PresentBox");
+		ReturningPlayer("PresentBox");
 		UserGameHash before = SaveDataManager.UserGame;
 		int parts = SaveDataManager.UserPartsList.Count;
 		Assert.Equal(new[] { "レアメタル　50個", "メタル　1000個", "レアメタル　10個", "ストライクコア　1個", "ENドリンク　1個", "メタル　100個" }.OrderBy(s => s), Rows("PresentItemName").OrderBy(s => s));
@@ -85,7 +50,7 @@ public class PresentFriendMissionTests : GameWorld
 	[Fact]
 	public void ReceivingOnePresentCreditsItRemovesItsRowAndKeepsTheRest()
 	{
-		Returning("PresentBox");
+		ReturningPlayer("PresentBox");
 		UserPresentHash item = SaveDataManager.UserPresentList.Single(p => p.type == 5);
 		GameObject row = GameObject.Find(item.id.ToString());
 
@@ -103,7 +68,7 @@ public class PresentFriendMissionTests : GameWorld
 	[Fact]
 	public void PartsGiftsNeedFreeSlotsOtherwiseTheLimitPopupOpensAndNothingIsSent()
 	{
-		Returning("PresentBox");
+		ReturningPlayer("PresentBox");
 		SaveDataManager.UserGame.basePartsNum = SaveDataManager.UserPartsList.Count;
 		UserPresentHash part = SaveDataManager.UserPresentList.Single(p => p.type == 3);
 
@@ -126,7 +91,7 @@ public class PresentFriendMissionTests : GameWorld
 	[Fact]
 	public void FriendListSearchFollowDetailAndRemove()
 	{
-		Returning("FriendAndRecord");
+		ReturningPlayer("FriendAndRecord");
 		Assert.Equal(SaveDataManager.UserGame.friendCode, Text("UserIdText"));
 		Assert.Equal("0", Text("FollowNumText"));
 		Assert.Equal(new[] { "テスト" }, Rows("UserName"));
@@ -163,7 +128,7 @@ public class PresentFriendMissionTests : GameWorld
 	[Fact]
 	public void SearchingOwnCodeNobodyOrAFollowedFriendShowsItsPopup()
 	{
-		Returning("FriendAndRecord");
+		ReturningPlayer("FriendAndRecord");
 		Press("TapBtnSearch");
 		Press("FriendCode=" + SaveDataManager.UserGame.friendCode);
 		Press("TapBtnFriendSearch");
@@ -196,7 +161,7 @@ public class PresentFriendMissionTests : GameWorld
 	[Fact]
 	public void DailyMissionsReceiveTheClearedOnesAndBattleWinsClearTheirs()
 	{
-		Returning("DailyMission");
+		ReturningPlayer("DailyMission");
 		Assert.Equal(new[] { "ログインする", "バトルに1回勝利する" }, Missions());
 		int metal = SaveDataManager.UserGame.normalMetal;
 
@@ -220,7 +185,7 @@ public class PresentFriendMissionTests : GameWorld
 	[Fact]
 	public void ANewDayResetsTheReceivedMissionsAndWinsAndTheDaysClaimsThenStay()
 	{
-		Returning("Title");
+		ReturningPlayer("Title");
 		SaveDataManager.USD.DailyMissionLastModifiedTime = SaveDataManager.GetNowTime() - 86400;
 		SaveDataManager.USD.DailyMissionBattleClearCount = 1;
 		SaveDataManager.USD.ClearedDailyMissionIds.AddRange(Enumerable.Range(1, 14).Select(i => (long)i));

@@ -8,15 +8,8 @@ public class TitleTests : GameWorld
 {
 	string MasterFile { get { return Path.Combine(DataPath, "MasterData.xml"); } }
 
-	public TitleTests()
-	{
-		// A fresh install: no player's parts in memory from an earlier test.
-		SaveDataManager.UserPartsList.Clear();
-	}
-
 	public override void Dispose()
 	{
-		SaveDataManager.AccessURLFolder = "app/";
 		Environment.SetEnvironmentVariable("GAME_APP_VERSION", null);
 		base.Dispose();
 	}
