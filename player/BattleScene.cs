@@ -17,11 +17,11 @@ public static class BattleScene
 	//! The mission a scene started on its own plays; the area map and the sortie set SelectedMissionId otherwise
 	public const int DefaultMissionId = 201;
 
-	//! Each stage's enemies: id and clear flag; the ones listed in Appear start hidden until an event shows them
+	//! Each stage's enemies in id order (from 1): clear flag, and whether it starts hidden until an event shows it
 	static readonly Dictionary<int, (Defined.E_CLEAR_ID flag, bool hidden)[]> Enemies = new Dictionary<int, (Defined.E_CLEAR_ID, bool)[]>
 	{
 		[102] = Enumerable.Range(0, 10).Select(i => (Defined.E_CLEAR_ID.NOTHING, i >= 5)).ToArray(),
-		[103] = new[] { (Defined.E_CLEAR_ID.NOTHING, false), (Defined.E_CLEAR_ID.NOTHING, false), (Defined.E_CLEAR_ID.BOSS, true) },
+		[103] = new[] { (Defined.E_CLEAR_ID.NOTHING, false), (Defined.E_CLEAR_ID.NOTHING, false), (Defined.E_CLEAR_ID.CLEAR, true) },
 		[201] = Enumerable.Range(0, 4).Select(i => (Defined.E_CLEAR_ID.NOTHING, false)).ToArray(),
 	};
 

@@ -138,7 +138,7 @@ public class BattleTests : GameWorld
 	[Fact]
 	public void TransformSwapsFighterAndRobotAndAutoModeToggles()
 	{
-		Sortie(201);
+		Sortie(102);
 		Assert.True(PlayerScript.Instance.FighterScript.enabled);
 		Press("Transform");
 		Assert.Same(PlayerScript.Instance.RobotScript, PlayerScript.Instance.CurrentMode);
@@ -160,5 +160,19 @@ public class BattleTests : GameWorld
 		Assert.Equal(GameResult.SUCCESS, GameData.GameResult);
 		Engine.RunUntilIdle();
 		Assert.Contains("Result", SceneChanges);
+	}
+
+	[Fact]
+	public void TheTargetMissionClearsOnlyWhenItsTargetFalls()
+	{
+		Sortie(103);
+		foreach (GameObject enemy in EnemyManagerScript.Instance.GetActiveEnemies()) Hit(enemy.GetComponent<EnemyScript>());
+		Engine.RunFrames(60);
+		GameObject result = GameMainScript.Instance.UiResultScript.gameObject;
+		Assert.False(result.activeSelf);
+		GameObject target = EnemyManagerScript.Instance.GetEnemy(3);
+		Assert.True(target.activeSelf);
+		Hit(target.GetComponent<EnemyScript>());
+		Assert.True(result.activeSelf);
 	}
 }
