@@ -14,9 +14,6 @@ using UnityEngine.UI;
 /// </summary>
 public static class BattleScene
 {
-	//! The mission a scene started on its own plays; the area map and the sortie set SelectedMissionId otherwise
-	public const int DefaultMissionId = 201;
-
 	//! Each stage's enemies in id order (from 1): clear flag, and whether it starts hidden until an event shows it
 	static readonly Dictionary<int, (Defined.E_CLEAR_ID flag, bool hidden)[]> Enemies = new Dictionary<int, (Defined.E_CLEAR_ID, bool)[]>
 	{
@@ -34,7 +31,8 @@ public static class BattleScene
 		new Scenes.Root { Name = "MainCamera", Components = new[] { typeof(MainCamera) } },
 		new Scenes.Root { Name = "AfterBurnerPos", Tag = "AfterBurnerPos", Components = new System.Type[0] },
 		new Scenes.Root { Name = "RadarCamera", Tag = "RadarCamera", Components = new[] { typeof(Camera), typeof(RadarCameraScript) } },
-		new Scenes.Root { Name = "UICanvas", Components = new[] { typeof(UiButtonScript), typeof(UiElapsedTimeScript), typeof(UiKillsCountScript), typeof(UiScoreScript) } },
+		new Scenes.Root { Name = "UICamera", Components = new[] { typeof(Camera) } },
+		new Scenes.Root { Name = "UICanvas", Components = new[] { typeof(Canvas), typeof(UiButtonScript), typeof(UiElapsedTimeScript), typeof(UiKillsCountScript), typeof(UiScoreScript) } },
 		new Scenes.Root { Name = "BtnFire", Components = new[] { typeof(UiFireButtonScript) } },
 		new Scenes.Root { Name = "OverlayCanvas", Tag = "OverlayCanvas", Components = new System.Type[0], Setup = go =>
 		{
@@ -48,10 +46,6 @@ public static class BattleScene
 	/// <summary>The stage prefab of the selected mission, placed under StageRoot as the stage bundle's copy would be.</summary>
 	static void PlaceStage(GameObject go)
 	{
-		// Started on its own, the scene plays the default mission, with the airframe the tutorial's battles set
-		// when the player has none yet.
-		if (SaveDataManager.SelectedMissionId == -1) SaveDataManager.SelectedMissionId = DefaultMissionId;
-		if (UserAccessor.GetMainUserFormation().GetCoreParts() == null) SaveDataManager.SetTutorialSettings();
 		int id = SaveDataManager.SelectedMissionId;
 		GameObject stage = new GameObject("Stage" + id) { tag = "Stage" };
 		stage.transform.SetParent(go.GetComponent<GameMainScript>().StageRoot.transform, false);
@@ -71,6 +65,15 @@ public static class BattleScene
 			EnemyScript script = enemy.AddComponent<EnemyScript>();
 			script.ID = i + 1;
 			script.TargetFlg = list[i].flag;
+			// Its AI as the prefab carries it: it waits until the player comes within range, then chases and shoots at it.
+			Battle.EnemyAI.Steady.SteadyTrackAttack ai = enemy.AddComponent<Battle.EnemyAI.Steady.SteadyTrackAttack>();
+			ai.attack = enemy.AddComponent<AttackMasterScript>();
+			ai.attack.bulletType = BulletType.Linear;
+			ai.attack.linearBulletParam.fireDirection = FireDirection.Player;
+			ai.attack.linearBulletParam.speed = 30f;
+			ai.attack.power = 10f;
+			ai.attack.life = 3;
+			ai.attack.bulletShape = Engine.Placeholder("EnemyBullet", true);
 			enemy.SetActive(!list[i].hidden);
 		}
 		GameObject events = new GameObject("EventManager");
@@ -161,7 +164,9 @@ public static class ResultScene
 		BattleScene.Panel(go, "FaildPopup", typeof(Result.FaildPopup));
 		BattleScene.Panel(go, "LvUpPanelManager", typeof(Result.LvUpPanelManager));
 		BattleScene.Panel(go, "RoboDetailPopup", typeof(Result.RoboDetailPopup));
-		BattleScene.WireScene("Result", new Dictionary<string, string> { ["RewardPanel"] = "RewardPanel", ["ExpPanel"] = "ExpPanel", ["FailtPoupuObj"] = "FaildPopup" });
+		// The ranking user popup, which the scene's button shows and which closes itself: named by its user's index in the friends' formations.
+		BattleScene.Panel(go, "0", typeof(Result.RankingUserPopup), typeof(JsonResponse));
+		BattleScene.WireScene("Result", new Dictionary<string, string> { ["RewardPanel"] = "RewardPanel", ["ExpPanel"] = "ExpPanel", ["FailtPoupuObj"] = "FaildPopup", ["PopupPrefab"] = "0" });
 		foreach (Result.StarReward star in Engine.LiveObjects().SelectMany(g => g.GetComponents<Result.StarReward>())) star.StarID = star.name.StartsWith("StarRewards") ? int.Parse(star.name.Substring(11)) : 3;
 	}
 }

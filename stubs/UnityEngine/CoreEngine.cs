@@ -65,6 +65,8 @@ namespace UnityEngine
 				if (!c.owner || !c.owner.gameObject.activeInHierarchy) { c.done = true; continue; }
 				if (Ready(c)) Step(c);
 			}
+			// One that waits for another resumes in the frame the other finishes, as Unity's does.
+			for (Coroutine w; (w = coroutines.FirstOrDefault(c => !c.done && c.lastStep != frameCount && c.wait is Coroutine o && o.done)) != null; ) Step(w);
 			coroutines.RemoveAll(c => c.done);
 			time += Time.deltaTime;
 			realTime += FrameTime;

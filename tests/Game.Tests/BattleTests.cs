@@ -10,7 +10,6 @@ public class BattleTests : GameWorld
 	/// the mission started on the server and SelectedMissionId set.</summary>
 	void Sortie(int missionId)
 	{
-		SaveDataManager.UserMissionList.Clear();
 		Load("Title");
 		JsonResponse json = GameObject.Find("TitleManager").GetComponent<JsonResponse>();
 		json.MasterGet(() => { });
@@ -74,6 +73,66 @@ public class BattleTests : GameWorld
 		Assert.Equal("テスト", Text("UserNameText"));
 		Press("OnClickReturnToAreaMap");
 		Assert.Equal("AreaMap", ActiveScene);
+	}
+
+	[Fact]
+	public void AnEnemyWithinRangeChasesThePlayerAndItsShotHurts()
+	{
+		Sortie(102);
+		Transform enemy = EnemyManagerScript.Instance.GetEnemy(1).transform;
+		Transform player = PlayerScript.Instance.transform;
+		Vector3 start = enemy.position;
+		Engine.RunFrames(60);
+		// Out of its search range it stays where it is.
+		Assert.True((player.position - enemy.position).magnitude > 50f);
+		Assert.Equal(start, enemy.position);
+		player.position = enemy.position + enemy.forward * 40f;
+		Engine.RunFrames(60 * 4);
+		Assert.True((player.position - enemy.position).magnitude < 40f);
+		// It has fired at the player; the physics engine brings its shot to the player.
+		BulletBase shot = Engine.LiveObjects().SelectMany(g => g.GetComponents<LinearBullet>()).First(b => b.tag == "BattleEnemy");
+		Engine.Call(PlayerScript.Instance, "OnTriggerEnter", shot.GetComponent<Collider>());
+		Assert.True(PlayerScript.Instance.NowHp < PlayerScript.Instance.MaxHp);
+	}
+
+	[Fact]
+	public void TheTutorialDeathblowFiresInRobotModeAndItsBeamDestroysEnemies()
+	{
+		Sortie(102);
+		// The tutorial's event action hands the robot its deathblow; the robot mode shows its button.
+		PlayerScript.Instance.RobotScript.SetTutorialDeathblow();
+		Press("Transform");
+		Assert.True(PlayerScript.Instance.DeathblowBtn.gameObject.activeSelf);
+		Player.Perform("FireDeathblow");
+		Engine.RunFrames(10);
+		// The cut-in's animation reports its end; then the beam comes out in front of the robot and hits the enemies.
+		Press("OnFinishedAnimation");
+		DeathblowAnim beam = Engine.LiveObjects().SelectMany(g => g.GetComponents<DeathblowAnim>()).Single();
+		Assert.False(PlayerScript.Instance.CanInput);
+		foreach (GameObject enemy in EnemyManagerScript.Instance.GetActiveEnemies()) Engine.Call(enemy.GetComponent<EnemyScript>(), "OnTriggerEnter", beam.GetComponent<Collider>());
+		Engine.RunFrames(60);
+		Assert.Equal(5, GameData.KillCnt);
+	}
+
+	[Fact]
+	public void TheRankingUserPopupShowsAFriendAndUnfollowingClosesIt()
+	{
+		Sortie(103);
+		foreach (GameObject enemy in EnemyManagerScript.Instance.GetActiveEnemies()) Hit(enemy.GetComponent<EnemyScript>());
+		Engine.RunFrames(60);
+		Hit(EnemyManagerScript.Instance.GetEnemy(3).GetComponent<EnemyScript>());
+		Engine.RunUntilIdle();
+		Assert.Equal("Result", ActiveScene);
+		GameObject.Find("ResultManager").GetComponent<JsonResponse>().FriendResist(900002, () => { });
+		Engine.RunUntilIdle();
+		Result.RankingUserPopup popup = Engine.LiveObjects().SelectMany(g => g.GetComponents<Result.RankingUserPopup>()).Single();
+		popup.gameObject.SetActive(true);
+		Engine.RunFrames(1);
+		Assert.Equal("900002", popup.UserNameText.text);
+		Assert.Equal(SaveDataManager.FriendFormation[0].GetCoreParts().partsId.ToString(), popup.CoreNameText.text);
+		Press("TapBtnRelease");
+		Assert.False(popup);
+		Assert.Empty(SaveDataManager.FriendFormation);
 	}
 
 	/// <summary>The airframe's HP meets an enemy shot that outweighs it.</summary>
