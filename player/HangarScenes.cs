@@ -17,9 +17,9 @@ public static class HangarScenes
 	{
 		new Scenes.Root { Name = "HangarManager", Components = new[] { typeof(HangarManager), typeof(JsonResponse) }, Setup = go =>
 		{
-			Scenes.Set<HangarManager>(go, "BtnChoiceOn", Children<Button>(go, "BtnChoiceOn", 7));
-			Scenes.Set<HangarManager>(go, "BtnChoiceOff", Children<Button>(go, "BtnChoiceOff", 7));
-			Scenes.Set<HangarManager>(go, "BtnChoiceSetIcon", Children<Image>(go, "BtnChoiceSetIcon", 7));
+			Scenes.Set<HangarManager>(go, "BtnChoiceOn", Scenes.Children<Button>(go, "BtnChoiceOn", 7));
+			Scenes.Set<HangarManager>(go, "BtnChoiceOff", Scenes.Children<Button>(go, "BtnChoiceOff", 7));
+			Scenes.Set<HangarManager>(go, "BtnChoiceSetIcon", Scenes.Children<Image>(go, "BtnChoiceSetIcon", 7));
 			Scenes.Set<HangarManager>(go, "PartsListIconPrefab", PartsIconPrefab());
 			Scenes.Set<HangarManager>(go, "SellPartsPopup", SellPopupPrefab());
 		} },
@@ -38,8 +38,8 @@ public static class HangarScenes
 	{
 		new Scenes.Root { Name = "HangarStrengthenManager", Components = new[] { typeof(HangarStrengthenManager), typeof(JsonResponse) }, Setup = go =>
 		{
-			Scenes.Set<HangarStrengthenManager>(go, "MaterialPartsIcon", Children<RectTransform>(go, "MaterialPartsIcon", HangarStrengthenManager.PartsMaterial_MAX).Select(t => t.gameObject).ToArray());
-			Scenes.Set<HangarStrengthenManager>(go, "RankFrameSprite", Sprites("Frame", 6));
+			Scenes.Set<HangarStrengthenManager>(go, "MaterialPartsIcon", Scenes.Children<RectTransform>(go, "MaterialPartsIcon", HangarStrengthenManager.PartsMaterial_MAX).Select(t => t.gameObject).ToArray());
+			Scenes.Set<HangarStrengthenManager>(go, "RankFrameSprite", Scenes.Sprites("Frame", 6));
 			Scenes.Set<HangarStrengthenManager>(go, "PartsListIconPrefab", PartsIconPrefab());
 		} },
 		SortPopup(),
@@ -63,7 +63,7 @@ public static class HangarScenes
 	// The gauge shows when the build-up animation ends.
 	public static readonly Scenes.Root[] Buildup =
 	{
-		new Scenes.Root { Name = "BuildupManager", Components = new[] { typeof(BuildupManager) }, Setup = go => Scenes.Set<BuildupManager>(go, "PartsParent", Children<RectTransform>(go, "PartsParent", 7).Select(t => t.gameObject).ToArray()) },
+		new Scenes.Root { Name = "BuildupManager", Components = new[] { typeof(BuildupManager) }, Setup = go => Scenes.Set<BuildupManager>(go, "PartsParent", Scenes.Children<RectTransform>(go, "PartsParent", 7).Select(t => t.gameObject).ToArray()) },
 		new Scenes.Root { Name = "BuildupAnimeEnd", Components = new[] { typeof(BuildupAnimeEnd) }, Setup = go =>
 		{
 			GameObject gauge = new GameObject("ExpGauge");
@@ -72,7 +72,7 @@ public static class HangarScenes
 			Engine.FillPlaceholders(gauge.AddComponent<BuildupGauge>());
 			GameObject popup = Engine.Placeholder("BuildupLvupPopup", true);
 			foreach (string field in new[] { "LvText", "HpText", "EnText", "ArmorText", "RollText", "AttackText", "SpeedText" })
-				Scenes.Set<BuildupLvupPopup>(popup, field, Children<Text>(popup, field, 2));
+				Scenes.Set<BuildupLvupPopup>(popup, field, Scenes.Children<Text>(popup, field, 2));
 			Scenes.Set<BuildupGauge>(gauge, "PartsLvUpPopup", popup);
 			Scenes.Set<BuildupGauge>(gauge, "WeaponLvUpPopup", popup);
 			Scenes.Set<BuildupAnimeEnd>(go, "ExpGauge", gauge);
@@ -83,10 +83,10 @@ public static class HangarScenes
 	{
 		new Scenes.Root { Name = "EvolutionManager", Components = new[] { typeof(EvolutionManager) }, Setup = go =>
 		{
-			Scenes.Set<EvolutionManager>(go, "BeforPartsParent", Children<RectTransform>(go, "BeforPartsParent", 7).Select(t => t.gameObject).ToArray());
-			Scenes.Set<EvolutionManager>(go, "AfterPartsParent", Children<RectTransform>(go, "AfterPartsParent", 7).Select(t => t.gameObject).ToArray());
-			Scenes.Set<EvolutionManager>(go, "RankSprite", Sprites("Rank", 5));
-			Scenes.Set<EvolutionManager>(go, "RankEffectSprite", Sprites("RankEffect", 5));
+			Scenes.Set<EvolutionManager>(go, "BeforPartsParent", Scenes.Children<RectTransform>(go, "BeforPartsParent", 7).Select(t => t.gameObject).ToArray());
+			Scenes.Set<EvolutionManager>(go, "AfterPartsParent", Scenes.Children<RectTransform>(go, "AfterPartsParent", 7).Select(t => t.gameObject).ToArray());
+			Scenes.Set<EvolutionManager>(go, "RankSprite", Scenes.Sprites("Rank", 5));
+			Scenes.Set<EvolutionManager>(go, "RankEffectSprite", Scenes.Sprites("RankEffect", 5));
 		} },
 		// Its popups are prefabs, set before the other fields get their placeholders.
 		new Scenes.Root { Name = "EvolutionAnimeEnd", Components = new System.Type[0], Setup = go =>
@@ -110,7 +110,7 @@ public static class HangarScenes
 	static GameObject DetailPopupPrefab()
 	{
 		GameObject detail = Engine.Placeholder("PartsDetailPopup", true);
-		Scenes.Set<PartsDetailPopup>(detail, "RareStar", Children<Image>(detail, "RareStar", 5));
+		Scenes.Set<PartsDetailPopup>(detail, "RareStar", Scenes.Children<Image>(detail, "RareStar", 5));
 		Scenes.Set<PartsDetailPopup>(detail, "SellPartsListPopup", SellPopupPrefab());
 		return detail;
 	}
@@ -128,8 +128,8 @@ public static class HangarScenes
 	static GameObject Icon()
 	{
 		GameObject icon = Engine.Placeholder("PartsIcon", true, null, typeof(Hangar.PartsIcon));
-		Scenes.Set<Hangar.PartsIcon>(icon, "RareStar", Children<Image>(icon, "RareStar", 5));
-		Scenes.Set<Hangar.PartsIcon>(icon, "RankFrameSprite", Sprites("Frame", 6));
+		Scenes.Set<Hangar.PartsIcon>(icon, "RareStar", Scenes.Children<Image>(icon, "RareStar", 5));
+		Scenes.Set<Hangar.PartsIcon>(icon, "RankFrameSprite", Scenes.Sprites("Frame", 6));
 		return icon;
 	}
 
@@ -137,18 +137,8 @@ public static class HangarScenes
 	{
 		return new Scenes.Root { Name = "HangarSortPopup", Components = new[] { typeof(HangarSortPopup) }, Setup = go =>
 		{
-			Scenes.Set<HangarSortPopup>(go, "BtnSort", Children<Button>(go, "BtnSort", 10));
-			Scenes.Set<HangarSortPopup>(go, "BtnFilter", Children<Button>(go, "BtnFilter", 8));
+			Scenes.Set<HangarSortPopup>(go, "BtnSort", Scenes.Children<Button>(go, "BtnSort", 10));
+			Scenes.Set<HangarSortPopup>(go, "BtnFilter", Scenes.Children<Button>(go, "BtnFilter", 8));
 		} };
-	}
-
-	static T[] Children<T>(GameObject parent, string name, int count) where T : Component
-	{
-		return Enumerable.Range(0, count).Select(i => Engine.Placeholder(name + i, parent.isAsset, parent.transform, typeof(T)).GetComponent<T>()).ToArray();
-	}
-
-	static Sprite[] Sprites(string name, int count)
-	{
-		return Enumerable.Range(0, count).Select(i => new Sprite { name = name + i }).ToArray();
 	}
 }

@@ -74,17 +74,17 @@ public static class MissionScenes
 		item.NewIconObj = Own(card, "NewIconObj");
 		item.CompleteStar = Own(card, "CompleteStar");
 		item.SubMissionCompleteSecretIconObj = Own(card, "SubMissionCompleteSecretIconObj");
-		item.PagePrefab = Children<Transform>(card, "Page", 2).Select(t => t.gameObject).ToArray();
-		item.Page1Stars = Children<Image>(card, "Page1Star", 3);
-		item.Stars = Children<Image>(card, "Star", 3);
-		item.EnObjs = Children<Image>(card, "En", 2);
+		item.PagePrefab = Scenes.Children<Transform>(card, "Page", 2).Select(t => t.gameObject).ToArray();
+		item.Page1Stars = Scenes.Children<Image>(card, "Page1Star", 3);
+		item.Stars = Scenes.Children<Image>(card, "Star", 3);
+		item.EnObjs = Scenes.Children<Image>(card, "En", 2);
 		item.NoSprites = Enumerable.Range(0, 10).Select(i => new Sprite { name = "No" + i }).ToArray();
-		item.SubmissionNames = Children<Text>(card, "SubmissionName", 3);
-		item.SubMissionRewardIcons = Children<GiftIcon>(card, "SubMissionRewardIcon", 3);
-		item.SubMissionSecretIconObjs = Children<Transform>(card, "SubMissionSecretIcon", 3).Select(t => t.gameObject).ToArray();
-		item.ClearRewardIcons = Children<GiftIcon>(card, "ClearRewardIcon", 3);
-		item.ClearSecretRewardIcons = Children<Transform>(card, "ClearSecretRewardIcon", 3).Select(t => t.gameObject).ToArray();
-		item.ClearRewardNums = Children<Transform>(card, "ClearRewardNum", 3).Select(t => t.gameObject).ToArray();
+		item.SubmissionNames = Scenes.Children<Text>(card, "SubmissionName", 3);
+		item.SubMissionRewardIcons = Scenes.Children<GiftIcon>(card, "SubMissionRewardIcon", 3);
+		item.SubMissionSecretIconObjs = Scenes.Children<Transform>(card, "SubMissionSecretIcon", 3).Select(t => t.gameObject).ToArray();
+		item.ClearRewardIcons = Scenes.Children<GiftIcon>(card, "ClearRewardIcon", 3);
+		item.ClearSecretRewardIcons = Scenes.Children<Transform>(card, "ClearSecretRewardIcon", 3).Select(t => t.gameObject).ToArray();
+		item.ClearRewardNums = Scenes.Children<Transform>(card, "ClearRewardNum", 3).Select(t => t.gameObject).ToArray();
 		item.ClearRewardNumTexts = item.ClearRewardNums.Select(n => Engine.Placeholder("Text", true, n.transform, typeof(Text)).GetComponent<Text>()).ToArray();
 		Engine.FillPlaceholders(item.SubMissionCompleteIcon);
 		// The EN item popup closes itself (MyPrefab) and asks the server through its own JsonResponse.
@@ -131,11 +131,5 @@ public static class MissionScenes
 	static GameObject Own(GameObject prefab, string name)
 	{
 		return Engine.Placeholder(name, true, prefab.transform);
-	}
-
-	/// <summary>count children of the prefab, named name0, name1..., each with a T.</summary>
-	static T[] Children<T>(GameObject prefab, string name, int count) where T : Component
-	{
-		return Enumerable.Range(0, count).Select(i => (typeof(T) == typeof(Transform) ? Own(prefab, name + i) : Engine.Placeholder(name + i, true, prefab.transform, typeof(T))).GetComponent<T>()).ToArray();
 	}
 }

@@ -338,13 +338,14 @@ public static class Scenes
 				Drop(f.GetValue(c) is Component k ? k.gameObject : f.GetValue(c) as GameObject);
 	}
 
-	/// <summary>count placeholder children of go carrying T, named name1, name2...</summary>
-	static T[] Children<T>(GameObject go, string name, int count) where T : Component
+	/// <summary>count placeholder children of go (parts of a prefab where go is one) carrying T, named name0, name1...</summary>
+	internal static T[] Children<T>(GameObject go, string name, int count) where T : Component
 	{
-		return Enumerable.Range(1, count).Select(i => Engine.Placeholder(name + i, false, go.transform, typeof(T)).GetComponent<T>()).ToArray();
+		return Enumerable.Range(0, count).Select(i => Engine.Placeholder(name + i, go.isAsset, go.transform, typeof(T)).GetComponent<T>()).ToArray();
 	}
 
-	static Sprite[] Sprites(string name, int count)
+	/// <summary>count blank sprites named name1, name2...</summary>
+	internal static Sprite[] Sprites(string name, int count)
 	{
 		return Enumerable.Range(1, count).Select(i => new Sprite { name = name + i }).ToArray();
 	}
