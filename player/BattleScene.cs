@@ -27,7 +27,24 @@ public static class BattleScene
 		new Scenes.Root { Name = "UiCharaMsg", Components = new[] { typeof(UiCharaMsgScript) } },
 		new Scenes.Root { Name = "GameMain", Components = new[] { typeof(GameMainScript), typeof(MissionClearManagerScript), typeof(StarConditionScript), typeof(ObjectPool) }, Setup = PlaceStage },
 		new Scenes.Root { Name = "EnemyManager", Components = new[] { typeof(EnemyManagerScript) } },
-		new Scenes.Root { Name = "Player", Tag = "Player", Components = new[] { typeof(FighterScript), typeof(RobotScript), typeof(PlayerScript), typeof(BoxCollider) } },
+		new Scenes.Root { Name = "Player", Tag = "Player", Components = new[] { typeof(FighterScript), typeof(RobotScript), typeof(PlayerScript), typeof(BoxCollider), typeof(Rigidbody) }, Setup = go =>
+		{
+			// Its airframe, which fires the vulcan, and the robot's muzzle are its own parts.
+			GameObject airFrame = go.GetComponent<PlayerScript>().AirFrame;
+			airFrame.transform.SetParent(go.transform, false);
+			new GameObject("ShotPos") { tag = "ShotPos" }.transform.SetParent(airFrame.transform, false);
+			// The shots its weapons fire and its deathblow's beam, as their prefabs carry them.
+			Shot(Scenes.Prefab<PlayerScript>(go, "ValcanShot", typeof(LinearBullet)), new Vector3(0.5f, 0.5f, 2f));
+			Shot(Resources.Load<GameObject>("Prefabs/Battle/Beam"), new Vector3(1f, 1f, 2f));
+			Shot(Resources.Load<GameObject>("Prefabs/Battle/Bullet/HomingMissile"), new Vector3(1f, 1f, 2f));
+			Shot(AssetBundleLoad.AssetLoadObj("deathblow", "Deathblow1"), new Vector3(20f, 10f, 100f)).GetComponent<BoxCollider>().center = new Vector3(0f, 0f, 50f);
+		} },
+		// The battle area: a shot that leaves it goes back to its pool, and the machine turns back.
+		new Scenes.Root { Name = "BattleShowArea", Tag = "BattleShowArea", Components = new[] { typeof(BoxCollider), typeof(BattleShowAreaScript) }, Setup = go =>
+		{
+			go.GetComponent<BoxCollider>().isTrigger = true;
+			go.GetComponent<BoxCollider>().size = new Vector3(400f, 100f, 400f);
+		} },
 		new Scenes.Root { Name = "MainCamera", Components = new[] { typeof(MainCamera) } },
 		new Scenes.Root { Name = "AfterBurnerPos", Tag = "AfterBurnerPos", Components = new System.Type[0] },
 		new Scenes.Root { Name = "RadarCamera", Tag = "RadarCamera", Components = new[] { typeof(Camera), typeof(RadarCameraScript) } },
@@ -58,22 +75,29 @@ public static class BattleScene
 		{
 			GameObject enemy = new GameObject("Enemy" + (i + 1));
 			enemy.transform.SetParent(enemies.transform, false);
-			enemy.transform.localPosition = new Vector3(i * 10f, 0f, 100f);
+			// In a row facing the start point (a later wave comes in where the first stood), weak as the stage's enemies are.
+			enemy.transform.localPosition = new Vector3((i % 5 - 2) * 3f, 0f, 48f - i / 5 * 18f);
+			enemy.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
 			GameObject icon = new GameObject("RadarIcon");
 			icon.AddComponent<SpriteRenderer>();
 			icon.transform.SetParent(enemy.transform, false);
 			EnemyScript script = enemy.AddComponent<EnemyScript>();
 			script.ID = i + 1;
 			script.TargetFlg = list[i].flag;
-			// Its AI as the prefab carries it: it waits until the player comes within range, then chases and shoots at it.
+			script.hpInspector = 3;
+			// Its AI as the prefab carries it: it comes for the player anywhere in the stage and shoots at it from close by.
 			Battle.EnemyAI.Steady.SteadyTrackAttack ai = enemy.AddComponent<Battle.EnemyAI.Steady.SteadyTrackAttack>();
+			ai.playerSearchRange = 100f;
 			ai.attack = enemy.AddComponent<AttackMasterScript>();
 			ai.attack.bulletType = BulletType.Linear;
 			ai.attack.linearBulletParam.fireDirection = FireDirection.Player;
 			ai.attack.linearBulletParam.speed = 30f;
-			ai.attack.power = 10f;
+			ai.attack.interval = 2f;
+			ai.attack.range = 20f;
+			ai.attack.power = 35f;
 			ai.attack.life = 3;
-			ai.attack.bulletShape = Engine.Placeholder("EnemyBullet", true);
+			ai.attack.bulletShape = Shot(Engine.Placeholder("EnemyBullet", true), Vector3.one);
+			enemy.AddComponent<BoxCollider>().size = new Vector3(3f, 3f, 3f);
 			enemy.SetActive(!list[i].hidden);
 		}
 		GameObject events = new GameObject("EventManager");
@@ -82,6 +106,19 @@ public static class BattleScene
 		EventManagerScript manager = events.AddComponent<EventManagerScript>();
 		manager.eventJson = (TextAsset)AssetManager.instance.GetAssetFromBundle("stage", "Stage" + id + ".json");
 		events.SetActive(true);
+	}
+
+	/// <summary>A shot's prefab: a trigger box of that size, and a Rigidbody so that it meets the area and the machines.</summary>
+	static GameObject Shot(GameObject prefab, Vector3 size)
+	{
+		if (prefab.GetComponents<Collider>().Length == 0)
+		{
+			BoxCollider box = prefab.AddComponent<BoxCollider>();
+			box.isTrigger = true;
+			box.size = size;
+			prefab.AddComponent<Rigidbody>();
+		}
+		return prefab;
 	}
 
 	static readonly List<GameObject> panels = new List<GameObject>();

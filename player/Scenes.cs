@@ -317,7 +317,7 @@ public static class Scenes
 
 	/// <summary>Makes a field a prefab (named after the field, carrying component if given, else the one it is named after)
 	/// in place of the scene placeholder it got, which goes away before it starts.</summary>
-	static GameObject Prefab<T>(GameObject go, string field, Type component = null)
+	internal static GameObject Prefab<T>(GameObject go, string field, Type component = null)
 	{
 		FieldInfo f = typeof(T).GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 		Drop(f.GetValue(go.GetComponent(typeof(T))) is Component c ? c.gameObject : (GameObject)f.GetValue(go.GetComponent(typeof(T))));

@@ -1,6 +1,6 @@
 // Stand-in for Unity's rendering, physics, audio, animation, particle and input components and
 // assets. Nothing is drawn, simulated or heard: each keeps the values set on it and does nothing
-// else, as shared/DESIGN.md describes.
+// else, as shared/DESIGN.md describes; only colliders that meet get their messages (Engine.Frame).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -188,18 +188,32 @@ namespace UnityEngine
         /// <summary>The point of the collider's box nearest to position (a point at the transform for a plain Collider).</summary>
         public Vector3 ClosestPointOnBounds(Vector3 position)
         {
-            Vector3 center = transform.position;
-            Vector3 extents = Vector3.zero;
+            Bounds(out Vector3 center, out Vector3 extents);
+            return new Vector3(
+                Mathf.Clamp(position.x, center.x - extents.x, center.x + extents.x),
+                Mathf.Clamp(position.y, center.y - extents.y, center.y + extents.y),
+                Mathf.Clamp(position.z, center.z - extents.z, center.z + extents.z));
+        }
+
+        /// <summary>The collider's box, unturned (a point at the transform for a plain Collider).</summary>
+        internal void Bounds(out Vector3 center, out Vector3 extents)
+        {
+            center = transform.position;
+            extents = Vector3.zero;
             if (this is BoxCollider box)
             {
                 center = transform.TransformPoint(box.center);
                 Vector3 scale = transform.localScale;
                 extents = new Vector3(Mathf.Abs(box.size.x * scale.x), Mathf.Abs(box.size.y * scale.y), Mathf.Abs(box.size.z * scale.z)) / 2f;
             }
-            return new Vector3(
-                Mathf.Clamp(position.x, center.x - extents.x, center.x + extents.x),
-                Mathf.Clamp(position.y, center.y - extents.y, center.y + extents.y),
-                Mathf.Clamp(position.z, center.z - extents.z, center.z + extents.z));
+        }
+
+        /// <summary>Whether the two boxes meet.</summary>
+        internal bool Overlaps(Collider other)
+        {
+            Bounds(out Vector3 a, out Vector3 ea);
+            other.Bounds(out Vector3 b, out Vector3 eb);
+            return Mathf.Abs(a.x - b.x) <= ea.x + eb.x && Mathf.Abs(a.y - b.y) <= ea.y + eb.y && Mathf.Abs(a.z - b.z) <= ea.z + eb.z;
         }
     }
 
@@ -219,7 +233,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>There is no physics engine: a test that plays one builds the Collision it hands to the handler.</summary>
+    /// <summary>What OnCollisionEnter gets: the other object, and one contact at the point of its box nearest to this one.</summary>
     public class Collision
     {
         public GameObject gameObject { get; }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's player loop: the host-facing Engine (run a frame, build scenes
 // through a hook, placeholders for scene and prefab content), Time, coroutines and their yield
-// instructions, Invoke, Destroy, Resources and SceneManagement.
+// instructions, Invoke, Destroy, Resources and SceneManagement, and the trigger and collision messages of physics.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -28,6 +28,7 @@ namespace UnityEngine
 		internal static readonly List<string> loadedScenes = new List<string>();
 		static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+		static readonly HashSet<(Collider a, Collider b)> touching = new HashSet<(Collider, Collider)>();
 		internal static string ActiveSceneName = "";
 		internal static int frameCount;
 		internal static float time, realTime;
@@ -38,12 +39,12 @@ namespace UnityEngine
 		{
 			Application.ForgetLogHandlers();
 			foreach (GameObject g in live) { g.destroyed = true; g.components.ForEach(c => c.destroyed = true); }
-			live.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); sceneOps.Clear();
+			live.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); sceneOps.Clear(); touching.Clear();
 			loadedScenes.Clear(); resources.Clear();
 			ActiveSceneName = ""; frameCount = 0; time = realTime = 0f; Time.timeScale = 1f;
 		}
 
-		/// <summary>Runs one frame: Start, Update, LateUpdate, coroutines, Invoke, destroys, then scene loads.</summary>
+		/// <summary>Runs one frame: Start, Update, LateUpdate, colliders' messages, coroutines, Invoke, destroys, then scene loads.</summary>
 		public static void Frame()
 		{
 			frameCount++;
@@ -58,6 +59,7 @@ namespace UnityEngine
 			foreach (string message in new[] { "Update", "LateUpdate" })
 				foreach (Behaviour b in behaviours)
 					if (!b.destroyed && b.started && b.isActiveAndEnabled) Call(b, message);
+			Collide();
 			WaitForRequests();
 			foreach (Coroutine c in coroutines.ToList())
 			{
@@ -187,6 +189,48 @@ namespace UnityEngine
 			List<GameObject> list = objects.ToList();
 			foreach (GameObject g in list) g.activeSelfFlag = true;
 			foreach (GameObject g in list) if (g.activeInHierarchy) ActiveChanged(g, true);
+		}
+		#endregion
+
+		#region physics
+		/// <summary>Pairs of active, enabled colliders whose boxes meet, one of them with a Rigidbody (on its object or a parent, and
+		/// not the same one): where one is a trigger, both objects get OnTriggerEnter when they begin to meet and OnTriggerExit when they
+		/// part; where neither is, both get OnCollisionEnter. Nothing moves.</summary>
+		static void Collide()
+		{
+			// An object takes part once its scripts have started, as Unity runs Start before the physics of its first frame.
+			List<Collider> colliders = LiveObjects().Where(g => g.activeInHierarchy && g.components.OfType<Behaviour>().All(b => b.started || !b.isActiveAndEnabled))
+				.SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled).ToList();
+			List<Rigidbody> bodies = colliders.Select(c => c.GetComponentInParent<Rigidbody>()).ToList();
+			HashSet<(Collider a, Collider b)> meeting = new HashSet<(Collider, Collider)>();
+			for (int i = 0; i < colliders.Count; i++)
+				for (int j = i + 1; j < colliders.Count; j++)
+				{
+					Collider a = colliders[i], b = colliders[j];
+					if (a.gameObject == b.gameObject || bodies[i] == bodies[j] || !a.Overlaps(b)) continue;
+					meeting.Add((a, b));
+					if (touching.Contains((a, b)) || touching.Contains((b, a))) continue;
+					if (a.isTrigger || b.isTrigger) { Send(a, "OnTriggerEnter", b); Send(b, "OnTriggerEnter", a); }
+					else
+					{
+						Send(a, "OnCollisionEnter", new Collision(b.gameObject, new ContactPoint(b.ClosestPointOnBounds(a.transform.position))));
+						Send(b, "OnCollisionEnter", new Collision(a.gameObject, new ContactPoint(a.ClosestPointOnBounds(b.transform.position))));
+					}
+				}
+			// A collider that is gone or put away leaves without a message, as in Unity.
+			HashSet<Collider> present = new HashSet<Collider>(colliders);
+			foreach (var (a, b) in touching.ToList())
+				if ((a.isTrigger || b.isTrigger) && !meeting.Contains((a, b)) && !meeting.Contains((b, a)) && present.Contains(a) && present.Contains(b)
+					&& a.gameObject.activeInHierarchy && b.gameObject.activeInHierarchy) { Send(a, "OnTriggerExit", b); Send(b, "OnTriggerExit", a); }
+			touching.Clear();
+			touching.UnionWith(meeting);
+		}
+
+		// Unity sends these to every script of the object, enabled or not.
+		static void Send(Collider to, string message, object arg)
+		{
+			foreach (MonoBehaviour c in to.gameObject.components.OfType<MonoBehaviour>().ToList())
+				if (!c.destroyed && to.gameObject.activeInHierarchy) Call(c, message, arg);
 		}
 		#endregion
 

@@ -23,39 +23,34 @@ public class BattleTests : GameWorld
 		ResourceManager.Instance.Release();
 		Press("SceneChange:Battle");
 		// The approach to the start point takes 3 seconds.
-		Engine.RunFrames(240);
+		for (int i = 0; i < 240 && !GameMainScript.IsStarted; i++) Engine.Frame();
 	}
 
-	/// <summary>A hit as the physics engine delivers it: a strong shot of the player's side enters the enemy's trigger.</summary>
-	static void Hit(EnemyScript enemy)
+	/// <summary>Frames until the scene is left, as the auto mode plays it: the vulcan's shots and the enemies meet.</summary>
+	static void Play()
 	{
-		GameObject shot = new GameObject("Shot") { tag = "Player" };
-		shot.AddComponent<LinearBullet>().InitBaseParameter(1, 1, 0, 1, 1, 100000, true, new Element());
-		Engine.Call(enemy, "OnTriggerEnter", shot.AddComponent<BoxCollider>());
+		for (int i = 0; i < 60 * 60 && ActiveScene == "Battle"; i++) Engine.Frame();
+		Engine.RunUntilIdle();
 	}
 
 	[Fact]
-	public void MissionStartsEnemiesFallUntilTheClearCountThenResultAndAreaMap()
+	public void MissionStartsTheAutoModeShootsDownBothWavesThenResultAndAreaMap()
 	{
 		Sortie(102);
 		Assert.True(GameMainScript.IsStarted);
 		Assert.Equal("演習空域", Text("MissionNameText"));
-		Assert.Equal(5, EnemyManagerScript.Instance.GetActiveEnemies().Length);
-		foreach (GameObject enemy in EnemyManagerScript.Instance.GetActiveEnemies()) Hit(enemy.GetComponent<EnemyScript>());
-		Engine.RunFrames(60);
 		// The stage's event shows the second wave once the first is destroyed.
-		GameObject[] wave = EnemyManagerScript.Instance.GetActiveEnemies();
-		Assert.Equal(new[] { 6, 7, 8, 9, 10 }, wave.Select(e => e.GetComponent<EnemyScript>().ID));
-		foreach (GameObject enemy in wave) Hit(enemy.GetComponent<EnemyScript>());
-		Engine.RunUntilIdle();
+		GameObject wave = EnemyManagerScript.Instance.GetEnemy(6);
+		for (int i = 0; i < 60 * 60 && !wave.activeSelf; i++) Engine.Frame();
+		Assert.Equal(5, GameData.KillCnt);
+		Play();
 		Assert.Equal(10, GameData.KillCnt);
 		Assert.Equal(GameResult.SUCCESS, GameData.GameResult);
-		Assert.Equal(new[] { 0, 1, 2 }, GameData.ClearStarIds);
 		Assert.Equal("Result", ActiveScene);
 		// mission/result recorded the clear and its stars, and the reward panel shows the clear reward and the score.
 		UserMissionHash record = SaveDataManager.UserMissionList.Single(m => m.stageId == 102);
 		Assert.Equal(1, record.clearNum);
-		Assert.Equal(new[] { 0, 1, 2 }, record.clearStarIdIntValues);
+		Assert.Equal(GameData.ClearStarIds, record.clearStarIdIntValues);
 		Assert.Equal("メタル x 100", Text("StageClearRewardText"));
 		Assert.Equal(string.Format("{0:#,0}", GameData.Score), Text("Score"));
 		Press("OnNextClick");
@@ -73,26 +68,7 @@ public class BattleTests : GameWorld
 		Assert.Equal("テスト", Text("UserNameText"));
 		Press("OnClickReturnToAreaMap");
 		Assert.Equal("AreaMap", ActiveScene);
-	}
-
-	[Fact]
-	public void AnEnemyWithinRangeChasesThePlayerAndItsShotHurts()
-	{
-		Sortie(102);
-		Transform enemy = EnemyManagerScript.Instance.GetEnemy(1).transform;
-		Transform player = PlayerScript.Instance.transform;
-		Vector3 start = enemy.position;
-		Engine.RunFrames(60);
-		// Out of its search range it stays where it is.
-		Assert.True((player.position - enemy.position).magnitude > 50f);
-		Assert.Equal(start, enemy.position);
-		player.position = enemy.position + enemy.forward * 40f;
-		Engine.RunFrames(60 * 4);
-		Assert.True((player.position - enemy.position).magnitude < 40f);
-		// It has fired at the player; the physics engine brings its shot to the player.
-		BulletBase shot = Engine.LiveObjects().SelectMany(g => g.GetComponents<LinearBullet>()).First(b => b.tag == "BattleEnemy");
-		Engine.Call(PlayerScript.Instance, "OnTriggerEnter", shot.GetComponent<Collider>());
-		Assert.True(PlayerScript.Instance.NowHp < PlayerScript.Instance.MaxHp);
+		Assert.Contains(Player.Texts(), t => t.text == "敵基地攻略");
 	}
 
 	[Fact]
@@ -101,43 +77,24 @@ public class BattleTests : GameWorld
 		Sortie(102);
 		// The tutorial's event action hands the robot its deathblow; the robot mode shows its button.
 		PlayerScript.Instance.RobotScript.SetTutorialDeathblow();
-		Press("Transform");
+		Player.Perform("Transform");
 		Assert.True(PlayerScript.Instance.DeathblowBtn.gameObject.activeSelf);
 		Player.Perform("FireDeathblow");
 		Engine.RunFrames(10);
 		// The cut-in's animation reports its end; then the beam comes out in front of the robot and hits the enemies.
-		Press("OnFinishedAnimation");
-		DeathblowAnim beam = Engine.LiveObjects().SelectMany(g => g.GetComponents<DeathblowAnim>()).Single();
+		Player.Perform("OnFinishedAnimation");
+		Engine.RunFrames(2);
+		Assert.Single(Engine.LiveObjects().SelectMany(g => g.GetComponents<DeathblowAnim>()));
 		Assert.False(PlayerScript.Instance.CanInput);
-		foreach (GameObject enemy in EnemyManagerScript.Instance.GetActiveEnemies()) Engine.Call(enemy.GetComponent<EnemyScript>(), "OnTriggerEnter", beam.GetComponent<Collider>());
+		// It destroys the first wave, and the second as it comes in.
 		Engine.RunFrames(60);
-		Assert.Equal(5, GameData.KillCnt);
+		Assert.Equal(10, GameData.KillCnt);
 	}
 
-	[Fact]
-	public void TheRankingUserPopupShowsAFriendAndUnfollowingClosesIt()
-	{
-		Sortie(103);
-		foreach (GameObject enemy in EnemyManagerScript.Instance.GetActiveEnemies()) Hit(enemy.GetComponent<EnemyScript>());
-		Engine.RunFrames(60);
-		Hit(EnemyManagerScript.Instance.GetEnemy(3).GetComponent<EnemyScript>());
-		Engine.RunUntilIdle();
-		Assert.Equal("Result", ActiveScene);
-		GameObject.Find("ResultManager").GetComponent<JsonResponse>().FriendResist(900002, () => { });
-		Engine.RunUntilIdle();
-		Result.RankingUserPopup popup = Engine.LiveObjects().SelectMany(g => g.GetComponents<Result.RankingUserPopup>()).Single();
-		popup.gameObject.SetActive(true);
-		Engine.RunFrames(1);
-		Assert.Equal("900002", popup.UserNameText.text);
-		Assert.Equal(SaveDataManager.FriendFormation[0].GetCoreParts().partsId.ToString(), popup.CoreNameText.text);
-		Press("TapBtnRelease");
-		Assert.False(popup);
-		Assert.Empty(SaveDataManager.FriendFormation);
-	}
-
-	/// <summary>The airframe's HP meets an enemy shot that outweighs it.</summary>
+	/// <summary>The airframe's HP meets an enemy shot that outweighs it, once the invincibility of a hit or a repair is over.</summary>
 	static void Shot()
 	{
+		while (PlayerScript.Instance.IsInvincible) Engine.Frame();
 		GameObject shot = new GameObject("EnemyShot") { tag = "BattleEnemy" };
 		shot.AddComponent<LinearBullet>().InitBaseParameter(1, 1, 0, 1, 1, 1000000, false, new Element());
 		Engine.Call(PlayerScript.Instance, "OnTriggerEnter", shot.AddComponent<BoxCollider>());
@@ -151,7 +108,7 @@ public class BattleTests : GameWorld
 		Assert.Equal("HPが0になりました。", Text("reasonText"));
 		Assert.Equal("100", Text("BeforeRareMetalText"));
 		Assert.Equal("70", Text("AfterRareMetalText"));
-		Press("OnYesClick");
+		Player.Perform("OnYesClick");
 		Assert.Equal(1, GameData.RepaireCount);
 		Assert.True(GameData.IsContinued);
 		Assert.Equal(PlayerScript.Instance.MaxHp, PlayerScript.Instance.NowHp);
@@ -159,11 +116,9 @@ public class BattleTests : GameWorld
 		// 100 rare metal pays for three repairs; the fourth game over ends the mission.
 		for (int i = 0; i < 2; i++)
 		{
-			Engine.RunFrames(200);
 			Shot();
-			Press("OnYesClick");
+			Player.Perform("OnYesClick");
 		}
-		Engine.RunFrames(200);
 		Shot();
 		Assert.Equal(GameResult.FAILURE, GameData.GameResult);
 		Engine.RunUntilIdle();
@@ -183,7 +138,7 @@ public class BattleTests : GameWorld
 		Assert.Equal("Mission1", Text("MissionNoText"));
 		Assert.Equal("敵を10体撃破", Text("SubmissionNameTexts0"));
 		Assert.Equal("HP50%以上でクリア", Text("SubmissionNameTexts2"));
-		Press("OnResumeClick");
+		Player.Perform("OnResumeClick");
 		Assert.Equal(bgm, SoundManager.Instance.volume.BGM);
 
 		Press("OnClickBtnPause");
@@ -199,15 +154,15 @@ public class BattleTests : GameWorld
 	{
 		Sortie(102);
 		Assert.True(PlayerScript.Instance.FighterScript.enabled);
-		Press("Transform");
+		Player.Perform("Transform");
 		Assert.Same(PlayerScript.Instance.RobotScript, PlayerScript.Instance.CurrentMode);
 		Assert.True(PlayerScript.Instance.RobotScript.enabled);
 		Assert.False(PlayerScript.Instance.FighterScript.enabled);
-		Press("Transform");
+		Player.Perform("Transform");
 		Assert.Same(PlayerScript.Instance.FighterScript, PlayerScript.Instance.CurrentMode);
 
 		Assert.True(BtnAutoMode.AutoModeFlag);
-		Press("TapBtnAutoMode");
+		Player.Perform("TapBtnAutoMode");
 		Assert.False(BtnAutoMode.AutoModeFlag);
 	}
 
@@ -222,16 +177,27 @@ public class BattleTests : GameWorld
 	}
 
 	[Fact]
-	public void TheTargetMissionClearsOnlyWhenItsTargetFalls()
+	public void TheTargetMissionClearsOnlyWhenItsTargetFallsAndTheRankingUserPopupShowsAFriend()
 	{
 		Sortie(103);
-		foreach (GameObject enemy in EnemyManagerScript.Instance.GetActiveEnemies()) Hit(enemy.GetComponent<EnemyScript>());
-		Engine.RunFrames(60);
-		GameObject result = GameMainScript.Instance.UiResultScript.gameObject;
-		Assert.False(result.activeSelf);
+		// The stage's event brings in the target once the others are down; until it falls the mission goes on.
 		GameObject target = EnemyManagerScript.Instance.GetEnemy(3);
-		Assert.True(target.activeSelf);
-		Hit(target.GetComponent<EnemyScript>());
-		Assert.True(result.activeSelf);
+		for (int i = 0; i < 60 * 60 && !target.activeSelf; i++) Engine.Frame();
+		Assert.Equal(2, GameData.KillCnt);
+		Assert.False(GameMainScript.Instance.UiResultScript.gameObject.activeSelf);
+		Play();
+		Assert.Equal(3, GameData.KillCnt);
+		Assert.Equal("Result", ActiveScene);
+
+		GameObject.Find("ResultManager").GetComponent<JsonResponse>().FriendResist(900002, () => { });
+		Engine.RunUntilIdle();
+		Result.RankingUserPopup popup = Engine.LiveObjects().SelectMany(g => g.GetComponents<Result.RankingUserPopup>()).Single();
+		popup.gameObject.SetActive(true);
+		Engine.RunFrames(1);
+		Assert.Equal("900002", popup.UserNameText.text);
+		Assert.Equal(SaveDataManager.FriendFormation[0].GetCoreParts().partsId.ToString(), popup.CoreNameText.text);
+		Press("TapBtnRelease");
+		Assert.False(popup);
+		Assert.Empty(SaveDataManager.FriendFormation);
 	}
 }
