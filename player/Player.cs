@@ -38,6 +38,7 @@ public static class Player
 			Engine.RunUntilIdle();
 		}
 		PrintTexts();
+		Engine.Quit();
 		return 0;
 	}
 

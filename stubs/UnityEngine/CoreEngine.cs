@@ -43,6 +43,13 @@ namespace UnityEngine
 			ActiveSceneName = ""; frameCount = 0; time = realTime = 0f; Time.timeScale = 1f;
 		}
 
+		/// <summary>The application quits (the host's end): Unity writes the PlayerPrefs then, and the next start reads them from the device.</summary>
+		public static void Quit()
+		{
+			PlayerPrefs.Save();
+			PlayerPrefs.Forget();
+		}
+
 		/// <summary>Runs one frame: Start, Update, LateUpdate, coroutines, Invoke, destroys, then scene loads.</summary>
 		public static void Frame()
 		{

@@ -102,7 +102,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Kept in playerprefs.json under persistentDataPath: read when first used, written by Save.</summary>
+    /// <summary>Kept in playerprefs.json under persistentDataPath: read when first used, written by Save and when the application quits.</summary>
     public static class PlayerPrefs
     {
         class Store
@@ -164,6 +164,8 @@ namespace UnityEngine
             Store current = Current;
             File.WriteAllText(storePath, JsonSerializer.Serialize(current));
         }
+
+        internal static void Forget() { store = null; }
     }
 
     public static class JsonUtility

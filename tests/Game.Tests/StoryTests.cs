@@ -294,4 +294,28 @@ public class StoryTests : GameWorld
 		Assert.False(PlayerPrefs.HasKey("TutorialProgress"));
 		Assert.Equal("LoginBonus", ActiveScene);
 	}
+
+	[Fact]
+	public void TheResetAndTheTutorialsEndAreWhatTheNextStartReads()
+	{
+		// A reset during the tutorial, then a quit: the next start shows the agreement first.
+		NewPlayer();
+		Load("Title");
+		Press("TapSaveDataClear");
+		Engine.Quit();
+		Load("Title");
+		Press("TapTitle");
+		Assert.Contains(Engine.LiveObjects(), g => g.name == "FirstAgreementPanel" && g.activeInHierarchy);
+
+		// The tutorial's last story, then a quit: the next start logs in (today's bonus already taken).
+		Registered("はなこ");
+		PlayerPrefs.SetInt("TutorialProgress", 11);
+		PlayerPrefs.Save();
+		Load("Story");
+		Press("TapBtnChatWindow");
+		Engine.Quit();
+		Load("Title");
+		Press("TapTitle");
+		Assert.Equal("Home", ActiveScene);
+	}
 }
