@@ -126,9 +126,9 @@ namespace GameServer
 					res["update"]["user"] = me["user"].DeepClone();
 					break;
 				case "Friend/Search":
-					string friendCode = Str("friendCode");
+					string friendCode = Get("friendCode");
 					var found = users.Values.FirstOrDefault(u => (string)u["user_game"]["friendCode"] == friendCode);
-					// Not found is a setting of userId 0, which the client shows as such.
+					// Not found (an empty code too) is a setting of userId 0, which the client shows as such.
 					res["cache"] = new JsonObject { ["other_user_parts_setting"] = found != null ? Setting(found) : new JsonObject { ["id"] = 0, ["name"] = "", ["userId"] = 0, ["detail"] = "[]" } };
 					break;
 				case "Friend/Regist":
@@ -153,8 +153,16 @@ namespace GameServer
 					break;
 				case "mission/dailyMission":
 					Me();
-					foreach (var daily in Nums("dailyMissionIds").Select(id => Must(Row("mst_daily_mission", id), "デイリーミッション")).ToList())
+					// A daily mission pays once a day: each id keeps the day it was received.
+					string today = DateTime.Now.ToString("yyyy-MM-dd");
+					var dailies = Nums("dailyMissionIds").Select(id => Must(Row("mst_daily_mission", id), "デイリーミッション")).ToList();
+					if (dailies.Any(d => (string)me["daily"][N(d, "id").ToString()] == today))
+						throw new ClientError("本日は受け取り済みのミッションです。");
+					foreach (var daily in dailies)
+					{
+						me["daily"][N(daily, "id").ToString()] = today;
 						Gift(N(daily, "giftId"));
+					}
 					break;
 				case "Information/Top": res["cache"] = new JsonObject { ["mst_news"] = master["mst_news"].DeepClone() }; break;
 				case "mission/start": StartMission(); break;
@@ -454,6 +462,7 @@ namespace GameServer
 				["setting"] = new JsonObject { ["id"] = 1, ["partsIds"] = formation.DeepClone() },
 				["nextId"] = 1,
 				["lastLogin"] = "",
+				["daily"] = new JsonObject(),
 			};
 			var game = me["user_game"];
 			game["userId"] = id;

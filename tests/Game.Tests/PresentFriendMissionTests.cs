@@ -138,6 +138,12 @@ public class PresentFriendMissionTests : GameWorld
 		Press("TapBtnFriendSearch");
 		Assert.Equal(2, Popups("NotFoundPopup(Clone)").Length);
 
+		// An empty code is an unknown one, and the button answers again after it.
+		Press("FriendCode=");
+		Press("TapBtnFriendSearch");
+		Press("TapBtnFriendSearch");
+		Assert.Equal(4, Popups("NotFoundPopup(Clone)").Length);
+
 		Press("FriendCode=900002");
 		Press("TapBtnFriendSearch");
 		Press("TapBtnFollow");
@@ -168,6 +174,10 @@ public class PresentFriendMissionTests : GameWorld
 		Press("TapBtnAll");
 		Assert.Equal("1個のアイテム", PopupText("PresentAllGetPrefab(Clone)", "NewsWindow/Contents/ItemNameText"));
 		Assert.Equal(metal + 100, SaveDataManager.UserGame.normalMetal);
+		// The row stays until the list is built again; the server pays a mission once a day.
+		Press("TapBtnAll");
+		Assert.Equal(metal + 100, SaveDataManager.UserGame.normalMetal);
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(MessageDialog)));
 
 		DailyMission.DailyMissionManager.Instance.AddBattleClearCount();
 		Load("DailyMission");
