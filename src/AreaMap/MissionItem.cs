@@ -222,7 +222,7 @@ namespace AreaMap
     public void TapMissionItem()
     {
 		//階層制限チェック
-		if (SaveDataManager.UserPartsList.Count >= SaveDataManager.UserGame.basePartsNum)
+		if (SaveDataManager.UserPartsList.Count >= SaveDataManager.UserGame.basePartsNum + SaveDataManager.UserGame.adjustPartsNum)
 		{
 			Instantiate (this.HangarOverPopup, GameObject.FindGameObjectsWithTag ("Canvas") [0].transform);
 			return;

@@ -395,15 +395,8 @@ public class JsonResponse : MonoBehaviour
 		UserPartsSettingHash targetUserPartsSettingHash = JsonMapper.ToObject<UserPartsSettingHash>(updateUserPartsSetting.ToJson());
 		SaveDataManager.SearchFriend = targetUserPartsSettingHash;
 
-		// The friend's setting gets a fresh parts list filled from the local player's own parts,
-		// indexed 0 to PARTS_TYPE_MAX-1, before its combat status is computed; the local list must
-		// hold at least that many parts.
-		SaveDataManager.SearchFriend.partsList = new List<UserPartsHash>();
-		SaveDataManager.SearchFriend.combatStatus = new CombatStatus();
-		for(int i=1;i<=GeneralDefine.PARTS_TYPE_MAX;i++){
-			SaveDataManager.SearchFriend.partsList.Add(SaveDataManager.UserPartsList[i-1]);
-		}
-		SaveDataManager.SearchFriend.SetCombatStatus();
+		// The friend's parts come in the setting's detail, as the player's own do.
+		SetPartsListFromDetail(SaveDataManager.SearchFriend);
 		
 		Debug.Log("友達検索完了");
 		Destroy(LoadingPanel);
@@ -433,12 +426,7 @@ public class JsonResponse : MonoBehaviour
 		// same user twice leaves duplicates.
 		SaveDataManager.UserFriendList.Add( targetUserFriendHash);
 
-		targetUserPartsSettingHash.partsList = new List<UserPartsHash>();
-		targetUserPartsSettingHash.combatStatus = new CombatStatus();
-		for(int i=1;i<=GeneralDefine.PARTS_TYPE_MAX;i++){
-			targetUserPartsSettingHash.partsList.Add(SaveDataManager.UserPartsList[i-1]);
-		}
-		targetUserPartsSettingHash.SetCombatStatus();
+		SetPartsListFromDetail(targetUserPartsSettingHash);
 		
 		SaveDataManager.FriendFormation.Add( targetUserPartsSettingHash );
 
@@ -1532,18 +1520,7 @@ public class JsonResponse : MonoBehaviour
 
 		foreach(UserPartsSettingHash updateHash in userPartsSettingList){
 			
-			updateHash.partsList = new List<UserPartsHash>();
-			updateHash.combatStatus = new CombatStatus();
-			
-			//記録されているパーツリストをユーザパーツIDリストに格納する
-			List<UserPartsHash> partsSettingToPartsList = JsonMapper.ToObject<List<UserPartsHash>>( updateHash.detail );
-
-			for(int i=0; i < partsSettingToPartsList.Count;i++)
-			{
-				updateHash.partsList.Add( partsSettingToPartsList[i] );
-			}
-
-			updateHash.SetCombatStatus();
+			SetPartsListFromDetail(updateHash);
 
 			// Every updated setting becomes the main one, so with several settings in one response
 			// the last one wins.
@@ -1559,6 +1536,24 @@ public class JsonResponse : MonoBehaviour
 			
 		}
 
+	}
+
+	/// <summary>
+	/// Fills the setting's parts list and combat status from the parts recorded in its detail.
+	/// </summary>
+	private void SetPartsListFromDetail(UserPartsSettingHash updateHash){
+		updateHash.partsList = new List<UserPartsHash>();
+		updateHash.combatStatus = new CombatStatus();
+		
+		//記録されているパーツリストをユーザパーツIDリストに格納する
+		List<UserPartsHash> partsSettingToPartsList = JsonMapper.ToObject<List<UserPartsHash>>( updateHash.detail );
+
+		for(int i=0; i < partsSettingToPartsList.Count;i++)
+		{
+			updateHash.partsList.Add( partsSettingToPartsList[i] );
+		}
+
+		updateHash.SetCombatStatus();
 	}
 
 	private void DeserializeUserGame(JsonData update){

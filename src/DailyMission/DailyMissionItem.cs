@@ -55,9 +55,9 @@ namespace DailyMission
             isPushReloadButton = true;
 
             if (GiftMaster.type == 3) {
-                // There is no free parts slot once the count reaches the base limit, e.g. 50 - 50
+                // There is no free parts slot once the count reaches the limit, e.g. 50 - 50
                 // = 0. The claim then stops with a popup instead of asking the server.
-                if (SaveDataManager.UserGame.basePartsNum - SaveDataManager.UserPartsList.Count <= 0) {
+                if (SaveDataManager.UserGame.basePartsNum + SaveDataManager.UserGame.adjustPartsNum - SaveDataManager.UserPartsList.Count <= 0) {
                     GameObject popup = (GameObject)GameObject.Instantiate(PartsOverPopup, GameObject.Find("Canvas").transform);
                     SoundManager.Instance.PlaySE((int)SoundConfig.SEPath.BUZZER);
                     // Reset here so the player can tap again after making room.

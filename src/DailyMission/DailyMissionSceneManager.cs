@@ -102,9 +102,9 @@ namespace DailyMission
 					num += 1;
 				}
 			}
-			// Free part slots; for example a base of 100 with 98 owned leaves 2, so 3 part rewards
+			// Free part slots; for example a limit of 100 with 98 owned leaves 2, so 3 part rewards
 			// open the overflow popup.
-			int partsCount = Common.SaveDataManager.UserGame.basePartsNum - Common.SaveDataManager.UserPartsList.Count;
+			int partsCount = Common.SaveDataManager.UserGame.basePartsNum + Common.SaveDataManager.UserGame.adjustPartsNum - Common.SaveDataManager.UserPartsList.Count;
 			if (partsCount < num) {
 				Instantiate (PartsOverPopup, GameObject.FindGameObjectWithTag ("Canvas").transform);
 				Common.SoundManager.Instance.PlaySE (1);

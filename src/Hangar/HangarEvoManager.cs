@@ -45,7 +45,7 @@ namespace Hangar
         void Start()
         {
             //容量UI反映
-            PartsLimitText.text = SaveDataManager.UserPartsList.Count.ToString() + " / " + SaveDataManager.UserGame.basePartsNum.ToString();
+            PartsLimitText.text = SaveDataManager.UserPartsList.Count.ToString() + " / " + (SaveDataManager.UserGame.basePartsNum + SaveDataManager.UserGame.adjustPartsNum).ToString();
 
             //パーツアイコンの設定
             MasterPartsHash MP = MasterAccessor.GetPartsMaster(SelectEvoParts.partsId);

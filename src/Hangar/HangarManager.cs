@@ -190,7 +190,7 @@ namespace Hangar
 			}
 
 			CreateNowSettingAirFrame();
-			PartsLimitText.text = SaveDataManager.UserPartsList.Count + " / " + SaveDataManager.UserGame.basePartsNum;
+			PartsLimitText.text = SaveDataManager.UserPartsList.Count + " / " + (SaveDataManager.UserGame.basePartsNum + SaveDataManager.UserGame.adjustPartsNum);
 
 			SerifWindow.SetActive(false);
 			MainIcon.gameObject.SetActive(true);

@@ -60,11 +60,8 @@ public class HangarManagerParent : MonoBehaviour {
 
 		// ゲームシーンが武器強化シーンだった場合にはリストから素材として選択中ののパーツを削除する
 		if(SceneManager.GetActiveScene().name == "HangarStrengthen") {
-			// Matching is done by id, but Remove relies on the list's equality for UserPartsHash,
-			// so this removal only happens if that equality finds the same entry that Find matched
-			// by id.
 			if(FilterPartsList.Find(f => f.id == HangarStrengthenManager.SelectStrengthenParts.id) != null) {
-				FilterPartsList.Remove(HangarStrengthenManager.SelectStrengthenParts);
+				FilterPartsList.RemoveAll(f => f.id == HangarStrengthenManager.SelectStrengthenParts.id);
 			}
 		}
 

@@ -29,7 +29,7 @@ public class HangarSellPartsManager : HangarManagerParent {
 		CreateAllPartsList();
 
 		// パーツ所持上限の表記を更新
-		PartsLimitText.text = SaveDataManager.UserPartsList.Count.ToString() + " / " + SaveDataManager.UserGame.basePartsNum.ToString();
+		PartsLimitText.text = SaveDataManager.UserPartsList.Count.ToString() + " / " + (SaveDataManager.UserGame.basePartsNum + SaveDataManager.UserGame.adjustPartsNum).ToString();
 	}
 
 	//**********************************************************************

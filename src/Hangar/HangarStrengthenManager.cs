@@ -65,7 +65,7 @@ namespace Hangar
 
 			CreateAllPartsList();
 
-			PartsLimitText.text = SaveDataManager.UserPartsList.Count.ToString() + " / " + SaveDataManager.UserGame.basePartsNum.ToString();
+			PartsLimitText.text = SaveDataManager.UserPartsList.Count.ToString() + " / " + (SaveDataManager.UserGame.basePartsNum + SaveDataManager.UserGame.adjustPartsNum).ToString();
 
 			MasterPartsHash partsMasterData = MasterAccessor.GetPartsMaster(SelectStrengthenParts.partsId);
 			// パーツ画像

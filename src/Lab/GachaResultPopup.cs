@@ -216,9 +216,9 @@ namespace Lab
         {
             SoundManager.Instance.PlaySE(0);
 
-            // A full hangar, where owned parts reach basePartsNum, blocks the draw and shows the
+            // A full hangar, where owned parts reach the limit, blocks the draw and shows the
             // hangar-full popup instead.
-            if (SaveDataManager.UserPartsList.Count >= SaveDataManager.UserGame.basePartsNum)
+            if (SaveDataManager.UserPartsList.Count >= SaveDataManager.UserGame.basePartsNum + SaveDataManager.UserGame.adjustPartsNum)
             {
                 Instantiate(HangarOverPopup, GameObject.FindGameObjectsWithTag("Canvas")[0].transform);
                 return;

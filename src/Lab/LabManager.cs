@@ -220,7 +220,7 @@ namespace Lab
         {
             SoundManager.Instance.PlaySE(0);
 
-            if (SaveDataManager.UserPartsList.Count >= SaveDataManager.UserGame.basePartsNum)
+            if (SaveDataManager.UserPartsList.Count >= SaveDataManager.UserGame.basePartsNum + SaveDataManager.UserGame.adjustPartsNum)
             {
                 Instantiate(HangarOverPopup, GameObject.FindGameObjectsWithTag("Canvas")[0].transform);
                 return;

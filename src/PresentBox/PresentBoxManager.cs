@@ -199,7 +199,7 @@ namespace PresentBox
 
 			// Free part slots equal capacity minus parts owned. Claiming is blocked if the parts
 			// in the gifts exceed this; other gift types are not counted.
-			int BaseItemCnt = SaveDataManager.UserGame.basePartsNum - SaveDataManager.UserPartsList.Count;
+			int BaseItemCnt = SaveDataManager.UserGame.basePartsNum + SaveDataManager.UserGame.adjustPartsNum - SaveDataManager.UserPartsList.Count;
 
 			if (PartsCnt > BaseItemCnt) {
 

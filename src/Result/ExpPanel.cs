@@ -179,7 +179,7 @@ namespace Result
             MasterMissionHash mission = MasterAccessor.GetSelectedMissionMaster();
 
 			// Retrying is blocked when the hangar is full; in that case no sound plays.
-			if(SaveDataManager.UserPartsList.Count >= SaveDataManager.UserGame.basePartsNum){
+			if(SaveDataManager.UserPartsList.Count >= SaveDataManager.UserGame.basePartsNum + SaveDataManager.UserGame.adjustPartsNum){
 				GameObject go = Instantiate(HangarOverPopup, GameObject.FindGameObjectsWithTag("Canvas")[0].transform);
 				return;
 			}

@@ -106,6 +106,8 @@ public class HangarTests : GameWorld
 		Press("TapBtnStrengthen");
 		Assert.Equal("HangarStrengthen", ActiveScene);
 		Assert.Equal("ノーマルライトアームD", Text("PartsNameText"));
+		// The base part is no material of its own.
+		Assert.DoesNotContain("2", Icons("HangarStrengthenManager"));
 
 		Press("8.TapPartsIcon");
 		Assert.Equal("Lv.2/5", Text("AfterPartsLvText"));

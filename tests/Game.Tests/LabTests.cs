@@ -88,6 +88,10 @@ public class LabTests : GameWorld
 		Press("TapBtnGachaConfirmation:1");
 		Assert.NotNull(GameObject.Find("HangarOverPopup(Clone)"));
 		Assert.Null(GameObject.Find("GachaOncePopup(Clone)"));
+		// The warship's slots raise the limit.
+		SaveDataManager.UserGame.adjustPartsNum = 10;
+		Press("TapBtnGachaConfirmation:1");
+		Assert.NotNull(GameObject.Find("GachaOncePopup(Clone)"));
 	}
 
 	[Fact]

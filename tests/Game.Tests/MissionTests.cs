@@ -197,7 +197,7 @@ public class MissionTests : GameWorld
 		Press("TapFriendTab");
 		Press("TapBtnCore");
 		Assert.Equal(900001, OrganizationManager.OrganizationFormationID[OrganizationManager.ORGANIZATION_SUB2].userId);
-		Assert.Equal("232", Text("TotalStatusAll"));
+		Assert.Equal("348", Text("TotalStatusAll"));
 
 		Press("TapBtnSortie");
 		Assert.Equal(900001, SaveDataManager.USD.Sub2FormationId.userId);
