@@ -7,9 +7,9 @@ using UnityEngine.UI;
 
 /// <summary>
 /// What the hangar's scene files and prefabs hold: the parts list (Hangar, HangarStrengthen, HangarEvo,
-/// HangarSellParts), with the part icon, detail, sell and sort popups and the warship level-up popup as the
-/// inspector wires them, and the build-up (Buildup_mv) and evolution (evolution_mv) screens, whose animation
-/// ends are steps the player presses (AnimeEnd) as the animation's event would call them.
+/// HangarSellParts), with the part icon, detail, sell and sort popups, the warship level-up popup as the
+/// inspector wires them and the header buttons (BtnAll), and the build-up (Buildup_mv) and evolution (evolution_mv)
+/// screens, whose animation ends are steps the player presses (AnimeEnd) as the animation's event would call them.
 /// </summary>
 public static class HangarScenes
 {
@@ -32,6 +32,7 @@ public static class HangarScenes
 			foreach (Graphic part in new Graphic[] { popup.WarShipImage, popup.WarShipLvText, popup.WarShipLvUpText, popup.LimitText, popup.LimitLvUpText })
 				part.transform.SetParent(go.transform, false);
 		} },
+		Scenes.Buttons,
 	};
 
 	public static readonly Scenes.Root[] Strengthen =
@@ -43,11 +44,13 @@ public static class HangarScenes
 			Scenes.Set<HangarStrengthenManager>(go, "PartsListIconPrefab", PartsIconPrefab());
 		} },
 		SortPopup(),
+		Scenes.Buttons,
 	};
 
 	public static readonly Scenes.Root[] Evo =
 	{
 		new Scenes.Root { Name = "HangarEvoManager", Components = new[] { typeof(HangarEvoManager), typeof(JsonResponse) }, Setup = go => Scenes.Set<HangarEvoManager>(go, "PartsListIconPrefab", PartsIconPrefab()) },
+		Scenes.Buttons,
 	};
 
 	public static readonly Scenes.Root[] SellParts =
@@ -58,6 +61,7 @@ public static class HangarScenes
 			SellPopupPrefab();
 		} },
 		SortPopup(),
+		Scenes.Buttons,
 	};
 
 	// The gauge shows when the build-up animation ends.

@@ -11,6 +11,7 @@ using UnityEngine.UI;
 /// What the AreaMap, BattleFormation (formation) and Sortie scene files hold beyond placeholders: the areas and
 /// their 3D world objects, the mission card prefab's pages, stars and reward icons, the header that works out
 /// the EN, the formation's three airframe slots, arrows and list button, and the sortie's launch animation.
+/// The area map and the formation have the header buttons (BtnAll).
 /// </summary>
 public static class MissionScenes
 {
@@ -23,6 +24,7 @@ public static class MissionScenes
 		new Scenes.Root { Name = "Noland", Components = new[] { typeof(Noland) } },
 		new Scenes.Root { Name = "MissionScrollView", Components = new[] { typeof(AreaMapScrollRect) } },
 		new Scenes.Root { Name = "StaminaManager", Components = new[] { typeof(StaminaManager) } },
+		Scenes.Buttons,
 	};
 
 	public static readonly Scenes.Root[] Formation =
@@ -32,6 +34,7 @@ public static class MissionScenes
 		new Scenes.Root { Name = "OrganizationSortPopup", Components = new[] { typeof(OrganizationSortPopup) }, Setup = go =>
 			Scenes.Set<OrganizationSortPopup>(go, "BtnSort", Enumerable.Range(0, (int)GeneralDefine.SORT_TYPE.TYPE_MAX)
 				.Select(i => Engine.Placeholder("BtnSort" + i, false, go.transform, typeof(Button)).GetComponent<Button>()).ToArray()) },
+		Scenes.Buttons,
 	};
 
 	public static readonly Scenes.Root[] Sortie =

@@ -24,7 +24,13 @@ public static class Scenes
 	// Objects that every scene holds; the ones that live across scenes keep their first copy.
 	static readonly Root[] Common =
 	{
-		R("SceneloadManager", "SceneloadManager", typeof(SceneloadManager)),
+		// The dialogs that a request's answer opens in any scene do their job with their button (BtnAll): the return to the
+		// title (TapBtnTitle) and the update popup (TapBtnUpdate).
+		new Root { Name = "SceneloadManager", Tag = "SceneloadManager", Components = new[] { typeof(SceneloadManager) }, Setup = go =>
+		{
+			foreach (GameObject dialog in new[] { "Prefabs/Common/ErrorDialogTitle", "Prefabs/Common/UpdatePopup" }.Select(Resources.Load<GameObject>))
+				if (dialog.GetComponents<BtnAll>().Length == 0) dialog.AddComponent<BtnAll>();
+		} },
 		S("SoundManager", go =>
 		{
 			// The title's own sounds are set in the inspector; the asset loading appends the rest.
@@ -33,6 +39,9 @@ public static class Scenes
 			sound.SE.AddRange(new[] { "SE0", "SE1", "SE2" }.Select(n => new AudioClip { name = n }));
 		}, typeof(SoundManager)),
 	};
+
+	// The menu scenes' header and menu buttons (back, home and the other scenes); the contact panel they open is a prefab.
+	internal static readonly Root Buttons = S("BtnAll", go => Prefab<BtnAll>(go, "ContactUsPanel"), typeof(BtnAll));
 
 	public static readonly Dictionary<string, Root[]> Table = new Dictionary<string, Root[]>
 	{
@@ -47,15 +56,13 @@ public static class Scenes
 				title.CacheClearPanelObj.AddComponent<Title.ClearCachePanel>();
 				UnityEngine.Object.Destroy(title.ContactUsPanel);
 				title.ContactUsPanel = Engine.Placeholder("ContactUsPanel", true);
-				// The dialog that sends the player back to the title does it with its button (BtnAll.TapBtnTitle).
-				GameObject titleDialog = Resources.Load<GameObject>("Prefabs/Common/ErrorDialogTitle");
-				if (titleDialog.GetComponents<BtnAll>().Length == 0) titleDialog.AddComponent<BtnAll>();
-				// The skip's name popup (Prefabs/Common/NamePopup) registers the player: it carries BtnNameRegistration, not the story's NamePopup.
+				// The skip's name popup (Prefabs/Common/NamePopup) registers the player: it carries BtnNameRegistration, not the story's NamePopup,
+				// and the same NG word message.
 				GameObject popup = Resources.Load<GameObject>("Prefabs/Common/NamePopup");
 				foreach (Story.NamePopup story in popup.GetComponents<Story.NamePopup>())
 				{
 					UnityEngine.Object.Destroy(story);
-					popup.GetComponent<BtnNameRegistration>();	// a placeholder adds the components it is asked for
+					popup.GetComponent<BtnNameRegistration>().NgWordText.text = "使えない言葉が含まれています";	// a placeholder adds the components it is asked for
 					popup.GetComponent<JsonResponse>();
 				}
 			}, typeof(Title.TitleManager), typeof(JsonResponse)),
@@ -89,7 +96,7 @@ public static class Scenes
 				Set<PresentBox.PresentBoxManager>(go, "BtnTab", new[] { "BtnTabPresent", "BtnTabLog" }.Select(n => Engine.Placeholder(n, false, go.transform, typeof(UnityEngine.UI.Button)).GetComponent<UnityEngine.UI.Button>()).ToArray());
 				Set<PresentBox.PresentBoxManager>(go, "BtnSprite", new[] { new Sprite { name = "TabOff" }, new Sprite { name = "TabOn" } });
 			}, typeof(PresentBox.PresentBoxManager), typeof(JsonResponse)),
-			R("BtnAll", null, typeof(BtnAll)),
+			Buttons,
 		},
 		["FriendAndRecord"] = new[]
 		{
@@ -108,7 +115,7 @@ public static class Scenes
 				GameObject follow = Prefab<FriendAndRecord.SearchWindow>(search, "FriendSearchFollowPopup", typeof(FriendAndRecord.FollowPopup));
 				Set<FriendAndRecord.FollowPopup>(follow, "MyPrefab", follow);
 			}, typeof(FriendAndRecord.FriendAndRecordManager)),
-			R("BtnAll", null, typeof(BtnAll)),
+			Buttons,
 		},
 		// The day's mission manager lives on across scenes (the result counts battle wins on it).
 		["DailyMission"] = new[]
@@ -122,7 +129,7 @@ public static class Scenes
 				Engine.FillPlaceholders(item.GiftIcon.PartsIcon);
 				Prefab<DailyMission.DailyMissionSceneManager>(go, "PartsOverPopup");
 			}, typeof(DailyMission.DailyMissionSceneManager), typeof(JsonResponse)),
-			R("BtnAll", null, typeof(BtnAll)),
+			Buttons,
 		},
 		["Hangar"] = HangarScenes.Hangar,
 		["HangarStrengthen"] = HangarScenes.Strengthen,
@@ -170,8 +177,10 @@ public static class Scenes
 				Set<Lab.LabManager>(go, "BtnGachaOff", Children<UnityEngine.UI.Button>(go, "BtnGachaOff", 3));
 				Set<Lab.LabManager>(go, "BtnGachaOn", Children<UnityEngine.UI.Button>(go, "BtnGachaOn", 3));
 				GachaPopups<Lab.LabManager>(go, typeof(Lab.BtnGachaStart), "GachaOncePopup", "GachaManyPopup");
+				At(go.GetComponent<Lab.LabManager>().MetalText, "SafeArea/Header");
+				At(go.GetComponent<Lab.LabManager>().RareMetalText, "SafeArea/Header");
 			}, typeof(Lab.LabManager)),
-			R("BtnAll", null, typeof(BtnAll)),
+			Buttons,
 		},
 		// The fixed and free draws' popups carry the tutorial draw button; the rate popups are the prefabs
 		// FixGachaRatePopup and FreeGachaRatePopup, opened through BtnAll.TapOpenWindow.
@@ -182,8 +191,10 @@ public static class Scenes
 				GachaPopups<Lab.TutorialGachaManager>(go, typeof(Lab.BtnTutorialGachaStart), "GachaFixPopup", "GachaFreePopup");
 				foreach (string rate in new[] { "FixGachaRatePopup", "FreeGachaRatePopup" })
 					Resources.Load<GameObject>(rate).GetComponent<TutorialGacha.TutorialGachaRatePopup>();
+				At(go.GetComponent<Lab.TutorialGachaManager>().MetalText, "SafeArea/Header");
+				At(go.GetComponent<Lab.TutorialGachaManager>().RareMetalText, "SafeArea/Header");
 			}, typeof(Lab.TutorialGachaManager), typeof(JsonResponse)),
-			R("BtnAll", null, typeof(BtnAll)),
+			Buttons,
 		},
 		["gacha_mv"] = new[] { R("GachaAnimationManager", null, typeof(mv.GachaAnimationManager)) },
 		["gacha_rare_mv"] = new[] { R("GachaAnimationManager", null, typeof(mv.GachaAnimationManager)) },
@@ -198,7 +209,8 @@ public static class Scenes
 			}, typeof(mv.GachaPartsManager)),
 		},
 		// One object holds the shop, its store listener (whose events the inspector wires to the shop) and the
-		// request; a rare metal picture per bank id; the text panels close themselves (TextPanel) and start hidden.
+		// request; a rare metal picture per bank id; the text panels close themselves (TextPanel) and start hidden,
+		// as does the one purchase panel (with its texts), which buys through this shop.
 		["MetalShop"] = new[]
 		{
 			S("MetalShopManager", go =>
@@ -209,8 +221,10 @@ public static class Scenes
 				manager.Store = store;
 				store.OnSucceeded.AddListener(manager.OnPurchaseSucceeded);
 				store.OnFailed.AddListener(manager.OnPurchaseFailed);
-				manager.PurchasePanel.MetalShopManager.gameObject.SetActive(false);
+				Drop(manager.PurchasePanel.MetalShopManager.gameObject);
 				manager.PurchasePanel.MetalShopManager = manager;
+				foreach (UnityEngine.UI.Graphic part in new UnityEngine.UI.Graphic[] { manager.PurchasePanel.RareMetalText, manager.PurchasePanel.PriceText, manager.PurchasePanel.Image })
+					part.transform.SetParent(manager.PurchasePanel.transform, false);
 				manager.PurchasePanel.RareMetalImages = Sprites("RareMetal", 2);
 				manager.RareMetalPanelPrefab.GetComponent<MetalShop.MetalPanel>().RareMetalImages = Sprites("RareMetal", 2);
 				foreach (GameObject panel in new[] { manager.ShikinPanelObj, manager.GuidelinePanelObj, manager.ShoutoriPanelObj })
@@ -221,16 +235,19 @@ public static class Scenes
 				foreach (GameObject hidden in new[] { manager.PurchasePanel.gameObject, manager.MonthlyPremiumBoxPanelObj, manager.TutorialMenuObj })
 					hidden.SetActive(false);
 			}, typeof(MetalShop.MetalShopManager), typeof(StoreListenerAccounting), typeof(JsonResponse)),
+			Buttons,
 		},
 		// The home screen: the machine (HomeAirFrame on the AirFrame object), the character at "AI", the banner carousel
 		// (the scroll rect's first child is the content holding the recycling list of banners, 572 apart), the menus,
-		// the status bar and the debug window. The name change popup and the colour window are prefabs.
+		// the status bar and the debug window, and the camera that turns about the machine. The name change popup, the
+		// colour window and the contact panel are prefabs; the user name sits in the header where the name change finds it.
 		["Home"] = new[]
 		{
 			S("HomeManager", go =>
 			{
 				Home.HomeManager home = go.GetComponent<Home.HomeManager>();
 				home.AirFrame.AddComponent<Home.HomeAirFrame>();
+				At(home.UserNameText, "SafeArea/HomeHeader");
 				foreach (GameObject hidden in new[] { home.LoliProfPopUp, home.OutAreaPanel, home.SerifWindow })
 					hidden.SetActive(false);
 				GameObject namePopup = Engine.Placeholder("NameChangePopup", true, null, typeof(Home.BtnNameChange));
@@ -238,7 +255,13 @@ public static class Scenes
 				Set<Home.BtnNameChange>(namePopup, "Prefab", namePopup);
 				home.NamePrefab = namePopup;
 				go.GetComponent<Home.BtnColorFix>().ColorFixWindowPrefab = Engine.Placeholder("ColorChangeWindow", true);
+				Prefab<BtnAll>(go, "ContactUsPanel");
 			}, typeof(Home.HomeManager), typeof(BtnMenu), typeof(BtnAll), typeof(Home.BtnColorFix), typeof(StatusBar), typeof(StaminaManager)),
+			S("Main Camera", go =>
+			{
+				go.transform.position = new Vector3(0f, 0f, -10f);
+				go.GetComponent<Home.ObservationCamera>().Target = Engine.LiveObjects().First(g => g.name == "HomeManager").GetComponent<Home.HomeManager>().AirFrame.transform;
+			}, typeof(Camera), typeof(Home.ObservationCamera)),
 			R("AI", null),
 			S("BannerList", go =>
 			{
@@ -253,7 +276,7 @@ public static class Scenes
 			}, typeof(FixedScrollRect)),
 			R("DebugWindow", null, typeof(Home.DebugWindow)),
 		},
-		// The news list: four tabs (Update, Event, Bug, All), the item row and the popups are prefabs.
+		// The news list: four tabs (Update, Event, Bug, All), the item row, the popups and the contact panel are prefabs.
 		["NewsList"] = new[]
 		{
 			S("NewsListManager", go =>
@@ -265,6 +288,7 @@ public static class Scenes
 				manager.NewsItem.gameObject.SetActive(false);
 				manager.NewsItem = (RectTransform)Engine.Placeholder("NewsItem", true).transform;
 				manager.BannerNewsPopup = Engine.Placeholder("NewsPopUp", true);
+				Prefab<BtnAll>(go, "ContactUsPanel");
 			}, typeof(NewsList.NewsListManager), typeof(JsonResponse), typeof(BtnAll)),
 		},
 		// The options (BtnAll.TapBtnOption loads it as "Setting"): the code popup shows once a code is issued;
@@ -313,6 +337,12 @@ public static class Scenes
 	{
 		FieldInfo f = typeof(T).GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 		f.SetValue(go.GetComponent(typeof(T)), value);
+	}
+
+	/// <summary>Puts a scene placeholder of the Canvas at the path under the Canvas that the scripts find it by.</summary>
+	static void At(Component part, string path)
+	{
+		part.transform.SetParent(part.transform.root.Find(path), false);
 	}
 
 	/// <summary>Makes a field a prefab (named after the field, carrying component if given, else the one it is named after)

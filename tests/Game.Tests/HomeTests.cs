@@ -56,7 +56,7 @@ public class HomeTests : GameWorld
 	}
 
 	[Fact]
-	public void MachineTransformsOnATapAndTurnsWithADragAndTheColourWindowOpensAndCloses()
+	public void MachineTransformsOnATapTheCameraTurnsAboutItADragTurnsItAndTheColourWindowOpensAndCloses()
 	{
 		ReturningPlayer("Home", "ホーム");
 		HomeAirFrame machine = Home.AirFrame.GetComponent<HomeAirFrame>();
@@ -64,6 +64,13 @@ public class HomeTests : GameWorld
 		Tap("Tap");
 		Assert.False(machine.TranceType);
 		Assert.True(ObservationCamera.isAutoRotate);
+		// The camera then turns about the machine by itself, 10 degrees a second, looking at it.
+		Transform camera = One<ObservationCamera>().transform;
+		float Bearing() { Vector3 v = camera.position - machine.transform.position; return (float)(System.Math.Atan2(v.x, v.z) * 180 / System.Math.PI); }
+		float before = Bearing();
+		Engine.RunFrames(60);
+		Assert.Equal(10f, Mathf.DeltaAngle(before, Bearing()), 1);
+		Assert.Equal(0f, Vector3.Angle(camera.forward, machine.transform.position - camera.position), 1);
 		Tap("Tap");
 		Assert.True(machine.TranceType);
 
