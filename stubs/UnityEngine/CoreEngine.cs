@@ -572,12 +572,21 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		public static Object Load(string path) { return Engine.LoadResource(path, typeof(GameObject)); }
+		public static Object Load(string path) { return Text(path) ?? Engine.LoadResource(path, typeof(GameObject)); }
 		public static T Load<T>(string path) where T : Object { return (T)Engine.LoadResource(path, typeof(T)); }
 		public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
 		public static ResourceRequest LoadAsync<T>(string path) where T : Object
 		{
 			return new ResourceRequest { asset = Load<T>(path), isDone = true };
+		}
+
+		//! A text file of the game's Resources folder (embedded in its assembly as "Resources/<path less extension>"), else null
+		static TextAsset Text(string path)
+		{
+			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic))
+				using (System.IO.Stream stream = assembly.GetManifestResourceStream("Resources/" + path))
+					if (stream != null) return new TextAsset(new System.IO.StreamReader(stream).ReadToEnd()) { name = path.Substring(path.LastIndexOf('/') + 1) };
+			return null;
 		}
 	}
 }
