@@ -20,6 +20,10 @@ public static class BattleScene
 		[102] = Enumerable.Range(0, 10).Select(i => (Defined.E_CLEAR_ID.NOTHING, i >= 5)).ToArray(),
 		[103] = new[] { (Defined.E_CLEAR_ID.NOTHING, false), (Defined.E_CLEAR_ID.NOTHING, false), (Defined.E_CLEAR_ID.CLEAR, true) },
 		[201] = Enumerable.Range(0, 4).Select(i => (Defined.E_CLEAR_ID.NOTHING, false)).ToArray(),
+		// The tutorial's battles: five to shoot down as a fighter, five as the robot, and a target for the deathblow.
+		[10002] = Enumerable.Range(0, 5).Select(i => (Defined.E_CLEAR_ID.NOTHING, false)).ToArray(),
+		[10004] = Enumerable.Range(0, 5).Select(i => (Defined.E_CLEAR_ID.NOTHING, false)).ToArray(),
+		[10006] = new[] { (Defined.E_CLEAR_ID.NOTHING, false), (Defined.E_CLEAR_ID.CLEAR, false), (Defined.E_CLEAR_ID.NOTHING, false) },
 	};
 
 	public static readonly Scenes.Root[] Roots =
@@ -33,6 +37,12 @@ public static class BattleScene
 			GameObject airFrame = go.GetComponent<PlayerScript>().AirFrame;
 			airFrame.transform.SetParent(go.transform, false);
 			new GameObject("ShotPos") { tag = "ShotPos" }.transform.SetParent(airFrame.transform, false);
+			// The screen's buttons that the tutorial's events find by their tags: the transform button, and in the safe area the pause button.
+			Button transformButton = go.GetComponent<PlayerScript>().BtnTransform;
+			transformButton.tag = "TransformButton";
+			Transform safeArea = transformButton.transform.parent.Find("SafeArea");
+			safeArea.tag = "SafeArea";
+			safeArea.Find("BtnPause").tag = "PauseButton";
 			// The shots its weapons fire and its deathblow's beam, as their prefabs carry them.
 			Shot(Scenes.Prefab<PlayerScript>(go, "ValcanShot", typeof(LinearBullet)), new Vector3(0.5f, 0.5f, 2f));
 			Shot(Resources.Load<GameObject>("Prefabs/Battle/Beam"), new Vector3(1f, 1f, 2f));
@@ -49,7 +59,9 @@ public static class BattleScene
 		new Scenes.Root { Name = "AfterBurnerPos", Tag = "AfterBurnerPos", Components = new System.Type[0] },
 		new Scenes.Root { Name = "RadarCamera", Tag = "RadarCamera", Components = new[] { typeof(Camera), typeof(RadarCameraScript) } },
 		new Scenes.Root { Name = "UICamera", Components = new[] { typeof(Camera) } },
-		new Scenes.Root { Name = "UICanvas", Components = new[] { typeof(Canvas), typeof(UiButtonScript), typeof(UiElapsedTimeScript), typeof(UiKillsCountScript), typeof(UiScoreScript) } },
+		// It holds the target's marker (TargetIcons).
+		new Scenes.Root { Name = "UICanvas", Components = new[] { typeof(Canvas), typeof(UiButtonScript), typeof(UiElapsedTimeScript), typeof(UiKillsCountScript), typeof(UiScoreScript) },
+			Setup = go => new GameObject("TargetIcons") { tag = "TargetIcons" }.transform.SetParent(go.transform, false) },
 		new Scenes.Root { Name = "BtnFire", Components = new[] { typeof(UiFireButtonScript) } },
 		new Scenes.Root { Name = "OverlayCanvas", Tag = "OverlayCanvas", Components = new System.Type[0], Setup = go =>
 		{
@@ -104,6 +116,8 @@ public static class BattleScene
 		events.SetActive(false);
 		events.transform.SetParent(stage.transform, false);
 		EventManagerScript manager = events.AddComponent<EventManagerScript>();
+		// The scene's analytics object, which its tutorial actions report to.
+		Engine.FillPlaceholders(manager);
 		manager.eventJson = (TextAsset)AssetManager.instance.GetAssetFromBundle("stage", "Stage" + id + ".json");
 		events.SetActive(true);
 	}

@@ -71,7 +71,8 @@ public static class Player
 		int dot = parts[0].LastIndexOf('.');
 		string target = dot > 0 ? parts[0].Substring(0, dot) : null;
 		if (dot > 0) parts[0] = parts[0].Substring(dot + 1);
-		foreach (Component c in Components().Where(x => target == null || x.gameObject.name == target))
+		// An enabled component first: of the machine's modes, the one in use takes the press.
+		foreach (Component c in Components().Where(x => target == null || x.gameObject.name == target).OrderBy(x => !((Behaviour)x).enabled))
 		{
 			MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
 				.FirstOrDefault(x => x.Name == parts[0] && x.GetParameters().Length == parts.Length - 1);

@@ -72,23 +72,21 @@ public class BattleTests : GameWorld
 	}
 
 	[Fact]
-	public void TheTutorialDeathblowFiresInRobotModeAndItsBeamDestroysEnemies()
+	public void TheTutorialsDeathblowBattleIsWonByItsBeamAndTheTutorialGoesOn()
 	{
-		Sortie(102);
-		// The tutorial's event action hands the robot its deathblow; the robot mode shows its button.
-		PlayerScript.Instance.RobotScript.SetTutorialDeathblow();
-		Player.Perform("Transform");
+		PlayerPrefs.SetInt("TutorialProgress", 6);
+		Load("Title");
+		Press("TapTitle");
+		Assert.Equal("チュートリアル3", Text("MissionNameText"));
+		// The stage's events make the machine a robot and hand it the deathblow, whose button shows.
+		Assert.Same(PlayerScript.Instance.RobotScript, PlayerScript.Instance.CurrentMode);
 		Assert.True(PlayerScript.Instance.DeathblowBtn.gameObject.activeSelf);
 		Player.Perform("FireDeathblow");
 		Engine.RunFrames(10);
-		// The cut-in's animation reports its end; then the beam comes out in front of the robot and hits the enemies.
-		Player.Perform("OnFinishedAnimation");
-		Engine.RunFrames(2);
-		Assert.Single(Engine.LiveObjects().SelectMany(g => g.GetComponents<DeathblowAnim>()));
-		Assert.False(PlayerScript.Instance.CanInput);
-		// It destroys the first wave, and the second as it comes in.
-		Engine.RunFrames(60);
-		Assert.Equal(10, GameData.KillCnt);
+		// The cut-in's animation reports its end; the beam comes out in front of the robot and destroys the target.
+		Press("OnFinishedAnimation");
+		Assert.Equal("Story", ActiveScene);
+		Assert.Equal(7, PlayerPrefs.GetInt("TutorialProgress"));
 	}
 
 	/// <summary>The airframe's HP meets an enemy shot that outweighs it, once the invincibility of a hit or a repair is over.</summary>
