@@ -321,6 +321,7 @@ namespace Battle
         /// </summary>
         public void GameOver(GameOverReason reason)
         {
+            if (UiResultScript.gameObject.activeSelf) return;
             GameData.GameOverReason = reason;
             Pauser.Pause();
             // 失敗時に修理することになるレアメタル

@@ -93,6 +93,11 @@ public class BattleTests : GameWorld
 	static void Shot()
 	{
 		while (PlayerScript.Instance.IsInvincible) Engine.Frame();
+		HitByShot();
+	}
+
+	static void HitByShot()
+	{
 		GameObject shot = new GameObject("EnemyShot") { tag = "BattleEnemy" };
 		shot.AddComponent<LinearBullet>().InitBaseParameter(1, 1, 0, 1, 1, 1000000, false, new Element());
 		Engine.Call(PlayerScript.Instance, "OnTriggerEnter", shot.AddComponent<BoxCollider>());
@@ -124,6 +129,19 @@ public class BattleTests : GameWorld
 		// The failure still pays for the repairs made: 3 x 30.
 		Assert.Equal(10, SaveDataManager.UserGame.GetTotalRareMetal());
 		Assert.True(ActiveScene == "AreaMap" || GameObject.Find("FaildPopup") != null);
+	}
+
+	[Fact]
+	public void GivingUpAnHpGameOverReachesTheResultThoughAShotMeetsTheMachineDuringTheFade()
+	{
+		Sortie(102);
+		Shot();
+		Player.Perform("OnNoClick");
+		Engine.Frame();
+		// Its HP is still 0 under the result's fade.
+		HitByShot();
+		Engine.RunUntilIdle();
+		Assert.Contains("Result", SceneChanges);
 	}
 
 	[Fact]
