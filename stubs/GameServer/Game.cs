@@ -154,7 +154,7 @@ namespace GameServer
 				case "mission/dailyMission":
 					Me();
 					// A daily mission pays once a day: each id keeps the day it was received.
-					string today = DateTime.Now.ToString("yyyy-MM-dd");
+					string today = Day();
 					var dailies = Nums("dailyMissionIds").Select(id => Must(Row("mst_daily_mission", id), "デイリーミッション")).ToList();
 					if (dailies.Any(d => (string)me["daily"][N(d, "id").ToString()] == today))
 						throw new ClientError("本日は受け取り済みのミッションです。");
@@ -206,11 +206,11 @@ namespace GameServer
 		{
 			Me();
 			var login = me["user_login"];
-			string today = DateTime.Now.ToString("yyyy-MM-dd");
+			string today = Day();
 			if ((string)me["lastLogin"] != today)
 			{
 				// The bonus calendar holds 20 consecutive days, then starts again.
-				long day = (string)me["lastLogin"] == DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd") ? N(login, "seqCnt") % 20 + 1 : 1;
+				long day = (string)me["lastLogin"] == Day(-1) ? N(login, "seqCnt") % 20 + 1 : 1;
 				login["seqCnt"] = day;
 				login["totalCnt"] = N(login, "totalCnt") + 1;
 				login["updatedAt"] = Now;
@@ -691,6 +691,9 @@ namespace GameServer
 		// ---- JSON and master data ----
 
 		static long Now => DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+
+		// The day, as the login bonus and the daily missions keep it: today, or that many days from it.
+		static string Day(int offset = 0) => DateTime.Now.AddDays(offset).ToString("yyyy-MM-dd");
 
 		static long N(JsonNode node, string key)
 		{
