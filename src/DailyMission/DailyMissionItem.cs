@@ -55,9 +55,9 @@ namespace DailyMission
             isPushReloadButton = true;
 
             if (GiftMaster.type == 3) {
-                // There is no free parts slot once the count reaches the limit, e.g. 50 - 50
-                // = 0. The claim then stops with a popup instead of asking the server.
-                if (SaveDataManager.UserGame.basePartsNum + SaveDataManager.UserGame.adjustPartsNum - SaveDataManager.UserPartsList.Count <= 0) {
+                // The free parts slots must hold every part of the gift, e.g. 50 - 50 = 0 holds
+                // none. The claim then stops with a popup instead of asking the server.
+                if (SaveDataManager.UserGame.basePartsNum + SaveDataManager.UserGame.adjustPartsNum - SaveDataManager.UserPartsList.Count < GiftMaster.num) {
                     GameObject popup = (GameObject)GameObject.Instantiate(PartsOverPopup, GameObject.Find("Canvas").transform);
                     SoundManager.Instance.PlaySE((int)SoundConfig.SEPath.BUZZER);
                     // Reset here so the player can tap again after making room.
@@ -93,9 +93,11 @@ namespace DailyMission
                 image.sprite = AssetBundleLoad.AssetLoadSprite("partsicon", GiftMaster.objectId.ToString());
             }
 
-            // Recorded and written only after the server reply, so the claim persists locally.
+            // Recorded and written only after the server reply, so the claim persists locally, and the
+            // list is built again without this mission.
             SaveDataManager.USD.ClearedDailyMissionIds.Add(Master.id);
             SaveDataManager.WriteUserSaveData();
+            ((DailyMissionSceneManager)FindObjectOfType(typeof(DailyMissionSceneManager))).CreateDailyMissionList();
             isPushReloadButton = false;
         }
     }

@@ -99,7 +99,7 @@ namespace DailyMission
 			for (int cnt = 0; cnt < dailyMissions.Count; cnt++) {
 				//パーツを貰うプレゼントだった時（なのでidはforで数える）
 				if (dailyMissions[cnt].GiftMaster.type == (int)GeneralDefine.GIFT_TYPE_ID.PARTS) {
-					num += 1;
+					num += dailyMissions[cnt].GiftMaster.num;
 				}
 			}
 			// Free part slots; for example a limit of 100 with 98 owned leaves 2, so 3 part rewards
@@ -133,9 +133,10 @@ namespace DailyMission
 			PresentAllGet.transform.SetParent(GameObject.FindGameObjectWithTag ("Canvas").transform, false);
 			PresentAllGet.transform.Find ("NewsWindow/Contents/ItemNameText").GetComponent<Text> ().text = recieveDailyMissionIds.Count.ToString() + "個のアイテム";
 
-			// Received ids are saved so the list leaves them out until the next daily reset.
+			// Received ids are saved and the list is built again, leaving them out until the next daily reset.
 			Common.SaveDataManager.USD.ClearedDailyMissionIds.AddRange (recieveDailyMissionIds.ToArray()) ;
 			Common.SaveDataManager.WriteUserSaveData ();
+			CreateDailyMissionList ();
 
 			this.isPushReloadButton = false;
 		}

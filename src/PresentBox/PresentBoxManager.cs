@@ -193,7 +193,7 @@ namespace PresentBox
 			//まずはパーツを何個受け取るのかカウント
 			for (int i = 0; i < SaveDataManager.UserPresentList.Count; i++) {
 				if (SaveDataManager.UserPresentList [i].type == 3) {
-					PartsCnt++;
+					PartsCnt += SaveDataManager.UserPresentList [i].num;
 				}
 			}
 

@@ -36,7 +36,7 @@ namespace PresentBox
 			GetPresent = SaveDataManager.UserPresentList.Find (f => f.id == int.Parse(name));
 
 			//パーツを受け取る場合は、所持数に空きがあるかをチェックする
-			if(GetPresent.type == 3 && (SaveDataManager.UserGame.basePartsNum + SaveDataManager.UserGame.adjustPartsNum - SaveDataManager.UserPartsList.Count) <= 0)
+			if(GetPresent.type == 3 && (SaveDataManager.UserGame.basePartsNum + SaveDataManager.UserGame.adjustPartsNum - SaveDataManager.UserPartsList.Count) < GetPresent.num)
 			{
 				Instantiate (PartsOverPopup, GameObject.Find ("Canvas").transform);
 				SoundManager.Instance.PlaySE (1);

@@ -69,8 +69,10 @@ public class PresentFriendMissionTests : GameWorld
 	public void PartsGiftsNeedFreeSlotsOtherwiseTheLimitPopupOpensAndNothingIsSent()
 	{
 		ReturningPlayer("PresentBox");
-		SaveDataManager.UserGame.basePartsNum = SaveDataManager.UserPartsList.Count;
+		// One free slot is too few for a gift of two parts.
+		SaveDataManager.UserGame.basePartsNum = SaveDataManager.UserPartsList.Count + 1;
 		UserPresentHash part = SaveDataManager.UserPresentList.Single(p => p.type == 3);
+		part.num = 2;
 
 		Press("TapBtnPresentAllGet");
 		Assert.NotNull(Popup("PartsOverPopup"));
@@ -174,10 +176,11 @@ public class PresentFriendMissionTests : GameWorld
 		Press("TapBtnAll");
 		Assert.Equal("1個のアイテム", PopupText("PresentAllGetPrefab(Clone)", "NewsWindow/Contents/ItemNameText"));
 		Assert.Equal(metal + 100, SaveDataManager.UserGame.normalMetal);
-		// The row stays until the list is built again; the server pays a mission once a day.
+		// The list is built again without the received one, so a second tap asks for nothing.
+		Assert.Equal(new[] { "バトルに1回勝利する" }, Missions());
 		Press("TapBtnAll");
 		Assert.Equal(metal + 100, SaveDataManager.UserGame.normalMetal);
-		Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(MessageDialog)));
+		Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(MessageDialog)));
 
 		DailyMission.DailyMissionManager.Instance.AddBattleClearCount();
 		Load("DailyMission");
@@ -186,8 +189,6 @@ public class PresentFriendMissionTests : GameWorld
 		Press("TapGetPresent");
 		Assert.Equal("ENドリンク", PopupText("DailyMissionItemObj(Clone)", "NewsWindow/Contents/ItemNameText"));
 		Assert.Equal(drinks + 1, SaveDataManager.UserItemList.Single(i => i.itemId == 3).num);
-
-		Load("DailyMission");
 		Assert.Empty(Missions());
 		Assert.True(GameObject.Find("DailyMissionSceneManager").GetComponent<DailyMission.DailyMissionSceneManager>().ClearedText.activeSelf);
 	}
