@@ -390,6 +390,10 @@ public class JsonResponse : MonoBehaviour
 	public void JsonDeserializeFriendSearch(string value, CallbackFunc Callback)
 	{
 		JsonData jsonData = JsonMapper.ToObject(value);
+		if(value.Contains("clientAction")){
+			ClientAction(jsonData);
+			return;
+		}
 		JsonData updateUserPartsSetting = jsonData["response"]["cache"]["other_user_parts_setting"];
 		// The searched friend replaces any earlier search result in the single SearchFriend slot.
 		UserPartsSettingHash targetUserPartsSettingHash = JsonMapper.ToObject<UserPartsSettingHash>(updateUserPartsSetting.ToJson());
@@ -596,10 +600,10 @@ public class JsonResponse : MonoBehaviour
 			SaveDataManager.MasterData.MasterNewsList.Add(newMasterNewsList[i]);
 		}
 
-		// FindAll returns a list, never null, so this check never removes a read id.
+		// Read ids of news no longer in the master are removed.
 		for(int i = 0; i < SaveDataManager.USD.NewsReadIDList .Count; i++){
-			if(SaveDataManager.MasterData.MasterNewsList.FindAll(f => f.id == SaveDataManager.USD.NewsReadIDList[i]) == null) {
-				SaveDataManager.USD.NewsReadIDList.Remove(SaveDataManager.USD.NewsReadIDList[i]);
+			if(SaveDataManager.MasterData.MasterNewsList.Find(f => f.id == SaveDataManager.USD.NewsReadIDList[i]) == null) {
+				SaveDataManager.USD.NewsReadIDList.Remove(SaveDataManager.USD.NewsReadIDList[i--]);
 			} 
 		}
 		SaveDataManager.WriteUserSaveData();
@@ -1005,8 +1009,8 @@ public class JsonResponse : MonoBehaviour
 		}
 
 		for(int i = 0; i < SaveDataManager.USD.NewsReadIDList .Count; i++){
-			if(SaveDataManager.MasterData.MasterNewsList.FindAll(f => f.id == SaveDataManager.USD.NewsReadIDList[i]) == null) {
-				SaveDataManager.USD.NewsReadIDList.Remove(SaveDataManager.USD.NewsReadIDList[i]);
+			if(SaveDataManager.MasterData.MasterNewsList.Find(f => f.id == SaveDataManager.USD.NewsReadIDList[i]) == null) {
+				SaveDataManager.USD.NewsReadIDList.Remove(SaveDataManager.USD.NewsReadIDList[i--]);
 			}
 		}
 
