@@ -3,7 +3,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Grows the window image from zero to its authored size each time it is enabled, then shows
-/// Contents. The authored sizeDelta is captured in OnEnable, so it must be final before activation.
+/// Contents; type NONE shows both at once. The authored sizeDelta is captured in OnEnable, so it
+/// must be final before activation.
 /// </summary>
 public class My9patchAnimGui : MonoBehaviour {
 	public enum ANIMATION_CASE {
@@ -61,6 +62,8 @@ public class My9patchAnimGui : MonoBehaviour {
 		
 		if(Type == ANIMATION_TYPE.NONE){
 			AnimCase = ANIMATION_CASE.END;
+			WindowImage.GetComponent<RectTransform>().sizeDelta = new Vector2(MaxWidth, MaxHeight);
+			Contents.SetActive(true);
 		}
 		else {
 			AnimCase = ANIMATION_CASE.START;

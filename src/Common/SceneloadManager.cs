@@ -50,17 +50,17 @@ namespace Common
             // An IndexOutOfRangeException is thrown if no object is tagged "Canvas".
             GameObject Canvas = GameObject.FindGameObjectsWithTag("Canvas")[0];
             GameObject Loading = Instantiate(Resources.Load("Prefabs/Common/Loading") as GameObject, Canvas.transform);
-            StartCoroutine(LoadScene(SceneName));
-            Destroy(Loading);
+            StartCoroutine(LoadScene(SceneName, Loading));
         }
 
-        public IEnumerator LoadScene(string SceneName)
+        public IEnumerator LoadScene(string SceneName, GameObject Loading)
         {
             AsyncOperation op = SceneManager.LoadSceneAsync(SceneName);
             while (!op.isDone)
             {
                 yield return null;
             }
+            Destroy(Loading);
         }
     }
 }
