@@ -30,10 +30,9 @@ namespace Common{
             element = new Element(); 
             for (int i=0;i<partsList.Count;i++){
                 MasterPartsHash part = MasterAccessor.GetPartsMaster(partsList[i].partsId);
-                // An unknown part id stops the whole sum. Later parts are not counted and
-                // totalStatus is left as it was.
+                // An unknown part id is skipped; the other parts are still counted.
                 if (part == null){
-                    return;
+                    continue;
                 }
                 // 属性加算
                 switch (part.attri){

@@ -23,7 +23,7 @@ namespace Common
 				int totalTime = 
 						(SaveDataManager.USD.MaxEn * SaveDataManager.USD.EnRecoveryTime) - 
 						(SaveDataManager.USD.EnRecoveryTime * SaveDataManager.USD.MaxEn + 
-							SaveDataManager.GetNowTime() - SaveDataManager.UserGame.en + 10);
+							SaveDataManager.GetNowTime() - SaveDataManager.UserGame.en - 10);
 				// The delay is passed as seconds from now, in the same time unit as GetNowTime and
 				// UserGame.en.
 				UniLocalNotification.Register(totalTime, "エネルギーが全回復しました", "紅蓮");

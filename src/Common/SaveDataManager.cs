@@ -90,7 +90,7 @@ namespace Common
       userPartsSettingHash.detail = "{\"id\":1,\"userId\":1,\"partsId\":1005,\"lv\":1,\"exp\":0,\"skillId\":0,\"createdAt\":1518063597,\"updatedAt\":1518063597},"
                                   + "{\"id\":2,\"userId\":1,\"partsId\":2005,\"lv\":1,\"exp\":0,\"skillId\":0,\"createdAt\":1518063597,\"updatedAt\":1518063597},"
                                   + "{\"id\":3,\"userId\":1,\"partsId\":3005,\"lv\":1,\"exp\":0,\"skillId\":0,\"createdAt\":1518063597,\"updatedAt\":1518063597},"
-                                  + "{\"id\":4,\"userId\":1,\"partsId\":4001,\"lv\":1,\"exp\":0,\"skillId\":0,\"createdAt\":1518063597,\"updatedAt\":1518063597},"
+                                  + "{\"id\":4,\"userId\":1,\"partsId\":4005,\"lv\":1,\"exp\":0,\"skillId\":0,\"createdAt\":1518063597,\"updatedAt\":1518063597},"
                                   + "{\"id\":5,\"userId\":1,\"partsId\":5001,\"lv\":1,\"exp\":0,\"skillId\":0,\"createdAt\":1518063597,\"updatedAt\":1518063597},"
                                   + "{\"id\":6,\"userId\":1,\"partsId\":6001,\"lv\":1,\"exp\":0,\"skillId\":0,\"createdAt\":1518063597,\"updatedAt\":1518063597},"
                                   + "{\"id\":7,\"userId\":1,\"partsId\":7001,\"lv\":1,\"exp\":0,\"skillId\":0,\"createdAt\":1518063597,\"updatedAt\":1518063597}]";
