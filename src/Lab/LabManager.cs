@@ -193,7 +193,7 @@ namespace Lab
                     if (distance_x > 0.0f)
                     {
                         NowGachaNo--;
-                        // Clamps to 1 to 3 without checking that the lottery exists in the master.
+                        // Stays within 1 to 3; going on to the next one stops at the last lottery the master defines.
                         if (NowGachaNo <= 0)
                         {
                             NowGachaNo = 1;
@@ -203,9 +203,9 @@ namespace Lab
                     else
                     {
                         NowGachaNo++;
-                        if (NowGachaNo >= 4)
+                        if (NowGachaNo >= 4 || SaveDataManager.MasterData.MasterGachaList.Find(f => f.priority == NowGachaNo) == null)
                         {
-                            NowGachaNo = 3;
+                            NowGachaNo--;
                         }
                         TapBtnGachaBanner(NowGachaNo);
                     }

@@ -65,6 +65,22 @@ public class LabTests : GameWorld
 	}
 
 	[Fact]
+	public void SwipingLeftGoesOnToTheNextLotteryAndStopsAtTheLastTheMasterDefines()
+	{
+		ReturningPlayer("Lab", "ラボ");
+		LabManager lab = GameObject.Find("LabManager").GetComponent<LabManager>();
+		for (int i = 0; i < 2; i++)
+		{
+			Input.mousePosition = new Vector3(300f, 400f, 0f);
+			lab.BtnDown();
+			Input.mousePosition = new Vector3(200f, 400f, 0f);
+			lab.BtnUp();
+		}
+		Assert.Equal(2, LabManager.NowGachaNo);
+		Assert.Equal("100", Text("OncepriceText"));
+	}
+
+	[Fact]
 	public void LabRefusesADrawItCannotPayOrStore()
 	{
 		ReturningPlayer("Lab", "ラボ");
