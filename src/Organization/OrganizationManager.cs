@@ -275,7 +275,12 @@ namespace Organization
 				}
 			}
 
-            SpecWindow.GetComponent<SpecWindow>().SetSpecCombat(partsSetting.partsList);
+            // A slot kept from an earlier visit may name a unit no longer listed (a friend since
+            // removed): it shows as an empty slot.
+            if (partsSetting == null)
+                SpecOFF();
+            else
+                SpecWindow.GetComponent<SpecWindow>().SetSpecCombat(partsSetting.partsList);
         }
 
 		/// 格納庫リストの作成

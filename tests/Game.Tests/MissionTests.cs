@@ -206,6 +206,25 @@ public class MissionTests : GameWorld
 	}
 
 	[Fact]
+	public void AWingSlotKeptForAFriendSinceRemovedShowsEmpty()
+	{
+		ReturningPlayer();
+		Send((json, done) => json.FriendResist(900001, done));
+		OpenArea1();
+		Press("TapMissionItem");
+		Press("TapBtnRight");
+		Press("TapFriendTab");
+		Press("TapBtnCore");
+		Send((json, done) => json.FriendRemove(900001, done));
+
+		OpenArea1();
+		Press("TapMissionItem");
+		Press("TapBtnRight");
+		Assert.Equal("僚機２", Text("SelectPositionText"));
+		Assert.False(GameObject.Find("OrganizationManager").GetComponent<OrganizationManager>().SpecWindow.activeSelf);
+	}
+
+	[Fact]
 	public void WithoutAMainUnitTheSortieIsRefusedAndTheHangarIsOffered()
 	{
 		Formation();
