@@ -50,9 +50,9 @@ namespace Organization
             }
 
             // The unit already placed in the selected slot is drawn at half brightness; the check
-            // compares coreId, so in friend and support lists it matches only a button named like
-            // that coreId.
-            if (this.name == OrganizationManager.OrganizationFormationID[OrganizationManager.SelectPosition].coreId.ToString())
+            // compares coreId in the own list and userId in the friend and support lists, as the
+            // buttons are named.
+            if (this.name == (OrganizationManager.NowListState == OrganizationManager.FormationListState.None ? OrganizationManager.OrganizationFormationID[OrganizationManager.SelectPosition].coreId : OrganizationManager.OrganizationFormationID[OrganizationManager.SelectPosition].userId).ToString())
             {
                 Image[] images = this.GetComponentsInChildren<Image>();
 
