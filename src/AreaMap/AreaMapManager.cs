@@ -73,11 +73,12 @@ namespace AreaMap
                             camera3d.transform.Translate (0, 0, Time.deltaTime * 10);
                         }
 
-                        if (angle <= 0)
+                        if (angle <= 0.1f)
                         {
-                            // The flight finishes only when the camera is aimed straight at the
-                            // target and has reached MAX_DIS. It then snaps to face the target
-                            // exactly.
+                            // The flight finishes only when the camera is aimed at the target to
+                            // within a tenth of a degree (the turn above nears it without ever
+                            // being sure to reach 0) and has reached MAX_DIS. It then snaps to face
+                            // the target exactly.
                             if (camera3d.transform.position.z >= MAX_DIS)
                             {
                                 var v = obj.transform.position - camera3d.transform.position;
