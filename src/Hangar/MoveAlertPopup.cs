@@ -29,11 +29,8 @@ namespace Hangar
 			GameObject loading = Instantiate((GameObject)Resources.Load("Prefabs/Common/" + "Loading"), canvas.transform);
 
 			// The target scene name is this object's own name.
-			StartCoroutine(LoadScene(this.name));
-
-			// The loading UI is destroyed in the same frame it was created, because the coroutine
-			// is not awaited here.
-			Destroy(loading);
+			// The loading UI stays until the scene has loaded.
+			StartCoroutine(LoadScene(this.name, loading));
 		}
 		public void TapBtnNo()
 		{
@@ -42,7 +39,7 @@ namespace Hangar
 			SoundManager.Instance.PlaySE(GeneralDefine.SE_BTN_NO);
 		}
 
-		public IEnumerator LoadScene(string SceneName)
+		public IEnumerator LoadScene(string SceneName, GameObject loading)
 		{
 			AsyncOperation async = SceneManager.LoadSceneAsync(SceneName);
 
@@ -51,6 +48,7 @@ namespace Hangar
 			{
 				yield return null;
 			}
+			Destroy(loading);
 		}
 	}
 }
