@@ -48,16 +48,6 @@ namespace Result {
 					this.ClearedStar.SetActive (true);
 					break;
 				}
-				// The part event is logged for any condition here, but the metal event only for
-				// CLEAR.
-				if (gift != null) {
-					if (gift.type == 3) {
-						googleAnalytics.LogEvent ("パーツ", "獲得", "パーツID：" + gift.objectId, gift.num);
-					}
-					if (gift.type == 1 && condition == StarRewardCondition.CLEAR) {
-						googleAnalytics.LogEvent ("メタル", "獲得", "リザルト", (long)gift.num);
-					}
-				}
 			} else {
 				int subMissionId = master.condSubMissionIdIntValues [StarID];
 				// A sub-mission id of 0 means the slot is empty; it shows "なし" and no reward.
