@@ -146,6 +146,7 @@ public class ExpGauge : MonoBehaviour
         else
         {
             SetLevel(userParts.lv);
+            ExpSlider.maxValue = lvMaster.GetRelativeValue();
             ExpSlider.value = userParts.exp - lvMaster.GetPrevPartsLvHash().exp;
         }
 

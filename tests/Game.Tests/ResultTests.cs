@@ -1,5 +1,6 @@
 using Common;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>The result of a won mission, for a returning player, as the battle leaves it.</summary>
@@ -37,5 +38,18 @@ public class ResultTests : GameWorld
 		Assert.DoesNotContain(events, e => e.Contains("パーツID：1005"));
 		Won(2);
 		Assert.Single(events, e => e.Contains("パーツID：1005"));
+	}
+
+	[Fact]
+	public void AGaugeEndsOnTheScaleOfItsNewLevel()
+	{
+		ReturningPlayer();
+		Won();
+		// Four frames a second: the core's 120 exp pass its level 1 range of 100 in the bar's last frame.
+		Time.timeScale = 15f;
+		Press("OnNextClick");
+		Slider bar = GameObject.Find("ExpPanel").GetComponent<Result.ExpPanel>().ExpGauges[0].ExpSlider;
+		Assert.Equal(150f, bar.maxValue);
+		Assert.Equal(20f, bar.value);
 	}
 }
