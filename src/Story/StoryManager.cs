@@ -90,9 +90,9 @@ namespace Story
 
 				return;
 			}
-			var lines = txt.text.Split ('\n');
-			// One entry per line of the file; a trailing newline gives an empty last line and
-			// int.Parse fails on it.
+			var lines = txt.text.Split (new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+			// One entry per line of the file; empty lines, such as after a trailing newline, are
+			// left out.
 			ConfigCharaPos = new MstConfCharaPos[lines.Length];
 			for (int i = 0; i < lines.Length; i++) {
 				var parts = lines [i].Split (',');
