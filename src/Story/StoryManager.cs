@@ -195,7 +195,7 @@ namespace Story
 			}
 			// A first tap on an unfinished line only completes it; in fast or auto mode the same
 			// call also moves on.
-			if (NowLineName != string.Empty && FontNum < NowLineSerif.Length) {
+			if (FontNum < NowLineSerif.Length) {
 				FontNum = NowLineSerif.Length;
 				NowDispStoryText.text = NowLineSerif;
 				if (!FastFlag && !AutoFlag) {

@@ -128,8 +128,12 @@ public class StoryTests : GameWorld
 		Assert.Equal("まずは<color=#ff0000>出撃</color>してみよう。", Text("SerifText"));
 		Assert.Equal(new Vector3(10f, 0f, 0f), Story.CharaLeft.transform.localPosition);
 
+		// A tap while the narration is typing completes it and stays on it.
+		Player.Perform("TapBtnChatWindow");
+		for (int i = 0; i < 600 && Text("SerifText") != "ナ"; i++) Engine.Frame();
 		Press("TapBtnChatWindow");
 		Assert.Equal("ナレーション: 格納庫へ向かった。", Text("SerifText"));
+		Assert.Equal(1, PlayerPrefs.GetInt("TutorialProgress"));
 		Assert.False(Story.FadePanel.activeSelf);
 
 		Press("TapBtnChatWindow");
