@@ -50,6 +50,10 @@ namespace Story
 		/// Remembered so the music can resume after an inserted scene stops it.
 		/// </summary>
 		int NowBgmNo = 3;
+		/// <summary>
+		/// The portraits shown (left, right, center) when an inserted scene hid them, to show again after it.
+		/// </summary>
+		bool[] CharaActiveFlags;
 		public GoogleAnalyticsV4 googleAnalytics;
 
 		bool isTapped = false;
@@ -324,6 +328,7 @@ namespace Story
 			WaitingFlag = true;
 			CanvasObj.SetActive (false);
 			BgCanvasObj.SetActive (false);
+			CharaActiveFlags = new bool[] { CharaLeft.activeSelf, CharaRight.activeSelf, CharaCenter.activeSelf };
 			CharaLeft.SetActive (false);
 			CharaRight.SetActive (false);
 			CharaCenter.SetActive (false);
@@ -343,9 +348,9 @@ namespace Story
 			SceneManager.sceneUnloaded -= SceneManager_sceneUnloaded;
 			CanvasObj.SetActive (true);
 			BgCanvasObj.SetActive (true);
-			CharaLeft.SetActive (true);
-			CharaRight.SetActive (true);
-			CharaCenter.SetActive (true);
+			CharaLeft.SetActive (CharaActiveFlags [0]);
+			CharaRight.SetActive (CharaActiveFlags [1]);
+			CharaCenter.SetActive (CharaActiveFlags [2]);
 			WaitingFlag = false;
 			Common.SoundManager.Instance.PlayBGM (NowBgmNo);
 			SerifNext ();

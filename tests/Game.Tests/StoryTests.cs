@@ -213,6 +213,9 @@ public class StoryTests : GameWorld
 		Assert.Equal("Story", ActiveScene);
 		Assert.True(Story.CanvasObj.activeSelf);
 		Assert.Equal("BGM3", Bgm);
+		// Only the portrait shown before the name entry comes back.
+		Assert.True(Story.CharaCenter.activeSelf);
+		Assert.False(Story.CharaLeft.activeSelf || Story.CharaRight.activeSelf);
 		Assert.Equal("たろう", PlayerPrefs.GetString("UserName", ""));
 		Assert.Equal("よろしくね、<color=#01f0dc>た</color><color=#01f0dc>ろ</color><color=#01f0dc>う</color>。", Text("SerifText"));
 
