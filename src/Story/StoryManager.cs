@@ -50,6 +50,10 @@ namespace Story
 		/// Remembered so the music can resume after an inserted scene stops it.
 		/// </summary>
 		int NowBgmNo = 3;
+		/// <summary>
+		/// The portraits shown (left, right, center) when an inserted scene hid them, to show again after it.
+		/// </summary>
+		bool[] CharaActiveFlags;
 		public GoogleAnalyticsV4 googleAnalytics;
 
 		bool isTapped = false;
@@ -90,9 +94,9 @@ namespace Story
 
 				return;
 			}
-			var lines = txt.text.Split ('\n');
-			// One entry per line of the file; a trailing newline gives an empty last line and
-			// int.Parse fails on it.
+			var lines = txt.text.Split (new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+			// One entry per line of the file; empty lines, such as after a trailing newline, are
+			// left out.
 			ConfigCharaPos = new MstConfCharaPos[lines.Length];
 			for (int i = 0; i < lines.Length; i++) {
 				var parts = lines [i].Split (',');
@@ -195,7 +199,7 @@ namespace Story
 			}
 			// A first tap on an unfinished line only completes it; in fast or auto mode the same
 			// call also moves on.
-			if (NowLineName != string.Empty && FontNum < NowLineSerif.Length) {
+			if (FontNum < NowLineSerif.Length) {
 				FontNum = NowLineSerif.Length;
 				NowDispStoryText.text = NowLineSerif;
 				if (!FastFlag && !AutoFlag) {
@@ -324,6 +328,7 @@ namespace Story
 			WaitingFlag = true;
 			CanvasObj.SetActive (false);
 			BgCanvasObj.SetActive (false);
+			CharaActiveFlags = new bool[] { CharaLeft.activeSelf, CharaRight.activeSelf, CharaCenter.activeSelf };
 			CharaLeft.SetActive (false);
 			CharaRight.SetActive (false);
 			CharaCenter.SetActive (false);
@@ -343,9 +348,9 @@ namespace Story
 			SceneManager.sceneUnloaded -= SceneManager_sceneUnloaded;
 			CanvasObj.SetActive (true);
 			BgCanvasObj.SetActive (true);
-			CharaLeft.SetActive (true);
-			CharaRight.SetActive (true);
-			CharaCenter.SetActive (true);
+			CharaLeft.SetActive (CharaActiveFlags [0]);
+			CharaRight.SetActive (CharaActiveFlags [1]);
+			CharaCenter.SetActive (CharaActiveFlags [2]);
 			WaitingFlag = false;
 			Common.SoundManager.Instance.PlayBGM (NowBgmNo);
 			SerifNext ();

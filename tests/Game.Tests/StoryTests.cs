@@ -108,6 +108,13 @@ public class StoryTests : GameWorld
 	public void TutorialStoryPlaysLineByLineWithCharactersMusicAndFadeThenGoesToTheNextStep()
 	{
 		NewPlayer();
+		// StoryCharaPosition ending in a newline, as text files commonly do.
+		var zip = new System.IO.MemoryStream();
+		using (var archive = new System.IO.Compression.ZipArchive(zip, System.IO.Compression.ZipArchiveMode.Create, true))
+		using (var writer = new System.IO.StreamWriter(archive.CreateEntry("StoryCharaPosition.txt").Open()))
+			writer.Write("1,0,-20\n2,10,0\n3,-10,5\n");
+		AssetBundles.AssetBundleManager.LoadedAssetBundles["config"] = new AssetBundles.LoadedAssetBundle(AssetBundle.LoadFromMemory(zip.ToArray()));
+		Load("Story");
 		Assert.Equal("Story", ActiveScene);
 		Assert.Equal("アイリ", Text("NameText"));
 		Assert.Equal("ようこそ、新人パイロットさん。", Text("SerifText"));
@@ -121,8 +128,12 @@ public class StoryTests : GameWorld
 		Assert.Equal("まずは<color=#ff0000>出撃</color>してみよう。", Text("SerifText"));
 		Assert.Equal(new Vector3(10f, 0f, 0f), Story.CharaLeft.transform.localPosition);
 
+		// A tap while the narration is typing completes it and stays on it.
+		Player.Perform("TapBtnChatWindow");
+		for (int i = 0; i < 600 && Text("SerifText") != "ナ"; i++) Engine.Frame();
 		Press("TapBtnChatWindow");
 		Assert.Equal("ナレーション: 格納庫へ向かった。", Text("SerifText"));
+		Assert.Equal(1, PlayerPrefs.GetInt("TutorialProgress"));
 		Assert.False(Story.FadePanel.activeSelf);
 
 		Press("TapBtnChatWindow");
@@ -202,6 +213,9 @@ public class StoryTests : GameWorld
 		Assert.Equal("Story", ActiveScene);
 		Assert.True(Story.CanvasObj.activeSelf);
 		Assert.Equal("BGM3", Bgm);
+		// Only the portrait shown before the name entry comes back.
+		Assert.True(Story.CharaCenter.activeSelf);
+		Assert.False(Story.CharaLeft.activeSelf || Story.CharaRight.activeSelf);
 		Assert.Equal("たろう", PlayerPrefs.GetString("UserName", ""));
 		Assert.Equal("よろしくね、<color=#01f0dc>た</color><color=#01f0dc>ろ</color><color=#01f0dc>う</color>。", Text("SerifText"));
 
