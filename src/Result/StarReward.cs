@@ -48,6 +48,16 @@ namespace Result {
 					this.ClearedStar.SetActive (true);
 					break;
 				}
+				// The complete reward's part and metal events are logged here, only for CLEAR; the
+				// shared block below logs the other stars' rewards.
+				if (gift != null) {
+					if (gift.type == 3 && condition == StarRewardCondition.CLEAR) {
+						googleAnalytics.LogEvent ("パーツ", "獲得", "パーツID：" + gift.objectId, gift.num);
+					}
+					if (gift.type == 1 && condition == StarRewardCondition.CLEAR) {
+						googleAnalytics.LogEvent ("メタル", "獲得", "リザルト", (long)gift.num);
+					}
+				}
 			} else {
 				int subMissionId = master.condSubMissionIdIntValues [StarID];
 				// A sub-mission id of 0 means the slot is empty; it shows "なし" and no reward.
@@ -97,9 +107,9 @@ namespace Result {
 							NewIconObj.SetActive(true);
 						}
 
-						googleAnalytics.LogEvent ("パーツ", "獲得", "パーツID：" + gift.objectId, gift.num);
+						if (this.StarID != 3) googleAnalytics.LogEvent ("パーツ", "獲得", "パーツID：" + gift.objectId, gift.num);
 					}
-					if (gift.type == 1 && condition == StarRewardCondition.CLEAR) {
+					if (gift.type == 1 && condition == StarRewardCondition.CLEAR && this.StarID != 3) {
 						googleAnalytics.LogEvent ("メタル", "獲得", "リザルト", (long)gift.num);
 					}
 
