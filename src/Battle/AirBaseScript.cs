@@ -273,7 +273,7 @@ namespace Battle
                 defender.Wind * attacker.Fire +
                 defender.Wind * attacker.Thunder +
                 defender.Light * attacker.Dark +
-                defender.Dark * attacker.Light + 10000f) / 10000f;
+                defender.Dark * attacker.Light + 100000000f) / 100000000f;
 	    }
 		
         /// <param name="flg"></param>

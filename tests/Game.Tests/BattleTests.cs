@@ -89,18 +89,28 @@ public class BattleTests : GameWorld
 		Assert.Equal(7, PlayerPrefs.GetInt("TutorialProgress"));
 	}
 
-	/// <summary>The airframe's HP meets an enemy shot that outweighs it, once the invincibility of a hit or a repair is over.</summary>
-	static void Shot()
+	/// <summary>The airframe meets an enemy shot, by default one that outweighs its HP, once the invincibility of a hit or a repair is over.</summary>
+	static void Shot(float power = 1000000, Element element = null)
 	{
 		while (PlayerScript.Instance.IsInvincible) Engine.Frame();
-		HitByShot();
+		HitByShot(power, element);
 	}
 
-	static void HitByShot()
+	static void HitByShot(float power = 1000000, Element element = null)
 	{
 		GameObject shot = new GameObject("EnemyShot") { tag = "BattleEnemy" };
-		shot.AddComponent<LinearBullet>().InitBaseParameter(1, 1, 0, 1, 1, 1000000, false, new Element());
+		shot.AddComponent<LinearBullet>().InitBaseParameter(1, 1, 0, 1, 1, power, false, element ?? new Element());
 		Engine.Call(PlayerScript.Instance, "OnTriggerEnter", shot.AddComponent<BoxCollider>());
+	}
+
+	[Fact]
+	public void AShotOfTheElementTheMachineIsWeakToDoublesItsDamage()
+	{
+		Sortie(102);
+		PlayerScript.Instance.Element = new Element { Wind = 10000 };
+		// Fire on wind: (power - armor) 2, times 2, times 0.8 to 1.2.
+		Shot(PlayerScript.Instance.GetArmor() + 2, new Element { Fire = 10000 });
+		Assert.InRange(PlayerScript.Instance.MaxHp - PlayerScript.Instance.NowHp, 3f, 4f);
 	}
 
 	[Fact]
