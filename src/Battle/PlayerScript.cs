@@ -562,7 +562,7 @@ namespace Battle {
                 if (NowHp < 1f) NowHp = 1f;
             }
             UiHpBar.SetBar(base.NowHp, base.MaxHp);
-            if (NowHp <= 0f) {          
+            if (!IsGameOver && NowHp <= 0f) {          
                 //game over by HP
                 GameMainScript.Instance.GameOver(GameOverReason.HP);
             }
@@ -626,7 +626,8 @@ namespace Battle {
 
         public void BecomeInvincible(float time, bool shouldBlink) {
             // Started by name, so BlinkTimerCoroutine can later stop BlinkCoroutine by the same
-            // name.
+            // name; one still running is stopped first, so its end cannot cut this one short.
+            this.StopCoroutine("BecomeInvincibleCoroutine");
             this.StartCoroutine("BecomeInvincibleCoroutine", time);
 
             if (shouldBlink) {

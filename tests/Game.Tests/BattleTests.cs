@@ -117,6 +117,8 @@ public class BattleTests : GameWorld
 	public void GameOverOffersARepairWhileRareMetalCoversItThenTheMissionFails()
 	{
 		Sortie(102);
+		// The robot fires only when told, so no enemy falls while the repairs' invincibility runs.
+		Player.Perform("Transform");
 		Shot();
 		Assert.Equal("HPが0になりました。", Text("reasonText"));
 		Assert.Equal("100", Text("BeforeRareMetalText"));
@@ -125,6 +127,9 @@ public class BattleTests : GameWorld
 		Assert.Equal(1, GameData.RepaireCount);
 		Assert.True(GameData.IsContinued);
 		Assert.Equal(PlayerScript.Instance.MaxHp, PlayerScript.Instance.NowHp);
+		// The repair's 3 seconds of invincibility outlast the 2 of the hit that ended the game.
+		Engine.RunFrames(150);
+		Assert.True(PlayerScript.Instance.IsInvincible);
 
 		// 100 rare metal pays for three repairs; the fourth game over ends the mission.
 		for (int i = 0; i < 2; i++)
