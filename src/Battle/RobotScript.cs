@@ -218,7 +218,7 @@ namespace Battle
             }
 
             base.Move(input);
-            // Stick Y is negated to get world Z, so pushing up gives negative Z.
+            // Stick Y is negated to get Z, so pushing up gives negative Z.
             var move = new Vector3(input.x, 0, -input.y);
 
             // Any stick input above the 0.1 dead zone cancels a dash. Otherwise the dash keeps
@@ -244,7 +244,7 @@ namespace Battle
                     LookAtTarget();
 
                     // The dash uses NowSpeed without ROBO_MOVE_COEFFICIENT, unlike walking.
-                    this.transform.Translate(dashDirection * player.NowSpeed * Time.deltaTime, Space.World);
+                    this.transform.Translate(dashDirection * player.NowSpeed * Time.deltaTime, Space.Self);
 
                     return;
                 }
@@ -269,7 +269,7 @@ namespace Battle
                     // ターゲット方向を向く
                     LookAtTarget();
 
-                    this.transform.Translate(move.normalized * player.NowSpeed * ROBO_MOVE_COEFFICIENT * Time.deltaTime, Space.World);
+                    this.transform.Translate(move.normalized * player.NowSpeed * ROBO_MOVE_COEFFICIENT * Time.deltaTime, Space.Self);
                     // Move is taken relative to facing the target, so the robot strafes around it.
                     // The body is then turned toward the move direction.
                     this.transform.rotation = Quaternion.LookRotation(transform.rotation * move);
@@ -690,8 +690,7 @@ namespace Battle
 
         public void ChangeWeapon()
         {
-            // The new weapon component is not given Init here, so its stats stay at their
-            // defaults.
+            // The new weapon component takes the main robo weapon's stats, as Start gives them.
             if (weapon is HomingMissileWeapon)
             {
                 Destroy(this.weapon);
@@ -702,6 +701,8 @@ namespace Battle
                 Destroy(this.weapon);
                 this.weapon = this.gameObject.AddComponent<HomingMissileWeapon>();
             }
+            var mainRoboWeapon = UserAccessor.GetMainRoboWeapon();
+            weapon.Init(player.AttackCoefficient, mainRoboWeapon, MasterAccessor.GetPartsMaster(mainRoboWeapon.partsId), player.Element);
         }
 
         public override void OnClickFire()

@@ -198,6 +198,34 @@ public class BattleTests : GameWorld
 	}
 
 	[Fact]
+	public void TheRobotStrafesAndSidestepsAroundItsTargetAndAChangedWeaponKeepsItsStats()
+	{
+		Sortie(102);
+		Player.Perform("Transform");
+		Engine.Frame();
+		RobotScript robot = PlayerScript.Instance.RobotScript;
+		Transform body = PlayerScript.Instance.transform;
+		GameObject target = robot.Camera.Target;
+		body.position = target.transform.position + new Vector3(10f, 0f, 0f);
+		// Right on the stick, then a flick to the right: each step is square to the line to the target it faces.
+		foreach (System.Action act in new System.Action[] { () => robot.Move(new Vector2(1f, 0f)), () => { robot.OnFlick(new Vector3(1f, 0f, 0f)); robot.Move(Vector2.zero); } })
+		{
+			Vector3 from = body.position, toTarget = (target.transform.position - from).normalized;
+			act();
+			Assert.True((body.position - from).magnitude > 0f);
+			Assert.Equal(0f, Vector3.Dot((body.position - from).normalized, toTarget), 2);
+		}
+
+		RoboWeaponBase missile = body.GetComponent<HomingMissileWeapon>();
+		robot.ChangeWeapon();
+		RoboWeaponBase beam = body.GetComponent<BeamWeapon>();
+		Assert.True(beam.Power > 0f);
+		Assert.Equal(missile.Power, beam.Power);
+		Assert.Equal(missile.Range, beam.Range);
+		Assert.Equal(missile.CoolTime, beam.CoolTime);
+	}
+
+	[Fact]
 	public void TheTimeMissionClearsWhenItsTimeHasPassed()
 	{
 		Sortie(201);
