@@ -12,10 +12,10 @@ namespace Battle
         private Vector3 initialScale;
 
         /// <summary>
-        /// The scale captured here is the base that IconScale multiplies. Init may run before
-        /// Start, so it relies on radarCamera already being set.
+        /// The scale captured here is the base that IconScale multiplies. Awake runs as soon as the
+        /// icon is first active, so radarCamera is set before Init uses it.
         /// </summary>
-        private void Start()
+        private void Awake()
         {
             initialScale = transform.localScale;
             radarCamera = GameObject.FindGameObjectWithTag("RadarCamera").GetComponent<RadarCameraScript>();

@@ -254,8 +254,8 @@ namespace Battle
                     {
                         // The lock icon is attached to the enemy's radar icon and not to the enemy
                         // itself.
-                        LockonRadarIcon.Init(fighterTarget.GetComponent<EnemyScript>().RadarIcon);
                         LockonRadarIcon.gameObject.SetActive(true);
+                        LockonRadarIcon.Init(fighterTarget.GetComponent<EnemyScript>().RadarIcon);
                     }
                 }
 
@@ -627,9 +627,8 @@ namespace Battle
                 if (leftTarget)
                 {
                     fighterTarget = leftTarget;
-                    // This passes the enemy object, unlike the auto lock, which passes the enemy's
-                    // radar icon.
-                    LockonRadarIcon.Init(fighterTarget);
+                    // Like the auto lock, this passes the enemy's radar icon.
+                    LockonRadarIcon.Init(fighterTarget.GetComponent<EnemyScript>().RadarIcon);
                 }
             }
             else
@@ -638,7 +637,7 @@ namespace Battle
                 if (rightTarget)
                 {
                     fighterTarget = rightTarget;
-                    LockonRadarIcon.Init(fighterTarget);
+                    LockonRadarIcon.Init(fighterTarget.GetComponent<EnemyScript>().RadarIcon);
                 }
             }
         }
