@@ -94,6 +94,17 @@ namespace Battle
         }
 
         /// <summary>
+        /// A destroyed icon is no longer called when the radar changes.
+        /// </summary>
+        private void OnDestroy()
+        {
+            if (this.radarCamera != null)
+            {
+                this.radarCamera.OnRadarChanged.RemoveListener(OnRadarChanged);
+            }
+        }
+
+        /// <summary>
         /// レーダー画面変化時の処理
         /// </summary>
         private void OnRadarChanged()

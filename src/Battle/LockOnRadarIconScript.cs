@@ -48,6 +48,15 @@ namespace Battle
             UpdatePosition();
         }
 
+        void OnDestroy()
+        {
+            // A destroyed icon is no longer called on radar changes.
+            if (radarCamera != null)
+            {
+                radarCamera.OnRadarChanged.RemoveListener(OnRadarChanged);
+            }
+        }
+
         void OnRadarChanged()
         {
             UpdateScale();

@@ -43,6 +43,7 @@ namespace Battle
         private void OnDestroy()
         {
             Destroy(target);
+            OnDestory();
         }
 
         #endregion public

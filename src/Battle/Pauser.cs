@@ -27,6 +27,11 @@ namespace Battle
         {
             targets.Remove(this);
         }
+        // Unity calls OnDestroy; it runs the teardown above and its overrides.
+        private void OnDestroy()
+        {
+            OnDestory();
+        }
 
         protected virtual void OnPause()
         {
@@ -110,7 +115,7 @@ namespace Battle
             var i = 0;
             foreach (var p in pauseParticles)
             {
-                if (p == null) continue;
+                if (p == null) { i++; continue; }
 
                 if (isEmitting[i++])
                 {

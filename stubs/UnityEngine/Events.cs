@@ -19,6 +19,8 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => listeners.Add(call);
 
+        public void RemoveListener(UnityAction call) => listeners.Remove(call);
+
         /// <summary>Calls every listener, in the order they were added.</summary>
         public void Invoke()
         {

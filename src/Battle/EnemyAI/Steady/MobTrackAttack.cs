@@ -88,6 +88,7 @@ namespace Battle.EnemyAI.Steady
         private void OnDestroy()
         {
             Destroy(target);
+            OnDestory();
         }
 
         [ContextMenu("Add Attack Master")]
