@@ -54,8 +54,8 @@ namespace Battle
             }
 
             var main = this.dashEffect.main;
-            // The x and z parts of the quaternion are fed in as Euler angles.
-            this.gameObject.transform.localRotation = Quaternion.Euler(this.gameObject.transform.localRotation.x, dir, this.gameObject.transform.localRotation.z);
+            // The x and z Euler angles are kept; only the yaw is set.
+            this.gameObject.transform.localRotation = Quaternion.Euler(this.gameObject.transform.localEulerAngles.x, dir, this.gameObject.transform.localEulerAngles.z);
 			main.startRotationYMultiplier = Mathf.Deg2Rad * dir;
 			main.startRotationX = Mathf.PI / 2;
 			main.startSizeXMultiplier = num;

@@ -144,12 +144,12 @@ namespace Battle
             // The radar looks down on the world, so world x and z map to radar x and y.
             center.x = this.radarCamera.transform.position.x;
             center.y = this.radarCamera.transform.position.z;
-            this.rect.center = center;
             float orthographicSize = this.radarCamera.OrthographicSize;
             // The rect is the square from -MARGIN to +MARGIN times the orthographic size; with
             // size 50 it is 96 units wide.
             this.rect.width = orthographicSize * 2.0f * MARGIN;
             this.rect.height = orthographicSize * 2.0f * MARGIN;
+            this.rect.center = center;
 
             //敵のrig位置
             this.ownerPos.x = this.Owner.transform.position.x;

@@ -70,14 +70,14 @@ namespace Battle
                 // Curve-mode sizes use curveMultiplier rather than the constants, so both are set
                 // to cover every MinMaxCurve mode. With a multiplier of 2, a constant of 0.5
                 // becomes 1.
-                startSize.curveMultiplier = multiplier;
+                startSize.curveMultiplier = initialStartSize[i].curveMultiplier * multiplier;
                 main.startSize = startSize;
 
                 var startSpeed = main.startSpeed;
                 startSpeed.constant = initialStartSpeed[i].constant * multiplier;
                 startSpeed.constantMin = initialStartSpeed[i].constantMin * multiplier;
                 startSpeed.constantMax = initialStartSpeed[i].constantMax * multiplier;
-                startSpeed.curveMultiplier = multiplier;
+                startSpeed.curveMultiplier = initialStartSpeed[i].curveMultiplier * multiplier;
                 // main is a struct view onto the system, so the modified curve has to be assigned
                 // back for it to take effect.
                 main.startSpeed = startSpeed;

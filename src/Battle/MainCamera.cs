@@ -57,7 +57,7 @@ namespace Battle
                     // from the target through the player, at baseCameraHeight. The target's height
                     // is flattened first. E.g. player at origin, target at (0,0,10), 5 and 2 give
                     // (0,2,-5).
-                    target.y = Player.position.y + baseCameraHeight;
+                    target.y = Player.position.y;
                     var dir = target - Player.position;
                     var end = Player.position - (dir.normalized * baseDistance);
                     end.y = Player.position.y + baseCameraHeight;

@@ -54,15 +54,15 @@ namespace Battle {
         /// Thresholds scale with screen width, so a 1000 px wide screen needs 20 px of travel
         /// before a release stops counting as a tap.
         /// </summary>
-        private readonly float TAP_MIN_RANGE = Screen.width / 50f;   //タップ認識最低範囲
+        private float TAP_MIN_RANGE { get { return Screen.width / 50f; } }   //タップ認識最低範囲
         private float NoDigitX;     //無操作値X
         private float NoDigitY;     //無操作値Y
         /// <summary>
         /// A flick must travel between a sixth of the screen width and the full width; on a 1200 px
         /// screen that is 200 to 1200 px.
         /// </summary>
-        private readonly float FLICK_MIN_RANGE = Screen.width / 6f;  //擬音認識最低範囲
-        private readonly float FLICK_MAX_RANGE = Screen.width;      //擬音認識最大範囲
+        private float FLICK_MIN_RANGE { get { return Screen.width / 6f; } }  //擬音認識最低範囲
+        private float FLICK_MAX_RANGE { get { return Screen.width; } }      //擬音認識最大範囲
         public UiStatusBarScript UiHpBar;
         public UiStatusBarScript UiEnergyBar;
         public Button BtnTransform;
@@ -435,7 +435,7 @@ namespace Battle {
                 euler.x = 0f;
                 euler.y = 180f;
                 euler.z = 0f;
-                Parts.transform.eulerAngles = euler;
+                Parts.transform.localEulerAngles = euler;
 
                 AnimationPlay(AnimState.TranseReverse, 1.0f);
                 TransformID = Defined.E_AIR_FRAME_TRANSFORM.ROBOT;
