@@ -89,24 +89,36 @@ public class BattleTests : GameWorld
 		Assert.Equal(7, PlayerPrefs.GetInt("TutorialProgress"));
 	}
 
-	/// <summary>The airframe's HP meets an enemy shot that outweighs it, once the invincibility of a hit or a repair is over.</summary>
-	static void Shot()
+	/// <summary>The airframe meets an enemy shot, by default one that outweighs its HP, once the invincibility of a hit or a repair is over.</summary>
+	static void Shot(float power = 1000000, Element element = null)
 	{
 		while (PlayerScript.Instance.IsInvincible) Engine.Frame();
-		HitByShot();
+		HitByShot(power, element);
 	}
 
-	static void HitByShot()
+	static void HitByShot(float power = 1000000, Element element = null)
 	{
 		GameObject shot = new GameObject("EnemyShot") { tag = "BattleEnemy" };
-		shot.AddComponent<LinearBullet>().InitBaseParameter(1, 1, 0, 1, 1, 1000000, false, new Element());
+		shot.AddComponent<LinearBullet>().InitBaseParameter(1, 1, 0, 1, 1, power, false, element ?? new Element());
 		Engine.Call(PlayerScript.Instance, "OnTriggerEnter", shot.AddComponent<BoxCollider>());
+	}
+
+	[Fact]
+	public void AShotOfTheElementTheMachineIsWeakToDoublesItsDamage()
+	{
+		Sortie(102);
+		PlayerScript.Instance.Element = new Element { Wind = 10000 };
+		// Fire on wind: (power - armor) 2, times 2, times 0.8 to 1.2.
+		Shot(PlayerScript.Instance.GetArmor() + 2, new Element { Fire = 10000 });
+		Assert.InRange(PlayerScript.Instance.MaxHp - PlayerScript.Instance.NowHp, 3f, 4f);
 	}
 
 	[Fact]
 	public void GameOverOffersARepairWhileRareMetalCoversItThenTheMissionFails()
 	{
 		Sortie(102);
+		// The robot fires only when told, so no enemy falls while the repairs' invincibility runs.
+		Player.Perform("Transform");
 		Shot();
 		Assert.Equal("HPが0になりました。", Text("reasonText"));
 		Assert.Equal("100", Text("BeforeRareMetalText"));
@@ -115,6 +127,9 @@ public class BattleTests : GameWorld
 		Assert.Equal(1, GameData.RepaireCount);
 		Assert.True(GameData.IsContinued);
 		Assert.Equal(PlayerScript.Instance.MaxHp, PlayerScript.Instance.NowHp);
+		// The repair's 3 seconds of invincibility outlast the 2 of the hit that ended the game.
+		Engine.RunFrames(150);
+		Assert.True(PlayerScript.Instance.IsInvincible);
 
 		// 100 rare metal pays for three repairs; the fourth game over ends the mission.
 		for (int i = 0; i < 2; i++)
@@ -180,6 +195,34 @@ public class BattleTests : GameWorld
 		Assert.True(BtnAutoMode.AutoModeFlag);
 		Player.Perform("TapBtnAutoMode");
 		Assert.False(BtnAutoMode.AutoModeFlag);
+	}
+
+	[Fact]
+	public void TheRobotStrafesAndSidestepsAroundItsTargetAndAChangedWeaponKeepsItsStats()
+	{
+		Sortie(102);
+		Player.Perform("Transform");
+		Engine.Frame();
+		RobotScript robot = PlayerScript.Instance.RobotScript;
+		Transform body = PlayerScript.Instance.transform;
+		GameObject target = robot.Camera.Target;
+		body.position = target.transform.position + new Vector3(10f, 0f, 0f);
+		// Right on the stick, then a flick to the right: each step is square to the line to the target it faces.
+		foreach (System.Action act in new System.Action[] { () => robot.Move(new Vector2(1f, 0f)), () => { robot.OnFlick(new Vector3(1f, 0f, 0f)); robot.Move(Vector2.zero); } })
+		{
+			Vector3 from = body.position, toTarget = (target.transform.position - from).normalized;
+			act();
+			Assert.True((body.position - from).magnitude > 0f);
+			Assert.Equal(0f, Vector3.Dot((body.position - from).normalized, toTarget), 2);
+		}
+
+		RoboWeaponBase missile = body.GetComponent<HomingMissileWeapon>();
+		robot.ChangeWeapon();
+		RoboWeaponBase beam = body.GetComponent<BeamWeapon>();
+		Assert.True(beam.Power > 0f);
+		Assert.Equal(missile.Power, beam.Power);
+		Assert.Equal(missile.Range, beam.Range);
+		Assert.Equal(missile.CoolTime, beam.CoolTime);
 	}
 
 	[Fact]
