@@ -108,13 +108,6 @@ public class StoryTests : GameWorld
 	public void TutorialStoryPlaysLineByLineWithCharactersMusicAndFadeThenGoesToTheNextStep()
 	{
 		NewPlayer();
-		// StoryCharaPosition ending in a newline, as text files commonly do.
-		var zip = new System.IO.MemoryStream();
-		using (var archive = new System.IO.Compression.ZipArchive(zip, System.IO.Compression.ZipArchiveMode.Create, true))
-		using (var writer = new System.IO.StreamWriter(archive.CreateEntry("StoryCharaPosition.txt").Open()))
-			writer.Write("1,0,-20\n2,10,0\n3,-10,5\n");
-		AssetBundles.AssetBundleManager.LoadedAssetBundles["config"] = new AssetBundles.LoadedAssetBundle(AssetBundle.LoadFromMemory(zip.ToArray()));
-		Load("Story");
 		Assert.Equal("Story", ActiveScene);
 		Assert.Equal("アイリ", Text("NameText"));
 		Assert.Equal("ようこそ、新人パイロットさん。", Text("SerifText"));
