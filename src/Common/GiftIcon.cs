@@ -26,22 +26,22 @@ namespace Common
         {
             switch (giftMaster.type)
             {
-                case 1:
+                case MasterGiftHash.GIFT_TYPE_METAL:
                     ItemIcon.gameObject.SetActive(true);
                     ItemIcon.SetMetalIcon();
                     break;
                 // Types 2 and 4 both show the rare-metal icon.
-                case 2:
-                case 4:
+                case MasterGiftHash.GIFT_TYPE_RARE_METAL:
+                case MasterGiftHash.GIFT_TYPE_LIMITED_RARE_METAL:
                     ItemIcon.gameObject.SetActive(true);
                     ItemIcon.SetRareMetalIcon();
                     break;
-                case 3:
+                case MasterGiftHash.GIFT_TYPE_PARTS:
                     PartsIcon.gameObject.SetActive(true);
                     // Types 3 and 5 use objectId to look up the master; the other types ignore it.
                     PartsIcon.SetParts(Common.MasterAccessor.GetPartsMaster(giftMaster.objectId));
                     break;
-                case 5:
+                case MasterGiftHash.GIFT_TYPE_ITEM:
                     ItemIcon.gameObject.SetActive(true);
                     ItemIcon.SetItemMaster(Common.MasterAccessor.GetItemMaster(giftMaster.objectId));
                     break;

@@ -25,14 +25,14 @@ namespace Common
 			{
 				// Types 1, 2 and 4 use fixed names; 3 and 5 look up the master and throw if the id
 				// is absent.
-				case 1:
+				case GIFT_TYPE_METAL:
 					return "メタル";
-				case 2:
-				case 4:
+				case GIFT_TYPE_RARE_METAL:
+				case GIFT_TYPE_LIMITED_RARE_METAL:
 					return "レアメタル";
-				case 3:
+				case GIFT_TYPE_PARTS:
 					return MasterAccessor.GetPartsMaster(this.objectId).name;
-				case 5:
+				case GIFT_TYPE_ITEM:
 					return MasterAccessor.GetItemMaster(this.objectId).name;
 				default:
 					return string.Empty;
