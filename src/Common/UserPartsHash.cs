@@ -22,8 +22,8 @@ namespace Common
 		public int CheckPartsSell(){
 			// Status bits 1 and 2 block a sale before any list is checked; either bit set returns
 			// 1.
-			if((status & 1) != 0 ||
-								(status & 2) != 0){
+			if((status & (int)GeneralDefine.PARTS_STATUS.LOCK) != 0 ||
+								(status & (int)GeneralDefine.PARTS_STATUS.SORTIE) != 0){
 				return 1;
 			}
 			// Anything in the main setting returns 2 before the core check, so main parts are
