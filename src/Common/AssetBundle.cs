@@ -20,7 +20,7 @@ namespace Common
             // Type 6 gets no model here.
             for (int num = 0; num < GeneralDefine.PARTS_TYPE_MAX; num++)
             {
-                if (num + 1 == 6)
+                if (num + 1 == (int)GeneralDefine.PARTS_TYPE_ID.SUB_WEAPON_ID)
                 {
                     continue;
                 }

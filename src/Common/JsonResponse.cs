@@ -1383,7 +1383,7 @@ public class JsonResponse : MonoBehaviour
 				// Type 1 parts have a paired character entry, which is removed with the part; this
 				// needs the part's master entry, so master data must be loaded before deletes are
 				// applied.
-				if(MasterAccessor.GetPartsMaster(target.partsId).type == 1)
+				if(MasterAccessor.GetPartsMaster(target.partsId).type == (int)GeneralDefine.PARTS_TYPE_ID.CORE_ID)
 				{
 					UserCharaHash uch = SaveDataManager.USD.UserCharaList.Find(f => f.userPartsId == target.id);
 					if(uch != null)
@@ -1444,7 +1444,7 @@ public class JsonResponse : MonoBehaviour
 
 			// A character entry is created from the character master only the first time a type 1
 			// part is seen, so later updates keep any customised appearance.
-			if(mp.type == 1)
+			if(mp.type == (int)GeneralDefine.PARTS_TYPE_ID.CORE_ID)
 			{
 				UserCharaHash uch = SaveDataManager.USD.UserCharaList.Find(f => f.userPartsId == hash.id);
 				if(uch == null)
