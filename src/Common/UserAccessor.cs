@@ -182,7 +182,7 @@ namespace Common
 		public static float GetDisplayPartsRoll(int partsId, int lv)
 		{
 			// Roll and speed are shown with one decimal place folded in, e.g. 1.25 becomes 12.
-			return (int)(GetPartsRoll(partsId, lv) * 10);
+			return (int)(GetPartsRoll(partsId, lv) * GeneralDefine.DISPLAY_ROLL_COEFFICIENT);
 		}
 
 		public static float GetDisplayPartsAttack(int partsId, int lv)
@@ -192,7 +192,7 @@ namespace Common
 		
 		public static float GetDisplayPartsSpeed(int partsId, int lv)
 		{
-			return (int)(GetPartsSpeed(partsId, lv) * 10);
+			return (int)(GetPartsSpeed(partsId, lv) * GeneralDefine.DISPLAY_SPEED_COEFFICIENT);
 		}
 		#endregion DISPLAY_VALUE
 
