@@ -15,7 +15,7 @@ namespace Common
 		
 			//ENが全部溜まったらが押して来るタイミング
 			int overflowEn = SaveDataManager.USD.MaxEn - 
-				((SaveDataManager.UserGame.en - SaveDataManager.GetNowTime()) + 10) / SaveDataManager.USD.EnRecoveryTime;
+				((SaveDataManager.UserGame.en - SaveDataManager.GetNowTime()) + StaminaManager.EN_TIME_BUFFER) / SaveDataManager.USD.EnRecoveryTime;
 
 			// The energy reminder is only registered while the computed value is below MaxEn, so a
 			// full gauge schedules nothing.
@@ -23,7 +23,7 @@ namespace Common
 				int totalTime = 
 						(SaveDataManager.USD.MaxEn * SaveDataManager.USD.EnRecoveryTime) - 
 						(SaveDataManager.USD.EnRecoveryTime * SaveDataManager.USD.MaxEn + 
-							SaveDataManager.GetNowTime() - SaveDataManager.UserGame.en - 10);
+							SaveDataManager.GetNowTime() - SaveDataManager.UserGame.en - StaminaManager.EN_TIME_BUFFER);
 				// The delay is passed as seconds from now, in the same time unit as GetNowTime and
 				// UserGame.en.
 				UniLocalNotification.Register(totalTime, "エネルギーが全回復しました", "紅蓮");
