@@ -23,22 +23,22 @@ namespace Common
 		/// </summary>
 		public void SetSpecCombat(List<UserPartsHash> partsList)
 		{
-			CombatStatus temp = new CombatStatus();
-			temp.SetpartsListCombat(partsList);
+			CombatStatus combatStatus = new CombatStatus();
+			combatStatus.SetpartsListCombat(partsList);
 
-			UnitNameText.text = temp.coreName + " / " + temp.charaName;
-			TotalLvText.text = temp.totalLv.ToString();
-			TotalExpText.text = temp.totalExp.ToString();
-			SaNameText.text = temp.deathBlowName.ToString();
-			HpText.text = temp.DisplayHP.ToString();
-			EnText.text = temp.DisplayEN.ToString();
-			ArmourText.text = temp.DisplayArmor.ToString();
-			RollText.text = temp.DisplayRoll.ToString();
-			AttackText.text = temp.DisplayAttack.ToString();
-			SpeedText.text = temp.DisplaySpeed.ToString();
+			UnitNameText.text = combatStatus.coreName + " / " + combatStatus.charaName;
+			TotalLvText.text = combatStatus.totalLv.ToString();
+			TotalExpText.text = combatStatus.totalExp.ToString();
+			SaNameText.text = combatStatus.deathBlowName.ToString();
+			HpText.text = combatStatus.DisplayHP.ToString();
+			EnText.text = combatStatus.DisplayEN.ToString();
+			ArmourText.text = combatStatus.DisplayArmor.ToString();
+			RollText.text = combatStatus.DisplayRoll.ToString();
+			AttackText.text = combatStatus.DisplayAttack.ToString();
+			SpeedText.text = combatStatus.DisplaySpeed.ToString();
 			// SaDetails must have a child named "Text" holding a Text component, or this line
 			// throws.
-			SaDetails.transform.Find("Text").GetComponent<Text>().text = temp.deathBlowDetail;
+			SaDetails.transform.Find("Text").GetComponent<Text>().text = combatStatus.deathBlowDetail;
 
 			// The detail panel is hidden after every refresh, so it always starts closed.
 			SaDetails.SetActive(false);
