@@ -115,8 +115,8 @@ namespace Common
                     }
                 }
             }
-            var aniamtor = parentObject.GetComponentsInChildren<Animator>();
-            foreach (var animator in aniamtor)
+            var animators = parentObject.GetComponentsInChildren<Animator>();
+            foreach (var animator in animators)
             {
                 animator.Play("Standby");
             }

@@ -25,14 +25,14 @@ namespace Common
 				return true;
 			case (int)GeneralDefine.STAGE_RELEASE_COND_TYPE_ID.CLEAR_MISSION:
 				{
-					UserMissionHash bestHash = UserAccessor.GetUserMissionByMissionId(this.condId);
+					UserMissionHash userMission = UserAccessor.GetUserMissionByMissionId(this.condId);
 					// Never true today, as the lookup builds a zero record rather than returning
 					// null; the clear count test below decides.
-					if(bestHash == null)
+					if(userMission == null)
 					{
 						return false;
 					}
-					if(bestHash.clearNum < this.condValue)
+					if(userMission.clearNum < this.condValue)
 					{
 						return false;
 					}

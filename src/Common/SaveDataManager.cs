@@ -525,8 +525,8 @@ namespace Common
       // Extrapolates server time by adding the whole seconds elapsed since StartupTime. With
       // ServerTime 1000, StartupTime 20 and realtimeSinceStartup 95.7, the elapsed time is 95 - 20
       // = 75, giving 1075.
-      int workProgress = (int)Time.realtimeSinceStartup - StartupTime;
-      return SaveDataManager.ServerTime + workProgress;
+      int elapsedSeconds = (int)Time.realtimeSinceStartup - StartupTime;
+      return SaveDataManager.ServerTime + elapsedSeconds;
     }
   }
 }
