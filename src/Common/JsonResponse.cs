@@ -595,8 +595,8 @@ public class JsonResponse : MonoBehaviour
 			Debug.Log("お知らせマスター"+i);
 			Debug.Log("id:"+newMasterNewsList[i].id);
 
-			MasterNewsHash masterNews2 = SaveDataManager.MasterData.MasterNewsList.Find(f => f.id == newMasterNewsList[i].id);
-			if(masterNews2 != null)SaveDataManager.MasterData.MasterNewsList.Remove(masterNews2);
+			MasterNewsHash targetMasterNews = SaveDataManager.MasterData.MasterNewsList.Find(f => f.id == newMasterNewsList[i].id);
+			if(targetMasterNews != null)SaveDataManager.MasterData.MasterNewsList.Remove(targetMasterNews);
 			SaveDataManager.MasterData.MasterNewsList.Add(newMasterNewsList[i]);
 		}
 
@@ -649,7 +649,7 @@ public class JsonResponse : MonoBehaviour
 		}
 
 		//マスターデータをハッシュに変換する
-		JsonData mCharaGachaNumJsonData = jsonDatas["response"]["update"]["mst_gacha"];
+		JsonData mGachaJsonData = jsonDatas["response"]["update"]["mst_gacha"];
 		JsonData mGachaLineupJsonData = jsonDatas["response"]["update"]["mst_gacha_lineup"];
 		JsonData mMessageJsonData = jsonDatas["response"]["update"]["mst_news"];
 		JsonData mBannerJsonData = jsonDatas["response"]["update"]["mst_banner"];
@@ -674,7 +674,7 @@ public class JsonResponse : MonoBehaviour
 
 		
 
-		List<MasterGachaHash> newMasterGachaList = JsonMapper.ToObject<List<MasterGachaHash>>(mCharaGachaNumJsonData.ToJson());
+		List<MasterGachaHash> newMasterGachaList = JsonMapper.ToObject<List<MasterGachaHash>>(mGachaJsonData.ToJson());
 		List<MasterGachaLineupHash> newMasterGachaLineupList = JsonMapper.ToObject<List<MasterGachaLineupHash>>(mGachaLineupJsonData.ToJson());
 		List<MasterNewsHash> newMasterNewsList = JsonMapper.ToObject<List<MasterNewsHash>>(mMessageJsonData.ToJson());
 		List<MasterBannerHash> newMasterBannerList = JsonMapper.ToObject<List<MasterBannerHash>>(mBannerJsonData.ToJson());
@@ -824,8 +824,8 @@ public class JsonResponse : MonoBehaviour
 			Debug.Log("ランクマスター"+i);
 			Debug.Log("id:"+newMasterRankList[i].id);
 
-			MasterRankHash targetMasterMission = SaveDataManager.MasterData.MasterRankList.Find(f => f.id == newMasterRankList[i].id);
-			if(targetMasterMission != null)SaveDataManager.MasterData.MasterRankList.Remove(targetMasterMission);
+			MasterRankHash targetMasterRank = SaveDataManager.MasterData.MasterRankList.Find(f => f.id == newMasterRankList[i].id);
+			if(targetMasterRank != null)SaveDataManager.MasterData.MasterRankList.Remove(targetMasterRank);
 			SaveDataManager.MasterData.MasterRankList.Add(newMasterRankList[i]);
 
 		}
@@ -836,8 +836,8 @@ public class JsonResponse : MonoBehaviour
 			Debug.Log("マスターキャラ"+i);
 			Debug.Log("id:"+newMasterCharaList[i].id);
 
-			MasterCharaHash targetMasterMessage = SaveDataManager.MasterData.MasterCharaList.Find(f => f.id == newMasterCharaList[i].id);
-			if(targetMasterMessage != null)SaveDataManager.MasterData.MasterCharaList.Remove(targetMasterMessage);
+			MasterCharaHash targetMasterChara = SaveDataManager.MasterData.MasterCharaList.Find(f => f.id == newMasterCharaList[i].id);
+			if(targetMasterChara != null)SaveDataManager.MasterData.MasterCharaList.Remove(targetMasterChara);
 			SaveDataManager.MasterData.MasterCharaList.Add(newMasterCharaList[i]);
 
 		}
@@ -890,8 +890,8 @@ public class JsonResponse : MonoBehaviour
 			Debug.Log("サブミッションマスタ"+i);
 			Debug.Log("id:"+newMasterSubMissionList[i].id);
 
-			MasterSubMissionHash targetMasterMission = SaveDataManager.MasterData.MasterSubMissionList.Find(f => f.id == newMasterSubMissionList[i].id);
-			if(targetMasterMission != null)SaveDataManager.MasterData.MasterSubMissionList.Remove(targetMasterMission);
+			MasterSubMissionHash targetMasterSubMission = SaveDataManager.MasterData.MasterSubMissionList.Find(f => f.id == newMasterSubMissionList[i].id);
+			if(targetMasterSubMission != null)SaveDataManager.MasterData.MasterSubMissionList.Remove(targetMasterSubMission);
 			SaveDataManager.MasterData.MasterSubMissionList.Add(newMasterSubMissionList[i]);
 
 		}
