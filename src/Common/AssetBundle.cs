@@ -331,39 +331,33 @@ namespace Common
             var assetObj = AssetManager.instance.GetAssetFromBundle(bundleName, assetName) as GameObject;
             // Returns a new instance. AssetLoadObj returns the prefab itself, so edits to that
             // result change the loaded asset.
-            GameObject obj = Instantiate(assetObj);
-            return obj;
+            return Instantiate(assetObj);
         }
         public static GameObject AssetLoadObj(string bundleName, string assetName)
         {
-            var obj = AssetManager.instance.GetAssetFromBundle(bundleName, assetName) as GameObject;
-            return obj;
+            return AssetManager.instance.GetAssetFromBundle(bundleName, assetName) as GameObject;
         }
         public static Sprite AssetLoadSprite(string bundleName, string assetName)
         {
             // Callers pass names without extensions, so "icon" is looked up as "icon.png".
             assetName = assetName + ".png";
-            var obj = AssetManager.instance.GetAssetFromBundle(bundleName, assetName) as Sprite;
-            return obj;
+            return AssetManager.instance.GetAssetFromBundle(bundleName, assetName) as Sprite;
         }
         public static TextAsset AssetLoadCsv(string bundleName, string assetName)
         {
             assetName = assetName + ".csv";
-            var obj = AssetManager.instance.GetAssetFromBundle(bundleName, assetName) as TextAsset;
-            return obj;
+            return AssetManager.instance.GetAssetFromBundle(bundleName, assetName) as TextAsset;
         }
         public static TextAsset AssetLoadTxt(string bundleName, string assetName)
         {
             assetName = assetName + ".txt";
-            var obj = AssetManager.instance.GetAssetFromBundle(bundleName, assetName) as TextAsset;
-            return obj;
+            return AssetManager.instance.GetAssetFromBundle(bundleName, assetName) as TextAsset;
         }
         public static AudioClip AssetLoadSound(string bundleName, string assetName)
         {
             // Sound names are looked up with ".mp3" appended, as in "BGM1.mp3".
             assetName = assetName + ".mp3";
-            var obj = AssetManager.instance.GetAssetFromBundle(bundleName, assetName) as AudioClip;
-            return obj;
+            return AssetManager.instance.GetAssetFromBundle(bundleName, assetName) as AudioClip;
         }
     }
 
