@@ -83,8 +83,7 @@ namespace Common {
 			var span = (dateTime.ToUniversalTime() - UNIX_EPOCH).TotalSeconds;
 			// Fractional seconds are truncated toward zero. A DateTime of unspecified kind is
 			// treated as local time by ToUniversalTime.
-			var unixTime = (long)span;
-			return unixTime;
+			return (long)span;
 		}
 	}
 }

@@ -31,9 +31,7 @@ namespace Common
         int GetBattery()
         {
             // 取得 static版
-            int battery = androidJavaObject.CallStatic<int>("BatteryLevel");
-
-            return battery;
+            return androidJavaObject.CallStatic<int>("BatteryLevel");
         }
 
         IEnumerator TimeCoroutine()

@@ -21,8 +21,7 @@ namespace Common
 		{
 			// Shallow copy: the two int arrays are shared with the source, so editing their
 			// elements changes both.
-			UserMissionHash uh = (UserMissionHash)this.MemberwiseClone();
-			return uh;
+			return (UserMissionHash)this.MemberwiseClone();
 		}
 	}
 }

@@ -19,8 +19,7 @@ namespace Common
         public static string GetAppVersionName_Android()
         {
             AndroidJavaObject info = GetPackageInfo();
-            string versionName = info.Get<string>("versionName");
-            return versionName;
+            return info.Get<string>("versionName");
         }
 
         //Androidのパッケージ情報取得
@@ -31,10 +30,8 @@ namespace Common
             AndroidJavaObject context = activity.Call<AndroidJavaObject>("getApplicationContext");
             AndroidJavaObject packageManager = context.Call<AndroidJavaObject>("getPackageManager");
             // Android only; the calls go through the current Unity activity.
-            AndroidJavaObject autoInfo = packageManager.Call<AndroidJavaObject>("getPackageInfo", context.Call<string>("getPackageName"),
+            return packageManager.Call<AndroidJavaObject>("getPackageInfo", context.Call<string>("getPackageName"),
                 packageManager.GetStatic<int>("GET_ACTIVITIES"));
-
-            return autoInfo;
         }
 
         //比較用の整数に変換
