@@ -9,7 +9,7 @@ namespace Common
 
         public void TapOpenWindow(GameObject prefab)
         {
-            GameObject obj = Instantiate(prefab) as GameObject;
+            GameObject obj = Instantiate(prefab);
             obj.transform.SetParent(GameObject.FindGameObjectsWithTag("Canvas")[0].transform, false);
 
             SoundManager.Instance.PlaySE(SoundManager.SE_NAME.TYPE_TAP_BTN);
