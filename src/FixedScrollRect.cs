@@ -144,12 +144,12 @@ public class FixedScrollRect : ScrollRect
             // so a tap during a snap is ignored. The snap eases in and stops a hair short of the
             // slot in float maths, so the position is rounded first.
             var mod = (float)Math.Round(AnchoredPosition) % infinityScroll.itemScale;
-            int num = (int)Math.Floor(Mathf.Abs(mod));
+            int absMod = (int)Math.Floor(Mathf.Abs(mod));
 
 
             // The literals 285 and 286 match the near-slot remainder only when itemScale is about
             // 572; another item size needs other values.
-            if (num == 0 || num == 286 || num == 285)
+            if (absMod == 0 || absMod == 286 || absMod == 285)
             {
                     // Pushing just past half an item lets Update finish the move to the
                     // neighbouring slot.
@@ -177,8 +177,8 @@ public class FixedScrollRect : ScrollRect
     {
         {
             var mod = (float)Math.Round(AnchoredPosition) % infinityScroll.itemScale;
-            int num = (int)Math.Floor(Mathf.Abs(mod));
-            if (num == 0 || num == 286 || num == 285)
+            int absMod = (int)Math.Floor(Mathf.Abs(mod));
+            if (absMod == 0 || absMod == 286 || absMod == 285)
             {
                     // Mirror of TapBtnLeft: half an item plus one the other way, and the index
                     // wraps back to zero.
@@ -204,7 +204,7 @@ public class FixedScrollRect : ScrollRect
     {
 
         // 現在ページ数の取得
-        GameObject CarouselChange = GameObject.Find("Canvas/SafeArea/BannerParent/BannerList/CarouselBase/Carousel" + SaveDataManager.MasterData.MasterBannerList.Count + "(Clone)");
+        GameObject carousel = GameObject.Find("Canvas/SafeArea/BannerParent/BannerList/CarouselBase/Carousel" + SaveDataManager.MasterData.MasterBannerList.Count + "(Clone)");
 
         // Index = 操作中のPageMark
         Sprite[] PageMark = Resources.LoadAll<Sprite>("Graphics/UI/common");
@@ -216,11 +216,11 @@ public class FixedScrollRect : ScrollRect
         {
             if (i == nowBannerNo)
             {
-                CarouselChange.transform.Find((i + 1).ToString()).GetComponent<Image>().sprite = pageNow;
+                carousel.transform.Find((i + 1).ToString()).GetComponent<Image>().sprite = pageNow;
             }
             else
             {
-               CarouselChange.transform.Find((i+1).ToString()).GetComponent<Image>().sprite = page;
+               carousel.transform.Find((i+1).ToString()).GetComponent<Image>().sprite = page;
             }
         }
     }
