@@ -46,9 +46,9 @@ namespace NewsList
 			// Unread list is all news minus every id present in the read list, across all types.
 			List<MasterNewsHash> NoReadNewsList = new List<MasterNewsHash> (SaveDataManager.MasterData.MasterNewsList);
 			for (int i = 0; i < SaveDataManager.USD.NewsReadIDList.Count; i++) {
-				MasterNewsHash Temp = NoReadNewsList.Find (f => f.id == SaveDataManager.USD.NewsReadIDList [i]);
-				if (Temp != null) {
-					NoReadNewsList.Remove (Temp);
+				MasterNewsHash ReadNews = NoReadNewsList.Find (f => f.id == SaveDataManager.USD.NewsReadIDList [i]);
+				if (ReadNews != null) {
+					NoReadNewsList.Remove (ReadNews);
 				}
 			}
 
@@ -110,9 +110,9 @@ namespace NewsList
 			
 
 				for (int i = 0; i < SaveDataManager.USD.NewsReadIDList.Count; i++) {
-					MasterNewsHash Temp = NoReadNewsList.Find (f => f.id == SaveDataManager.USD.NewsReadIDList [i]);
-					if (Temp != null) {
-						NoReadNewsList.Remove (Temp);
+					MasterNewsHash ReadNews = NoReadNewsList.Find (f => f.id == SaveDataManager.USD.NewsReadIDList [i]);
+					if (ReadNews != null) {
+						NoReadNewsList.Remove (ReadNews);
 					}
 				}
 				if (NowNewsType != GeneralDefine.NEWS_TYPE_ID.ALL) {
@@ -154,12 +154,12 @@ namespace NewsList
 
 
 
-				var Day = NewItem.Find ("NewsTitle");
-				Day.GetComponent<Text> ().text = DispNewsList [i].title;
+				var Title = NewItem.Find ("NewsTitle");
+				Title.GetComponent<Text> ().text = DispNewsList [i].title;
 
-				var Item = NewItem.Find ("ReceptionDay");			
+				var Day = NewItem.Find ("ReceptionDay");			
 				System.DateTime CreateAt = CommonScript.FromUnixTime (DispNewsList [i].openedAt);
-				Item.GetComponent<Text> ().text = CreateAt.Month + "月" + CreateAt.Day + "日";
+				Day.GetComponent<Text> ().text = CreateAt.Month + "月" + CreateAt.Day + "日";
 			}
 		}
 
