@@ -82,8 +82,7 @@ namespace DailyMission
 			// 消化済みのリストは既に消化済みなのでここでは処理しない
 			// 消化されていないリストを配列化
 			var undigestedMom = dailyMissions.Find ((v) => {
-				bool b = true;
-				return v.IsCleared == b;
+				return v.IsCleared;
 			});
 
 			if (null == undigestedMom) {
@@ -93,19 +92,19 @@ namespace DailyMission
 			}
 
 			//パーツを盛りすぎないように
-			int num = 0;
+			int giftPartsNum = 0;
 			// Counts every listed mission that gives parts, cleared or not, so the free slot check
 			// is stricter than the real reward.
 			for (int cnt = 0; cnt < dailyMissions.Count; cnt++) {
 				//パーツを貰うプレゼントだった時（なのでidはforで数える）
 				if (dailyMissions[cnt].GiftMaster.type == (int)GeneralDefine.GIFT_TYPE_ID.PARTS) {
-					num += dailyMissions[cnt].GiftMaster.num;
+					giftPartsNum += dailyMissions[cnt].GiftMaster.num;
 				}
 			}
 			// Free part slots; for example a limit of 100 with 98 owned leaves 2, so 3 part rewards
 			// open the overflow popup.
-			int partsCount = Common.SaveDataManager.UserGame.basePartsNum + Common.SaveDataManager.UserGame.adjustPartsNum - Common.SaveDataManager.UserPartsList.Count;
-			if (partsCount < num) {
+			int freePartsCount = Common.SaveDataManager.UserGame.basePartsNum + Common.SaveDataManager.UserGame.adjustPartsNum - Common.SaveDataManager.UserPartsList.Count;
+			if (freePartsCount < giftPartsNum) {
 				Instantiate (PartsOverPopup, GameObject.FindGameObjectWithTag ("Canvas").transform);
 				Common.SoundManager.Instance.PlaySE (1);
 				this.isPushReloadButton = false;
@@ -150,7 +149,7 @@ namespace DailyMission
 		// GoogleAnalyticsにパーツを登録する
 		public void SetEventAnalyticsGetParts (int id)
 		{
-			googleAnalytics.LogEvent("パーツ","獲得","パーツID："+id,(long)1);
+			googleAnalytics.LogEvent("パーツ","獲得","パーツID："+id,1);
 		}
 	}
 }
