@@ -54,11 +54,11 @@ namespace DailyMission
             }
             isPushReloadButton = true;
 
-            if (GiftMaster.type == 3) {
+            if (GiftMaster.type == MasterGiftHash.GIFT_TYPE_PARTS) {
                 // The free parts slots must hold every part of the gift, e.g. 50 - 50 = 0 holds
                 // none. The claim then stops with a popup instead of asking the server.
                 if (SaveDataManager.UserGame.basePartsNum + SaveDataManager.UserGame.adjustPartsNum - SaveDataManager.UserPartsList.Count < GiftMaster.num) {
-                    GameObject popup = (GameObject)GameObject.Instantiate(PartsOverPopup, GameObject.Find("Canvas").transform);
+                    GameObject.Instantiate(PartsOverPopup, GameObject.Find("Canvas").transform);
                     SoundManager.Instance.PlaySE((int)SoundConfig.SEPath.BUZZER);
                     // Reset here so the player can tap again after making room.
                     isPushReloadButton = false;
@@ -73,7 +73,7 @@ namespace DailyMission
         public void DailyMissionCallBack()
         {
             SoundManager.Instance.PlaySE ((int)SoundConfig.SEPath.ITEMGET);
-            var PresentGetObj = (GameObject)Instantiate(PresentGetPrefab);
+            var PresentGetObj = Instantiate(PresentGetPrefab);
             PresentGetObj.name = this.name;
             // worldPositionStays false keeps the prefab's local layout under the canvas.
             PresentGetObj.transform.SetParent(GameObject.FindGameObjectsWithTag("Canvas")[0].transform, false);
@@ -83,13 +83,13 @@ namespace DailyMission
 
             // Types 1, 2 and 4 use a fixed item icon. Type 5 picks the item icon by objectId, and
             // type 3 picks a parts icon.
-            if (GiftMaster.type == 1) {
+            if (GiftMaster.type == MasterGiftHash.GIFT_TYPE_METAL) {
                 image.sprite = AssetBundleLoad.AssetLoadSprite("itemicon", (1).ToString());
-            }else if(GiftMaster.type == 2 || GiftMaster.type == 4){
+            }else if(GiftMaster.type == MasterGiftHash.GIFT_TYPE_RARE_METAL || GiftMaster.type == MasterGiftHash.GIFT_TYPE_LIMITED_RARE_METAL){
                 image.sprite = AssetBundleLoad.AssetLoadSprite("itemicon", (2).ToString());
-            }else if(GiftMaster.type == 5){
+            }else if(GiftMaster.type == MasterGiftHash.GIFT_TYPE_ITEM){
                 image.sprite = AssetBundleLoad.AssetLoadSprite("itemicon", GiftMaster.objectId.ToString());
-            }else if(GiftMaster.type == 3){
+            }else if(GiftMaster.type == MasterGiftHash.GIFT_TYPE_PARTS){
                 image.sprite = AssetBundleLoad.AssetLoadSprite("partsicon", GiftMaster.objectId.ToString());
             }
 
