@@ -80,10 +80,10 @@ namespace PresentBox
 					item.Find ("PresentLimit").gameObject.SetActive (false);
 				} else
 				{
-					System.TimeSpan restDate = DateTime.Now - createdDateTime;
+					System.TimeSpan elapsedTime = DateTime.Now - createdDateTime;
 					// Days left counts from the creation time with a 30-day window; for example,
 					// 12 days after creation shows "18日".
-					item.Find ("PresentLimit/LimitDay").GetComponent<Text> ().text = (30 - restDate.Days).ToString () + "日";
+					item.Find ("PresentLimit/LimitDay").GetComponent<Text> ().text = (30 - elapsedTime.Days).ToString () + "日";
 				}
 			}
 
