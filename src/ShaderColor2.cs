@@ -23,7 +23,7 @@ public class ShaderColor2 : MonoBehaviour
     //スライダーを３つ配置する
     void OnGUI()
     {
-        // Moved 250 pixels to the right so it does not overlap the ShaderColor sliders at x = 0.
+        // Drawn 250 pixels to the right so it does not overlap the ShaderColor sliders at x = 0.
         GUI.Label(new Rect(250, 10, labelWidth, size.y), "R");
         GUI.Label(new Rect(250, 10 + size.y, labelWidth, size.y), "G");
         GUI.Label(new Rect(250, 10 + size.y * 2, labelWidth, size.y), "B");
