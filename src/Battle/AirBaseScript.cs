@@ -195,7 +195,7 @@ namespace Battle
 		
 		protected void Hibana()
 		{
-			var hibana = Object.Instantiate( ResourceManager.Instance.GetGameObject("Prefabs/Battle/Effects/hibana"), this.transform.position, this.transform.rotation ) as GameObject;
+			Object.Instantiate( ResourceManager.Instance.GetGameObject("Prefabs/Battle/Effects/hibana"), this.transform.position, this.transform.rotation );
             SoundManager.Instance.PlaySE(19);
 		}
 

@@ -49,13 +49,13 @@ namespace Battle
                     LinearBullet linearBullet = bullet.AddComponent<LinearBullet>();
                     // Linear shots have HP 1, and the life field is passed on as the bullet's
                     // energy.
-                    linearBullet.Init(transform.position, GetFireDirection(linearBulletParam.fireDirection), power, (float)life, 1.0f, linearBulletParam, isFriend, owner.Element);
+                    linearBullet.Init(transform.position, GetFireDirection(linearBulletParam.fireDirection), power, life, 1.0f, linearBulletParam, isFriend, owner.Element);
                     break;
 
                 case BulletType.Homing:
                     bullet = Instantiate(bulletShape, transform.position, transform.rotation);
                     HomingBullet homingBullet = bullet.AddComponent<HomingBullet>();
-                    homingBullet.Init(transform.position, GetFireDirection(homingBulletParam.fireDirection), power, (float)life, homingBulletParam, isFriend, owner.Element);
+                    homingBullet.Init(transform.position, GetFireDirection(homingBulletParam.fireDirection), power, life, homingBulletParam, isFriend, owner.Element);
                     break;
 
                 case BulletType.PoorShot:

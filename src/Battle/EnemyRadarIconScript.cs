@@ -173,8 +173,8 @@ namespace Battle
                     // Scales the unit square edge by the orthographic size and moves it to the
                     // radar centre; for size 50 and centre (10,0), corner (-0.96,-0.96) becomes
                     // (-38,-48).
-                    Vector2 p3 = boundaries[0, i] * (float)orthographicSize + rect.center;
-                    Vector2 p4 = boundaries[1, i] * (float)orthographicSize + rect.center;
+                    Vector2 p3 = boundaries[0, i] * orthographicSize + rect.center;
+                    Vector2 p4 = boundaries[1, i] * orthographicSize + rect.center;
 
                     Vector2 intersection;
                     if (LineSegmentsIntersection(p1, p2, p3, p4, out intersection) == true)
