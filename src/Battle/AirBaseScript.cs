@@ -228,7 +228,7 @@ namespace Battle
 	            float factor = this.GetElementFactor(script.Element, this.Element);
 				// Example: power 50, armor 20, factor 1 gives 30 scaled by 0.8 to 1.2, so 24 to
 				// 36.
-				float damage = (power - armor) * factor * Random.Range(0.8f, 1.2f);
+				float damage = (power - armor) * factor * Random.Range(Defined.DAMAGE_RAMDOM_MIN, Defined.DAMAGE_RAMDOM_MAX);
 				
 				// Every valid hit deals at least 1.
 				if (damage < 1) {
