@@ -214,8 +214,8 @@ namespace Battle
         public UiScoreScript UiScoreScript;
         private GameObject enemiesObj;
         private Dictionary<int, GameObject> enemies = new Dictionary<int, GameObject>();
-        private int[] destroyedStarTargetCount = new int[3];
-        private int[] starFlagEnemyCounts = new int[3];
+        private int[] destroyedStarTargetCount = new int[Defined.STAR_COUNT];
+        private int[] starFlagEnemyCounts = new int[Defined.STAR_COUNT];
 
         /// <summary>
         /// Returns the direct children of enemiesObj, not deeper descendants.

@@ -178,7 +178,7 @@ namespace Battle
             var userMissionHash = UserAccessor.GetUserMission(targetMissionId);
             // Each mission has three star slots. The index is both the slot and the star id
             // recorded on clear.
-            for (int index = 0; index < 3; index++)
+            for (int index = 0; index < Defined.STAR_COUNT; index++)
             {
                 // サブミッションID
                 int subMissionId = missionMaster.condSubMissionIdIntValues[index];
@@ -302,7 +302,7 @@ namespace Battle
             GameData.GameResult = GameResult.SUCCESS;
 
             // ★獲得判定
-            for (int conditionId = 0; conditionId < 3; conditionId++)
+            for (int conditionId = 0; conditionId < Defined.STAR_COUNT; conditionId++)
             {
                 if (StarConditionScript.Instance.IsCleared(conditionId))
                 {
