@@ -66,7 +66,7 @@ namespace Battle
             }
             // Every shot plays sound effect 15, even when bulletType matches no case and nothing
             // spawns.
-            Common.SoundManager.Instance.PlaySE(15);
+            Common.SoundManager.Instance.PlaySE(Common.SoundManager.SE_TYPE.FIRE);
         }
 
         /// <summary>
