@@ -93,7 +93,7 @@ namespace Battle
                     break;
                 }
                 Color color = panelImage.color;
-                color.a = elapsedTime / 2f;
+                color.a = elapsedTime / TIME;
                 panelImage.color = color;
 
                 yield return null;
