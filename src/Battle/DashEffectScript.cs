@@ -29,7 +29,7 @@ namespace Battle
 		public void ChangeDirection(DashEffectDirection direction){
 			float dir = 0;
             // The size on the X axis; side dashes use 40 to stretch the effect wider.
-            float num = 5;
+            float sizeX = 5;
 
             switch (direction)
 			{
@@ -44,12 +44,12 @@ namespace Battle
                 case DashEffectDirection.LEFT:
                     dir = -90;
                     this.gameObject.transform.localPosition = new Vector3(-15, 0, 0);
-                    num = 40;
+                    sizeX = 40;
                     break;
 				case DashEffectDirection.RIGHT:
                     dir = 90;
                     this.gameObject.transform.localPosition = new Vector3(15, 0, 0);
-                    num = 40;
+                    sizeX = 40;
                     break;
             }
 
@@ -58,7 +58,7 @@ namespace Battle
             this.gameObject.transform.localRotation = Quaternion.Euler(this.gameObject.transform.localEulerAngles.x, dir, this.gameObject.transform.localEulerAngles.z);
 			main.startRotationYMultiplier = Mathf.Deg2Rad * dir;
 			main.startRotationX = Mathf.PI / 2;
-			main.startSizeXMultiplier = num;
+			main.startSizeXMultiplier = sizeX;
 		}
 
 		public void ShowDashEffect (DashEffectDirection direction, float time)
