@@ -295,7 +295,7 @@ namespace Battle
             float rotateYAmount = turn * 10;
 
             //ロールの回転
-            player.AirFrame.transform.localRotation = Quaternion.Euler(updown * 10 * 3 + allowance, rotateYAmount, -turn * 45);
+            player.AirFrame.transform.localRotation = Quaternion.Euler(updown * 10 * 3 + allowance, rotateYAmount, -turn * AIR_FRAME_MAX_ROLL);
 
             //旋回
             transform.Rotate(0, turn * player.MaxRoll * Time.deltaTime, 0, Space.World);
