@@ -53,7 +53,7 @@ namespace Battle
             var canvasObj = GameObject.Find("UICanvas");
             canvas = canvasObj.GetComponent<Canvas>();
 
-            var radarIcon = Instantiate(LockonRadarIconPrefab) as GameObject;
+            var radarIcon = Instantiate(LockonRadarIconPrefab);
             radarIcon.GetComponent<LockOnRadarIconScript>().Init(target.GetComponent<EnemyScript>().RadarIcon, gameObject);
 
             inRangeImage = InRange.GetComponent<Image>();

@@ -54,11 +54,11 @@ namespace Battle
                 GameObject instance;
                 if (parent != null)
                 {
-                    instance = Instantiate(prefab, parent) as GameObject;
+                    instance = Instantiate(prefab, parent);
                 }
                 else
                 {
-                    instance = Instantiate(prefab) as GameObject;
+                    instance = Instantiate(prefab);
                 }
                 // ObjectPoolItem is added when the prefab lacks one, so every pooled object can be
                 // tracked.
