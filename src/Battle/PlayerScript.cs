@@ -619,7 +619,7 @@ namespace Battle {
         IEnumerator ExplodeCoroutine() {
             var loadedObject = ResourceManager.Instance.GetGameObject("Prefabs/Battle/Effects/ExplosionMini");
             while (true) {
-                GameObject obj = GameObject.Instantiate(loadedObject, this.transform.position + new Vector3(Random.Range(-0.5f, 0.5f), Random.Range(-0.5f, 0.5f), Random.Range(-0.5f, 0.5f)), Quaternion.identity);
+                GameObject.Instantiate(loadedObject, this.transform.position + new Vector3(Random.Range(-0.5f, 0.5f), Random.Range(-0.5f, 0.5f), Random.Range(-0.5f, 0.5f)), Quaternion.identity);
                 yield return new WaitForSeconds(0.3f);
             }
         }

@@ -355,7 +355,7 @@ namespace Battle
                 }
 
                 // ここで弾を発射する
-                GameObject bullet = weapon.CreateBullet(weapon.ShotPos, pos);
+                weapon.CreateBullet(weapon.ShotPos, pos);
 
                 if (dashAnim == PlayerScript.AnimState.Dash)
                 {
@@ -435,7 +435,7 @@ namespace Battle
                 }
 
                 // ここで弾を発射する
-                GameObject bullet = weapon.CreateBullet(weapon.ShotPos, pos);
+                weapon.CreateBullet(weapon.ShotPos, pos);
 
                 player.AnimationPlay(PlayerScript.AnimState.Recoil, 2f);
                 yield return new WaitForSeconds(0.2f);

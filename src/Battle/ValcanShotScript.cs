@@ -10,8 +10,7 @@ namespace Battle
         {
             // The shot's lifetime is its energy: once UseEnergy returns zero or less, the shot is
             // removed.
-            var useEnergy = UseEnergy();
-            if (useEnergy <= 0.0f)
+            if (UseEnergy() <= 0.0f)
             {
                 Destroy(this.gameObject);
             }
