@@ -22,12 +22,12 @@ namespace Battle
             IconObj.SetActive(false);
             uiCamera = GameObject.Find("UICamera").GetComponent<Camera>();
             rectTransform = GetComponent<RectTransform>();
-            GameObject g = GameObject.Find("UICanvas");
-            canvas = g.GetComponent<Canvas>();
-            GameObject g2 = GameObject.FindGameObjectWithTag("TargetIcons");
+            GameObject canvasObj = GameObject.Find("UICanvas");
+            canvas = canvasObj.GetComponent<Canvas>();
+            GameObject targetIconsObj = GameObject.FindGameObjectWithTag("TargetIcons");
             // Reparenting with worldPositionStays false keeps the prefab's local layout under the
             // TargetIcons container.
-            this.transform.SetParent(g2.transform, false);
+            this.transform.SetParent(targetIconsObj.transform, false);
 
         }
 
@@ -63,14 +63,14 @@ namespace Battle
                 }
 
                 Vector2 pos = new Vector2(0, 0);
-                var manager = canvas.GetComponent<RectTransform>();
+                var canvasRect = canvas.GetComponent<RectTransform>();
                 //カメラからUI枠上の座標に変換。
 
-                var dist = RectTransformUtility.WorldToScreenPoint(Camera.main, owner.transform.position);
+                var screenPos = RectTransformUtility.WorldToScreenPoint(Camera.main, owner.transform.position);
                 // The screen point comes from the main camera but is mapped into the canvas with
                 // the UI camera, because the canvas is rendered by that separate camera.
-                RectTransformUtility.ScreenPointToLocalPointInRectangle(manager,
-                    dist, uiCamera, out pos);
+                RectTransformUtility.ScreenPointToLocalPointInRectangle(canvasRect,
+                    screenPos, uiCamera, out pos);
 
                 rectTransform.localPosition = pos;
                 IconObj.SetActive(true);
