@@ -51,10 +51,10 @@ namespace Battle
             base.Start();
             State.SetAllValues(false);
 
-            // Both master constants are divided by LOCK_ON_RANGE, so a master value of 300 becomes
+            // Both master constants are divided by 100, so a master value of 300 becomes
             // a multiplier of 3.
-            ROBO_MOVE_COEFFICIENT = MasterAccessor.GetConstantMasterByName("ROBO_MOVE_COEFFICIENT").value / LOCK_ON_RANGE;
-            ROBO_DASH_EN_COEFFICIENT = MasterAccessor.GetConstantMasterByName("ROBO_DASH_EN_COEFFICIENT").value / LOCK_ON_RANGE;
+            ROBO_MOVE_COEFFICIENT = MasterAccessor.GetConstantMasterByName("ROBO_MOVE_COEFFICIENT").value / 100f;
+            ROBO_DASH_EN_COEFFICIENT = MasterAccessor.GetConstantMasterByName("ROBO_DASH_EN_COEFFICIENT").value / 100f;
 
             // The parts model is turned 180 degrees around Y; OnTransformed restores this rotation
             // each time.
