@@ -745,10 +745,10 @@ namespace Battle
         {
             if (roboTarget)
             {
-                var a = roboTarget.transform.position;
+                var lookAtPos = roboTarget.transform.position;
                 // The height is flattened so the robot only turns around Y.
-                a.y = transform.position.y;
-                transform.LookAt(a);
+                lookAtPos.y = transform.position.y;
+                transform.LookAt(lookAtPos);
             }
         }
 
