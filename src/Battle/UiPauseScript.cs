@@ -113,7 +113,7 @@ namespace Battle
             StarObjs[starId].SetActive(true);
 
             // Assumes exactly three star slots.
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < Defined.STAR_COUNT; i++)
             {
                 if (!StarObjs[i].activeSelf)
                 {
