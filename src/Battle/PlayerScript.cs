@@ -432,9 +432,9 @@ namespace Battle {
 
             if (this.TransformID == Defined.E_AIR_FRAME_TRANSFORM.FIGHTER) {
                 Vector3 euler = Parts.transform.localEulerAngles;
-                euler.x = 0f;
-                euler.y = 180f;
-                euler.z = 0f;
+                euler.x = Defined.AIR_FRAME_DEFAULT_ROTATION_X;
+                euler.y = Defined.AIR_FRAME_DEFAULT_ROTATION_Y;
+                euler.z = Defined.AIR_FRAME_DEFAULT_ROTATION_Z;
                 Parts.transform.localEulerAngles = euler;
 
                 AnimationPlay(AnimState.TranseReverse, 1.0f);
@@ -473,9 +473,9 @@ namespace Battle {
             // A forced switch with no CanTransform check and no OnTransformed call; it always ends
             // in robot mode, even if already there.
             Vector3 euler = Parts.transform.localEulerAngles;
-            euler.x = 0f;
-            euler.y = 180f;
-            euler.z = 0f;
+            euler.x = Defined.AIR_FRAME_DEFAULT_ROTATION_X;
+            euler.y = Defined.AIR_FRAME_DEFAULT_ROTATION_Y;
+            euler.z = Defined.AIR_FRAME_DEFAULT_ROTATION_Z;
             Parts.transform.localEulerAngles = euler;
 
             for (int i = 0; i < playerAnimators.Length; i++) {
@@ -510,7 +510,7 @@ namespace Battle {
             // Scale and facing are set after the mesh is built, so the frame always starts at 0.2
             // scale facing backwards.
             Parts.transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
-            Parts.transform.localEulerAngles = new Vector3(0, 180f, 0);
+            Parts.transform.localEulerAngles = new Vector3(Defined.AIR_FRAME_DEFAULT_ROTATION_X, Defined.AIR_FRAME_DEFAULT_ROTATION_Y, Defined.AIR_FRAME_DEFAULT_ROTATION_Z);
         }
 
         private void OnTriggerEnter(Collider other) {

@@ -58,7 +58,7 @@ namespace Battle
 
             // The parts model is turned 180 degrees around Y; OnTransformed restores this rotation
             // each time.
-            partsInitRot = Quaternion.Euler(0, 180, 0);
+            partsInitRot = Quaternion.Euler(Defined.AIR_FRAME_DEFAULT_ROTATION_X, Defined.AIR_FRAME_DEFAULT_ROTATION_Y, Defined.AIR_FRAME_DEFAULT_ROTATION_Z);
             airFrameInitRot = Quaternion.identity;
             initPos = transform.position;
 
