@@ -44,9 +44,9 @@ namespace Battle
             {
                 // Stars earned before are shown as acquired; each stored value is used directly as
                 // an index.
-                foreach (var numStar in selectedUserMission.clearStarIdIntValues)
+                foreach (var starId in selectedUserMission.clearStarIdIntValues)
                 {
-                    AcquiredStartObjs[numStar].SetActive(true);
+                    AcquiredStartObjs[starId].SetActive(true);
                 }
             }
         }
