@@ -51,14 +51,14 @@ namespace Battle
             base.Start();
             State.SetAllValues(false);
 
-            // Both master constants are divided by LOCK_ON_RANGE, so a master value of 300 becomes
+            // Both master constants are divided by 100, so a master value of 300 becomes
             // a multiplier of 3.
-            ROBO_MOVE_COEFFICIENT = MasterAccessor.GetConstantMasterByName("ROBO_MOVE_COEFFICIENT").value / LOCK_ON_RANGE;
-            ROBO_DASH_EN_COEFFICIENT = MasterAccessor.GetConstantMasterByName("ROBO_DASH_EN_COEFFICIENT").value / LOCK_ON_RANGE;
+            ROBO_MOVE_COEFFICIENT = MasterAccessor.GetConstantMasterByName("ROBO_MOVE_COEFFICIENT").value / 100f;
+            ROBO_DASH_EN_COEFFICIENT = MasterAccessor.GetConstantMasterByName("ROBO_DASH_EN_COEFFICIENT").value / 100f;
 
             // The parts model is turned 180 degrees around Y; OnTransformed restores this rotation
             // each time.
-            partsInitRot = Quaternion.Euler(0, 180, 0);
+            partsInitRot = Quaternion.Euler(Defined.AIR_FRAME_DEFAULT_ROTATION_X, Defined.AIR_FRAME_DEFAULT_ROTATION_Y, Defined.AIR_FRAME_DEFAULT_ROTATION_Z);
             airFrameInitRot = Quaternion.identity;
             initPos = transform.position;
 
@@ -355,7 +355,7 @@ namespace Battle
                 }
 
                 // ここで弾を発射する
-                GameObject bullet = weapon.CreateBullet(weapon.ShotPos, pos);
+                weapon.CreateBullet(weapon.ShotPos, pos);
 
                 if (dashAnim == PlayerScript.AnimState.Dash)
                 {
@@ -435,7 +435,7 @@ namespace Battle
                 }
 
                 // ここで弾を発射する
-                GameObject bullet = weapon.CreateBullet(weapon.ShotPos, pos);
+                weapon.CreateBullet(weapon.ShotPos, pos);
 
                 player.AnimationPlay(PlayerScript.AnimState.Recoil, 2f);
                 yield return new WaitForSeconds(0.2f);
@@ -745,10 +745,10 @@ namespace Battle
         {
             if (roboTarget)
             {
-                var a = roboTarget.transform.position;
+                var lookAtPos = roboTarget.transform.position;
                 // The height is flattened so the robot only turns around Y.
-                a.y = transform.position.y;
-                transform.LookAt(a);
+                lookAtPos.y = transform.position.y;
+                transform.LookAt(lookAtPos);
             }
         }
 
