@@ -44,10 +44,10 @@ namespace AreaMap
             base.OnDrag(eventData);
 
             // Horizontal
-            float vMove = Mathf.Abs(this.startPos.x - eventData.position.x);
+            float horizontalMove = Mathf.Abs(this.startPos.x - eventData.position.x);
             // Horizontal is tested first, so a move past the threshold on both axes in one frame
             // locks horizontal.
-            if (this.direction == DragDirection.None && MAX_DISTANCE < vMove)
+            if (this.direction == DragDirection.None && MAX_DISTANCE < horizontalMove)
             {
                 this.draggingItem = this.GetSelectedMissionItem(eventData);
                 if (this.draggingItem != null)
@@ -61,9 +61,9 @@ namespace AreaMap
             }
 
             // Vertical
-            float hMove = Mathf.Abs(this.startPos.y - eventData.position.y);
+            float verticalMove = Mathf.Abs(this.startPos.y - eventData.position.y);
             // Only reached while still undecided, so vertical never overrides a horizontal lock.
-            if (this.direction == DragDirection.None && MAX_DISTANCE < hMove)
+            if (this.direction == DragDirection.None && MAX_DISTANCE < verticalMove)
             {
                 this.direction = DragDirection.Vertical;
             }
