@@ -16,8 +16,8 @@ namespace AreaMap
 
 		void Update ()
 		{
-			float radian = Time.deltaTime * this.Speed ;
-			this.transform.Rotate( 0.0f , 0.0f , radian ) ;
+			float angle = Time.deltaTime * this.Speed ;
+			this.transform.Rotate( 0.0f , 0.0f , angle ) ;
 		}
 	}
 }
