@@ -175,13 +175,13 @@ namespace Hangar
 			// tab.
 			if (HangarStrengthenManager.SelectStrengthenParts != null)
 			{
-				TapChoiceMenu((int)MasterAccessor.GetPartsMaster(HangarStrengthenManager.SelectStrengthenParts.partsId).type);
+				TapChoiceMenu(MasterAccessor.GetPartsMaster(HangarStrengthenManager.SelectStrengthenParts.partsId).type);
 				HangarStrengthenManager.SelectStrengthenParts = null;
 
 			}
 			else if (HangarEvoManager.SelectEvoParts != null)
 			{
-				TapChoiceMenu((int)MasterAccessor.GetPartsMaster(HangarEvoManager.SelectEvoParts.partsId).type);
+				TapChoiceMenu(MasterAccessor.GetPartsMaster(HangarEvoManager.SelectEvoParts.partsId).type);
 				HangarEvoManager.SelectEvoParts = null;
 			}
 			else
