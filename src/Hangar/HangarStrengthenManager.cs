@@ -173,18 +173,18 @@ namespace Hangar
 			AfterMetalText.text = (SaveDataManager.UserGame.normalMetal-totalPrice).ToString();
 
 			// Target Parts
-			MasterPartsHash partsMasterData2 = MasterAccessor.GetPartsMaster(SelectStrengthenParts.partsId);
+			MasterPartsHash targetPartsMaster = MasterAccessor.GetPartsMaster(SelectStrengthenParts.partsId);
 			// Exp
 			TotalExpText.text = TotalExp.ToString();
 			
 			// Lv
-			int addlv = MasterAccessor.GetPartsLv(partsMasterData2.lvId, SelectStrengthenParts.exp + TotalExp);
+			int addlv = MasterAccessor.GetPartsLv(targetPartsMaster.lvId, SelectStrengthenParts.exp + TotalExp);
 			// Level after combining is read from cumulative experience, so several small materials
 			// can carry the part across more than one level.
-			AfterPartsLvText.text = "Lv." + addlv + "/" + MasterAccessor.GetRankMaster(partsMasterData2.rankId).maxLv;
+			AfterPartsLvText.text = "Lv." + addlv + "/" + MasterAccessor.GetRankMaster(targetPartsMaster.rankId).maxLv;
 			
 			// Next
-			MasterPartsLvHash nextex = MasterAccessor.GetPartsLvMaster(partsMasterData2.lvId, addlv);
+			MasterPartsLvHash nextex = MasterAccessor.GetPartsLvMaster(targetPartsMaster.lvId, addlv);
 			int nextexp;
 			// A missing level row means no next level exists, so the bar is shown full and the
 			// next value as a dash.
