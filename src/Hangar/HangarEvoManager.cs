@@ -140,7 +140,7 @@ namespace Hangar
                 if (UPH != null)
                 {
                     //コアなら編成ごと削除
-                    if (MasterAccessor.GetPartsMaster(UPH.partsId).type == 1)
+                    if (MasterAccessor.GetPartsMaster(UPH.partsId).type == GeneralDefine.PARTS_TYPE_HEAD)
                         SaveDataManager.USD.UserPartsSettingAll.Remove(SaveDataManager.USD.UserPartsSettingAll[i]);
                     else
                         SaveDataManager.USD.UserPartsSettingAll[i].partsList.Remove(UPH);

@@ -111,7 +111,7 @@ namespace Hangar
 			{
 				LockonText.text = MasterAccessor.GetWeaponParamMaster(partsMasterData.weaponId).lockOnNum.ToString();
 			}
-			else if (partsMasterData.type == 6)
+			else if (partsMasterData.type == (int)GeneralDefine.PARTS_TYPE_ID.SUB_WEAPON_ID)
 			{
 				LockonText.text = "0";
 			}
