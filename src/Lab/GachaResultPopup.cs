@@ -71,9 +71,9 @@ namespace Lab
                         OnceResultWindow.transform.Find("PartsIcon/Star/" + (star + 1).ToString()).gameObject.SetActive(false);
                     }
                 }
-                // Type 1 parts also show a character image loaded by characterId; other types hide
+                // Head parts also show a character image loaded by characterId; other types hide
                 // that slot.
-                if (master_parts.type == 1)
+                if (master_parts.type == GeneralDefine.PARTS_TYPE_HEAD)
                 {
                     OnceResultWindow.transform.Find("PartsIcon/Image").GetComponent<Image>().sprite = AssetBundleLoad.AssetLoadSprite("partsicon", master_parts.characterId.ToString());
                 }
@@ -151,7 +151,7 @@ namespace Lab
                             ElevenceResultWindow.transform.Find("PartsIcon" + (i + 1) + "/Star/" + (star + 1).ToString()).gameObject.SetActive(false);
                         }
                     }
-                    if (master_parts.type == 1)
+                    if (master_parts.type == GeneralDefine.PARTS_TYPE_HEAD)
                     {
                         ElevenceResultWindow.transform.Find("PartsIcon" + (i + 1) + "/Image").GetComponent<Image>().sprite = AssetBundleLoad.AssetLoadSprite("partsicon", master_parts.characterId.ToString());
                     }
