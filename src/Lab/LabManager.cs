@@ -65,7 +65,7 @@ namespace Lab
         // Use this for initialization
         void Start()
         {
-            SoundManager.Instance.PlayBGM(6);
+            SoundManager.Instance.PlayBGM(const_bgm.BGM_LAB);
 
             // -1 means no banner was chosen. Otherwise the banner picks the lottery once, and the
             // value is reset so it is not applied twice.
