@@ -84,7 +84,7 @@ namespace LoginBonus
             TodayItem.transform.Find("DayText").GetComponent<Text>().text = seqLoginNum.ToString();   //本日の日付をセットする
             // Today's reward is looked up by day number through the master, not by index into the
             // sorted list used for the calendar boxes.
-            var todaygift = Common.MasterAccessor.GetGiftMaster(Common.MasterAccessor.GetLoginBonusMaster(Common.MasterLoginBonusHash.LoginBonusType.CONTINUE, seqLoginNum).giftId) as Common.MasterGiftHash; //今日の報酬の詳細を取得
+            var todaygift = Common.MasterAccessor.GetGiftMaster(Common.MasterAccessor.GetLoginBonusMaster(Common.MasterLoginBonusHash.LoginBonusType.CONTINUE, seqLoginNum).giftId); //今日の報酬の詳細を取得
             TodayItem.transform.Find("ItemNum").GetComponent<Text>().text = "×" + todaygift.num.ToString();   //報酬の個数をテキストで表示
             if(todaygift.type == Common.MasterGiftHash.GIFT_TYPE_METAL)
             {
@@ -141,7 +141,7 @@ namespace LoginBonus
                     obj.color = new Color(0.5f, 0.5f, 0.5f, 1.0f);  //テキストの色もグレーアウトさせる
                 }
                 // Index i matches day i+1 only because the list was sorted by value above.
-                var gift = Common.MasterAccessor.GetGiftMaster(monthlyLoginBonus[i].giftId) as Common.MasterGiftHash; //i日目の報酬の詳細を取得
+                var gift = Common.MasterAccessor.GetGiftMaster(monthlyLoginBonus[i].giftId); //i日目の報酬の詳細を取得
 
                 if (gift.type == Common.MasterGiftHash.GIFT_TYPE_METAL) //報酬がメタルだった場合
                 {
@@ -172,7 +172,7 @@ namespace LoginBonus
                 {
                     DayItems[i].transform.Find("Next").GetComponent<Image>().color = new Color(0.0f, 0.0f, 0.0f, 0.0f);    //次ページへ移動する画像も透明にする
                 }
-                var gift = Common.MasterAccessor.GetGiftMaster(monthlyLoginBonus[i].giftId) as Common.MasterGiftHash; //i日目の報酬の詳細を取得
+                var gift = Common.MasterAccessor.GetGiftMaster(monthlyLoginBonus[i].giftId); //i日目の報酬の詳細を取得
                 if (gift.type == Common.MasterGiftHash.GIFT_TYPE_METAL) //報酬がメタルだった場合
                 {
                     DayItems[i].transform.Find("ItemImage").GetComponent<Image>().sprite = Common.AssetBundleLoad.AssetLoadSprite("itemicon", 1.ToString());  //報酬のアイテム画像を取得
@@ -205,7 +205,7 @@ namespace LoginBonus
                 //20日目じゃない場合は、スタンプを押すアニメーションを再生する
                 Stamp.transform.Translate((seqLoginNum - 1) % 5 * StampPosX, ((seqLoginNum - 1) / 5) * StampPosY, 0.0f); //ハンコの位置を曜日に基づいたサイズだけ移動する
                 Stamp.gameObject.SetActive(true);   //スタンプオブジェクトをアクティブにして、再生を始める
-                Common.SoundManager.Instance.PlaySE((int)Common.SoundManager.SE_TYPE.STAMP); //スタンプ音再生
+                Common.SoundManager.Instance.PlaySE(Common.SoundManager.SE_TYPE.STAMP); //スタンプ音再生
             }
         }
 
@@ -255,7 +255,7 @@ namespace LoginBonus
             go.transform.SetParent(GameObject.Find("PopupCanvas").transform, false);
             // The title shows seqLoginNum as-is, so it can exceed 20.
             go.transform.Find("PopupWindow/Contents/LoginPopupTitleText").GetComponent<Text>().text = "出勤" + seqLoginNum + "日目報酬";    //ポップアップのタイトルに連続ログイン日数を入力する
-            var todaygift = Common.MasterAccessor.GetGiftMaster(Common.MasterAccessor.GetLoginBonusMaster(Common.MasterLoginBonusHash.LoginBonusType.CONTINUE, seqLoginNum).giftId) as Common.MasterGiftHash; //今日の報酬の詳細を取得
+            var todaygift = Common.MasterAccessor.GetGiftMaster(Common.MasterAccessor.GetLoginBonusMaster(Common.MasterLoginBonusHash.LoginBonusType.CONTINUE, seqLoginNum).giftId); //今日の報酬の詳細を取得
 
             if (todaygift.type == Common.MasterGiftHash.GIFT_TYPE_METAL) //報酬がメタルだった場合
             {
