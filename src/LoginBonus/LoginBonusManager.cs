@@ -109,7 +109,7 @@ namespace LoginBonus
 
 
             //キャラクターのセリフをランダムに選択してセットする
-            if (seqLoginNum > 20)
+            if (seqLoginNum > MAX_LOGIN_NUM)
                 SerifText.text = CharaSerif20[Random.Range(0, CharaSerif20.Length)];
             else
                 SerifText.text = CharaSerif[Random.Range(0, CharaSerif.Length)];
