@@ -85,7 +85,7 @@ namespace Hangar
 			DetailText.text = partsMasterData.detail;
 	
 			// Shows one star per rarity point, capped at the five star images.
-			for (int i = 0; i < 5; ++i)
+			for (int i = 0; i < GeneralDefine.RARITY_MAX; ++i)
 			{
 				if(partsMasterData.rarity > i)
 				{

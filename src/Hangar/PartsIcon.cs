@@ -59,7 +59,7 @@ namespace Hangar
             FrameImage.sprite = RankFrameSprite[masterParts.rankId];
             // Lights one star per point of rarity, capped at five; a rarity of 3 shows stars 0 to
             // 2 and hides 3 and 4.
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < GeneralDefine.RARITY_MAX; i++)
             {
                 if (masterParts.rarity > i)
                 {

@@ -60,7 +60,7 @@ namespace Lab
                 }
                 // Shows one star per rarity point, up to five: rarity 3 lights stars 1 to 3 and
                 // hides 4 and 5.
-                for (int star = 0; star < 5; star++)
+                for (int star = 0; star < GeneralDefine.RARITY_MAX; star++)
                 {
                     if (master_parts.rarity > star)
                     {
@@ -140,7 +140,7 @@ namespace Lab
                     {
                         ElevenceResultWindow.transform.Find("PartsIcon" + (i + 1) + "/RareBG").gameObject.SetActive(false);
                     }
-                    for (int star = 0; star < 5; star++)
+                    for (int star = 0; star < GeneralDefine.RARITY_MAX; star++)
                     {
                         if (master_parts.rarity > star)
                         {
