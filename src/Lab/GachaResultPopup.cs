@@ -60,7 +60,7 @@ namespace Lab
                 }
                 // Shows one star per rarity point, up to five: rarity 3 lights stars 1 to 3 and
                 // hides 4 and 5.
-                for (int star = 0; star < 5; star++)
+                for (int star = 0; star < GeneralDefine.RARITY_MAX; star++)
                 {
                     if (master_parts.rarity > star)
                     {
@@ -71,9 +71,9 @@ namespace Lab
                         OnceResultWindow.transform.Find("PartsIcon/Star/" + (star + 1).ToString()).gameObject.SetActive(false);
                     }
                 }
-                // Type 1 parts also show a character image loaded by characterId; other types hide
+                // Head parts also show a character image loaded by characterId; other types hide
                 // that slot.
-                if (master_parts.type == 1)
+                if (master_parts.type == GeneralDefine.PARTS_TYPE_HEAD)
                 {
                     OnceResultWindow.transform.Find("PartsIcon/Image").GetComponent<Image>().sprite = AssetBundleLoad.AssetLoadSprite("partsicon", master_parts.characterId.ToString());
                 }
@@ -140,7 +140,7 @@ namespace Lab
                     {
                         ElevenceResultWindow.transform.Find("PartsIcon" + (i + 1) + "/RareBG").gameObject.SetActive(false);
                     }
-                    for (int star = 0; star < 5; star++)
+                    for (int star = 0; star < GeneralDefine.RARITY_MAX; star++)
                     {
                         if (master_parts.rarity > star)
                         {
@@ -151,7 +151,7 @@ namespace Lab
                             ElevenceResultWindow.transform.Find("PartsIcon" + (i + 1) + "/Star/" + (star + 1).ToString()).gameObject.SetActive(false);
                         }
                     }
-                    if (master_parts.type == 1)
+                    if (master_parts.type == GeneralDefine.PARTS_TYPE_HEAD)
                     {
                         ElevenceResultWindow.transform.Find("PartsIcon" + (i + 1) + "/Image").GetComponent<Image>().sprite = AssetBundleLoad.AssetLoadSprite("partsicon", master_parts.characterId.ToString());
                     }
