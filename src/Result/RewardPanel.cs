@@ -61,9 +61,9 @@ namespace Result {
 			MasterGiftHash clearGift = MasterAccessor.GetGiftMaster (clearReward.rewardId);
 			this.StageClearRewardIcon.SetGiftMaster (clearGift);
 			StageClearRewardText.text = clearGift.GetGiftName () + " x " + clearGift.num.ToString ();
-			if (clearGift.type == 1) {
+			if (clearGift.type == MasterGiftHash.GIFT_TYPE_METAL) {
 				googleAnalytics.LogEvent ("メタル", "獲得", "リザルト", (long)clearGift.num);
-			} else if (clearGift.type == 3) {
+			} else if (clearGift.type == MasterGiftHash.GIFT_TYPE_PARTS) {
 				googleAnalytics.LogEvent ("パーツ", "獲得", "パーツID：" + clearGift.objectId, (long)clearGift.num);
 			}
 

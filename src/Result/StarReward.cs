@@ -51,10 +51,10 @@ namespace Result {
 				// The complete reward's part and metal events are logged here, only for CLEAR; the
 				// shared block below logs the other stars' rewards.
 				if (gift != null) {
-					if (gift.type == 3 && condition == StarRewardCondition.CLEAR) {
+					if (gift.type == MasterGiftHash.GIFT_TYPE_PARTS && condition == StarRewardCondition.CLEAR) {
 						googleAnalytics.LogEvent ("パーツ", "獲得", "パーツID：" + gift.objectId, gift.num);
 					}
-					if (gift.type == 1 && condition == StarRewardCondition.CLEAR) {
+					if (gift.type == MasterGiftHash.GIFT_TYPE_METAL && condition == StarRewardCondition.CLEAR) {
 						googleAnalytics.LogEvent ("メタル", "獲得", "リザルト", (long)gift.num);
 					}
 				}
@@ -99,7 +99,7 @@ namespace Result {
 					giftText = giftText + " x " + gift.num.ToString();
 					this.ItemText.text = giftText;
 
-					if (condition == StarRewardCondition.CLEAR && gift.type == 3) {
+					if (condition == StarRewardCondition.CLEAR && gift.type == MasterGiftHash.GIFT_TYPE_PARTS) {
 						// Find returns 0 when the part id is not in the earlier list, which marks
 						// the part as new.
 						int isFirsttime = ResultManager.BeforeAcquiredParts.Find(f => f == gift.objectId);
@@ -109,7 +109,7 @@ namespace Result {
 
 						if (this.StarID != 3) googleAnalytics.LogEvent ("パーツ", "獲得", "パーツID：" + gift.objectId, gift.num);
 					}
-					if (gift.type == 1 && condition == StarRewardCondition.CLEAR && this.StarID != 3) {
+					if (gift.type == MasterGiftHash.GIFT_TYPE_METAL && condition == StarRewardCondition.CLEAR && this.StarID != 3) {
 						googleAnalytics.LogEvent ("メタル", "獲得", "リザルト", (long)gift.num);
 					}
 
