@@ -64,7 +64,7 @@ namespace Result {
 			Debug.Log ("StarRewardIds: " + SaveDataManager.StarRewardIds);
 
 			googleAnalytics.LogEvent ("ミッション", "復活", "ミッション" + SaveDataManager.SelectedMissionId, Battle.GameData.RepaireCount);
-			googleAnalytics.LogEvent ("レアメタル", "消費", "ミッション" + SaveDataManager.SelectedMissionId, (long)(Battle.GameData.RepaireCount * 30));
+			googleAnalytics.LogEvent ("レアメタル", "消費", "ミッション" + SaveDataManager.SelectedMissionId, Battle.GameData.RepaireCount * 30);
 
 			if (Battle.GameData.GameResult == Battle.GameResult.FAILURE) {
 				googleAnalytics.LogEvent ("ミッション", "失敗", "ミッション" + SaveDataManager.SelectedMissionId, 1);

@@ -62,9 +62,9 @@ namespace Result {
 			this.StageClearRewardIcon.SetGiftMaster (clearGift);
 			StageClearRewardText.text = clearGift.GetGiftName () + " x " + clearGift.num.ToString ();
 			if (clearGift.type == MasterGiftHash.GIFT_TYPE_METAL) {
-				googleAnalytics.LogEvent ("メタル", "獲得", "リザルト", (long)clearGift.num);
+				googleAnalytics.LogEvent ("メタル", "獲得", "リザルト", clearGift.num);
 			} else if (clearGift.type == MasterGiftHash.GIFT_TYPE_PARTS) {
-				googleAnalytics.LogEvent ("パーツ", "獲得", "パーツID：" + clearGift.objectId, (long)clearGift.num);
+				googleAnalytics.LogEvent ("パーツ", "獲得", "パーツID：" + clearGift.objectId, clearGift.num);
 			}
 
 			for (int i = 0; i < StarRewards.Length; i++) {

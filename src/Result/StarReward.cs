@@ -55,7 +55,7 @@ namespace Result {
 						googleAnalytics.LogEvent ("パーツ", "獲得", "パーツID：" + gift.objectId, gift.num);
 					}
 					if (gift.type == MasterGiftHash.GIFT_TYPE_METAL && condition == StarRewardCondition.CLEAR) {
-						googleAnalytics.LogEvent ("メタル", "獲得", "リザルト", (long)gift.num);
+						googleAnalytics.LogEvent ("メタル", "獲得", "リザルト", gift.num);
 					}
 				}
 			} else {
@@ -110,7 +110,7 @@ namespace Result {
 						if (this.StarID != 3) googleAnalytics.LogEvent ("パーツ", "獲得", "パーツID：" + gift.objectId, gift.num);
 					}
 					if (gift.type == MasterGiftHash.GIFT_TYPE_METAL && condition == StarRewardCondition.CLEAR && this.StarID != 3) {
-						googleAnalytics.LogEvent ("メタル", "獲得", "リザルト", (long)gift.num);
+						googleAnalytics.LogEvent ("メタル", "獲得", "リザルト", gift.num);
 					}
 
 				}
