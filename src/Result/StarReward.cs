@@ -102,8 +102,8 @@ namespace Result {
 					if (condition == StarRewardCondition.CLEAR && gift.type == MasterGiftHash.GIFT_TYPE_PARTS) {
 						// Find returns 0 when the part id is not in the earlier list, which marks
 						// the part as new.
-						int isFirsttime = ResultManager.BeforeAcquiredParts.Find(f => f == gift.objectId);
-						if (isFirsttime == 0) {
+						int acquiredPartsId = ResultManager.BeforeAcquiredParts.Find(f => f == gift.objectId);
+						if (acquiredPartsId == 0) {
 							NewIconObj.SetActive(true);
 						}
 
