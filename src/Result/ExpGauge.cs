@@ -71,7 +71,7 @@ public class ExpGauge : MonoBehaviour
         ExpSlider.maxValue = partsLvMaster.GetRelativeValue();
         // The bar counts experience earned within the current level, measured from the previous
         // level's total.
-        ExpSlider.value = beforeUserParts.exp - partsLvMaster.GetPrevPartsLvHash().exp;;
+        ExpSlider.value = beforeUserParts.exp - partsLvMaster.GetPrevPartsLvHash().exp;
 
         SetLevel(beforeUserParts.lv);
     }
