@@ -429,7 +429,7 @@ namespace Organization
 
 			for(int i = 0; i < HangarList.Count; i++)
 			{
-				RectTransform BtnClone = Instantiate (BtnFormationListPrefab) as RectTransform;
+				RectTransform BtnClone = Instantiate (BtnFormationListPrefab);
 
 				BtnClone.SetParent (content, false);
 
@@ -470,7 +470,7 @@ namespace Organization
 
 			for(int i = 0; i < num; i++)
 			{
-				RectTransform BtnClone = Instantiate (BtnFormationListPrefab) as RectTransform;
+				RectTransform BtnClone = Instantiate (BtnFormationListPrefab);
 
 				BtnClone.SetParent (content, false);
 				BtnClone.name = SaveDataManager.FriendFormation [i].userId.ToString();
@@ -505,7 +505,7 @@ namespace Organization
 
 			for(int i = 0; i < num; i++)
 			{
-				RectTransform BtnClone = Instantiate (BtnFormationListPrefab) as RectTransform;
+				RectTransform BtnClone = Instantiate (BtnFormationListPrefab);
 
 				BtnClone.SetParent (content, false);
 				BtnClone.name = SaveDataManager.SupportFormation [i].userId.ToString();
