@@ -170,7 +170,7 @@ namespace Story
 					child.Find ("ChatWindow/NameTitle/NameText").GetComponent<Text> ().color = new Color (0.7f, 0.7f, 0.7f, 0.7f);
 				}
 
-				RectTransform chatPrefab = (RectTransform)Instantiate(prefab);
+				RectTransform chatPrefab = Instantiate(prefab);
 				chatPrefab.SetParent(content, false);
 				// New bubbles go first, so the newest line sits at the top of the list.
 				chatPrefab.transform.SetAsFirstSibling();
