@@ -134,7 +134,7 @@ namespace Title
 
 		public void TapBtnContact(){
 			SoundManager.Instance.PlaySE (0);
-			GameObject obj = (GameObject)Instantiate (ContactUsPanel, GameObject.FindGameObjectWithTag("Canvas").transform);
+			GameObject obj = Instantiate (ContactUsPanel, GameObject.FindGameObjectWithTag("Canvas").transform);
 		}
 
 		public void TapBtnClearCache(){
