@@ -58,13 +58,13 @@ namespace Story
 		public string NextLine()
 		{
 			// Returns an empty string once every line has been read.
-			string temp = string.Empty;
+			string line = string.Empty;
 			if (LineNum < Story.Length)
 			{
-				temp = Story[LineNum];
+				line = Story[LineNum];
 				LineNum += 1;
 			}
-			return temp;
+			return line;
 		}
 		//テキストファイルの長さを返す
 		public int GetLength()
