@@ -98,8 +98,8 @@ namespace mv
                 //パーツと武器でポップアップを出し分ける
                 GameObject go;
                 // Types 6 and 7 take the weapon popup.
-                if (AfterMasterParts.type == 7 ||
-                    AfterMasterParts.type == 6)
+                if (AfterMasterParts.type == (int)GeneralDefine.PARTS_TYPE_ID.MAIN_WEAPON_ID ||
+                    AfterMasterParts.type == (int)GeneralDefine.PARTS_TYPE_ID.SUB_WEAPON_ID)
                 {
                     go = Instantiate(WeaponLvUpPopup);
                 }

@@ -58,9 +58,9 @@ namespace mv
 
 			// Type 7 shows the weapon's lock-on count and type 6 shows "0". Any other type leaves
 			// LockonText as it was set in the scene.
-			if (AfterMasterParts.type == 7) {
+			if (AfterMasterParts.type == (int)GeneralDefine.PARTS_TYPE_ID.MAIN_WEAPON_ID) {
 				LockonText.text = MasterAccessor.GetWeaponParamMaster (AfterMasterParts.weaponId).lockOnNum.ToString ();
-			} else if (AfterMasterParts.type == 6) {
+			} else if (AfterMasterParts.type == (int)GeneralDefine.PARTS_TYPE_ID.SUB_WEAPON_ID) {
 				LockonText.text = "0";		
 			}
 

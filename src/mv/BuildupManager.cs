@@ -51,7 +51,7 @@ namespace mv
 
 				// Type 4 models start their "Transe" state at normalized time 1.0, which shows the
 				// end pose immediately.
-				if (MasterParts.type == 4) {					
+				if (MasterParts.type == (int)GeneralDefine.PARTS_TYPE_ID.ENGINE_ID) {					
 					Animator[] animations = Model.GetComponentsInChildren<Animator>();
 					//  アニメーションを再生
 					for (int i = 0; i < animations.Length; i++) {

@@ -33,7 +33,7 @@ namespace mv
 
 			MasterPartsHash MasterParts = MasterAccessor.GetPartsMaster (HangarEvoManager.SelectEvoParts.partsId);
 			GameObject Popup;
-			if (MasterParts.type == 7 || MasterParts.type == 6) {
+			if (MasterParts.type == (int)GeneralDefine.PARTS_TYPE_ID.MAIN_WEAPON_ID || MasterParts.type == (int)GeneralDefine.PARTS_TYPE_ID.SUB_WEAPON_ID) {
 				Popup = Instantiate (WeaponDetailPopup);
 			} else {
 				Popup = Instantiate (PartsDetailPopup);

@@ -46,7 +46,7 @@ namespace mv
 						}
 					}
 				}
-				if (MasterParts.type == 4) {					
+				if (MasterParts.type == (int)GeneralDefine.PARTS_TYPE_ID.ENGINE_ID) {					
 					Animator[] animations = Model.GetComponentsInChildren<Animator>();
 					//  アニメーションを再生
 					for (int i = 0; i < animations.Length; i++) {

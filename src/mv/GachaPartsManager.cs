@@ -89,13 +89,13 @@ namespace mv
 
 				// The character sprite is shown only for type 1 parts and is hidden for every
 				// other type.
-				if (MasterParts.type == 1) {
+				if (MasterParts.type == (int)GeneralDefine.PARTS_TYPE_ID.CORE_ID) {
 					CharaSprite.sprite = AssetBundleLoad.AssetLoadSprite ("partsicon", MasterParts.characterId.ToString());
 				} else {
 					CharaSprite.gameObject.SetActive (false);
 				}
 
-				if (MasterParts.type == 4) {					
+				if (MasterParts.type == (int)GeneralDefine.PARTS_TYPE_ID.ENGINE_ID) {					
 					Animator[] animations = Model.GetComponentsInChildren<Animator>();
 					//  アニメーションを再生
 					for (int i = 0; i < animations.Length; i++) {
