@@ -28,7 +28,7 @@ namespace mv
 
 
 			foreach (var modelId in ModelIds) {
-				GameObject Model = AssetBundleLoad.AssetMakeObj ("airframe", modelId.ToString ());
+				GameObject Model = AssetBundleLoad.AssetMakeObj ("airframe", modelId);
 				// Part types start at 1, so type 1 maps to PartsParent[0].
 				Model.transform.SetParent (PartsParent[MasterParts.type - 1].transform, false);
 

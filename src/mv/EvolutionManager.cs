@@ -34,7 +34,7 @@ namespace mv
 			Color AccentColor;
 			ColorUtility.TryParseHtmlString ("#" + MasterParts.accentColor, out AccentColor);
 			foreach (var modelId in ModelIds) {
-				GameObject Model = AssetBundleLoad.AssetMakeObj ("airframe", modelId.ToString ());
+				GameObject Model = AssetBundleLoad.AssetMakeObj ("airframe", modelId);
 				Model.transform.SetParent (BeforPartsParent[MasterParts.type - 1].transform, false);
 				Renderer[] MeshRenderers = Model.GetComponentsInChildren<Renderer>();
 				foreach (Renderer Mesh in MeshRenderers) {
@@ -65,7 +65,7 @@ namespace mv
 			ColorUtility.TryParseHtmlString ("#" + AfterMasterParts.accentColor, out AccentColor);
 			// Unlike the before models, the after models never get the type 4 "Transe" pose.
 			foreach (var modelId in ModelIds) {
-				GameObject Model = AssetBundleLoad.AssetMakeObj ("airframe", modelId.ToString ());
+				GameObject Model = AssetBundleLoad.AssetMakeObj ("airframe", modelId);
 				Model.transform.SetParent (AfterPartsParent[AfterMasterParts.type - 1].transform, false);
 				Renderer[] MeshRenderers = Model.GetComponentsInChildren<Renderer>();
 				foreach (Renderer Mesh in MeshRenderers) {

@@ -68,7 +68,7 @@ namespace mv
 
 
 			foreach (var modelId in ModelIds) {
-				GameObject Model = AssetBundleLoad.AssetMakeObj ("airframe", modelId.ToString ());
+				GameObject Model = AssetBundleLoad.AssetMakeObj ("airframe", modelId);
 				Model.transform.SetParent (PartsParent[MasterParts.type - 1].transform, false);
 
 
