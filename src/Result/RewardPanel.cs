@@ -61,10 +61,10 @@ namespace Result {
 			MasterGiftHash clearGift = MasterAccessor.GetGiftMaster (clearReward.rewardId);
 			this.StageClearRewardIcon.SetGiftMaster (clearGift);
 			StageClearRewardText.text = clearGift.GetGiftName () + " x " + clearGift.num.ToString ();
-			if (clearGift.type == 1) {
-				googleAnalytics.LogEvent ("メタル", "獲得", "リザルト", (long)clearGift.num);
-			} else if (clearGift.type == 3) {
-				googleAnalytics.LogEvent ("パーツ", "獲得", "パーツID：" + clearGift.objectId, (long)clearGift.num);
+			if (clearGift.type == MasterGiftHash.GIFT_TYPE_METAL) {
+				googleAnalytics.LogEvent ("メタル", "獲得", "リザルト", clearGift.num);
+			} else if (clearGift.type == MasterGiftHash.GIFT_TYPE_PARTS) {
+				googleAnalytics.LogEvent ("パーツ", "獲得", "パーツID：" + clearGift.objectId, clearGift.num);
 			}
 
 			for (int i = 0; i < StarRewards.Length; i++) {
