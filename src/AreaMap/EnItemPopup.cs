@@ -51,7 +51,7 @@ namespace AreaMap
             
             UserItemHash item_hash = UserAccessor.GetUserItem(3);
             
-            GameObject reco = GameObject.Instantiate (this.RecoveryPrefab) as GameObject;
+            GameObject reco = GameObject.Instantiate (this.RecoveryPrefab);
             reco.transform.SetParent(GameObject.FindGameObjectsWithTag("Canvas")[0].transform, false);
             
             reco.transform.Find("ENRecoveryPopupWindow/Contents/Text").GetComponent<UnityEngine.UI.Text>().text = "ENアイテムを使用して\n\nENが全回復しました。\n\n(所持：" + item_hash.num + "個)";

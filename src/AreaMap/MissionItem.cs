@@ -254,18 +254,18 @@ namespace AreaMap
             UserItemHash item_hash = UserAccessor.GetUserItem(3);
 
 			if (item_hash.num > 0) {
-                GameObject wind = Object.Instantiate(this.ENItemPopup) as GameObject;
+                GameObject wind = Object.Instantiate(this.ENItemPopup);
                 wind.transform.SetParent(GameObject.FindGameObjectsWithTag("Canvas")[0].transform, false);
             }
 			else {
 	            MasterConstantHash constHash = MasterAccessor.GetConstantMasterByName( "EN_RECOVER_RARE_METAL" ) ;
 	           
 				if ( SaveDataManager.UserGame.GetTotalRareMetal() >= constHash.value ) {
-					GameObject wind = GameObject.Instantiate(this.ENRareMetalPopup) as GameObject;
+					GameObject wind = GameObject.Instantiate(this.ENRareMetalPopup);
 					wind.transform.SetParent(GameObject.FindGameObjectsWithTag("Canvas")[0].transform, false);
 				}
 				else {
-					GameObject wind = GameObject.Instantiate(this.ENInsufficiencyPopup ) as GameObject ;
+					GameObject wind = GameObject.Instantiate(this.ENInsufficiencyPopup );
 					wind.transform.SetParent(GameObject.FindGameObjectsWithTag("Canvas")[0].transform, false);
 				}
 			}

@@ -219,7 +219,7 @@ namespace Home
         {
 
             GameObject Prefab;
-            Prefab = GameObject.Instantiate(NamePrefab) as GameObject;
+            Prefab = GameObject.Instantiate(NamePrefab);
             Prefab.transform.SetParent(GameObject.FindGameObjectsWithTag("Canvas")[0].transform, false);
 
             SoundManager.Instance.PlaySE((int)GeneralDefine.SE_Number.SE_ID_Decision);

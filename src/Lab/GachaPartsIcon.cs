@@ -40,10 +40,10 @@ namespace Lab
                     if (masterParts.type == (int)GeneralDefine.PARTS_TYPE_ID.MAIN_WEAPON_ID ||
                         masterParts.type == (int)GeneralDefine.PARTS_TYPE_ID.SUB_WEAPON_ID)
                     {
-                        Prefab = Instantiate(WeaponDetailPopup) as GameObject;
+                        Prefab = Instantiate(WeaponDetailPopup);
                     }
                     else {
-                        Prefab = Instantiate(PartsDetailPopup) as GameObject;
+                        Prefab = Instantiate(PartsDetailPopup);
                     }
                     // The popup is given the same name so it can find the same user part.
                     Prefab.name = this.name;

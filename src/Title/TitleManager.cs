@@ -87,7 +87,7 @@ namespace Title
 				if (SaveDataManager.USD.User.id == -1 && (!PlayerPrefs.HasKey ("TutorialProgress"))) {
 					//スキップボタンが押された場合
 					if (TutorialSkip) {
-						GameObject obj = (GameObject)Instantiate (Resources.Load ("Prefabs/Common/NamePopup"), GameObject.FindGameObjectsWithTag ("Canvas") [0].transform);
+						Instantiate (Resources.Load ("Prefabs/Common/NamePopup"), GameObject.FindGameObjectsWithTag ("Canvas") [0].transform);
 						return;
 					}
 					//チュートリアル開始地点初期化
@@ -134,7 +134,7 @@ namespace Title
 
 		public void TapBtnContact(){
 			SoundManager.Instance.PlaySE (0);
-			GameObject obj = Instantiate (ContactUsPanel, GameObject.FindGameObjectWithTag("Canvas").transform);
+			Instantiate (ContactUsPanel, GameObject.FindGameObjectWithTag("Canvas").transform);
 		}
 
 		public void TapBtnClearCache(){
