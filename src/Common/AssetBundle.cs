@@ -38,7 +38,7 @@ namespace Common
                     ColorUtility.TryParseHtmlString("#" + partsMaster.accentColor, out AccentColor);
                     foreach (string modelId in modelIds)
                     {
-                        GameObject partsModel = AssetBundleLoad.AssetMakeObj("airframe", modelId.ToString());
+                        GameObject partsModel = AssetBundleLoad.AssetMakeObj("airframe", modelId);
                         partsModel.transform.SetParent(parentObject.transform, false);
                         // Equipped models are named by the user part id, and placeholder models
                         // are named "dummy".
@@ -73,7 +73,7 @@ namespace Common
                     ColorUtility.TryParseHtmlString("#000000DD", out BaseColor);
                     foreach (string modelId in modelIds)
                     {
-                        GameObject partsModel = AssetBundleLoad.AssetMakeObj("airframe", modelId.ToString());
+                        GameObject partsModel = AssetBundleLoad.AssetMakeObj("airframe", modelId);
                         partsModel.transform.SetParent(parentObject.transform, false);
                         partsModel.name = "dummy";
                         var renders = partsModel.GetComponentsInChildren<Renderer>();
