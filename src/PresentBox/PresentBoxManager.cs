@@ -55,18 +55,18 @@ namespace PresentBox
 				item.name = SaveDataManager.UserPresentList[i].id.ToString();
 				item.Find ("PresentTitle").GetComponent<Text> ().text = SaveDataManager.UserPresentList[i].message;
 
-				if(SaveDataManager.UserPresentList[i].type == 1)
+				if(SaveDataManager.UserPresentList[i].type == (int)GeneralDefine.GIFT_TYPE_ID.NORMA_METAL)
 				{
 					item.Find ("PresentItemName").GetComponent<Text> ().text = "メタル　" + SaveDataManager.UserPresentList[i].num + "個";
-				}else if(SaveDataManager.UserPresentList[i].type == 2 || SaveDataManager.UserPresentList[i].type == 4)
+				}else if(SaveDataManager.UserPresentList[i].type == (int)GeneralDefine.GIFT_TYPE_ID.RARE_METAL_CHARGE || SaveDataManager.UserPresentList[i].type == (int)GeneralDefine.GIFT_TYPE_ID.RARE_METAL_FREE)
 				{
 					item.Find ("PresentItemName").GetComponent<Text> ().text = "レアメタル　" + SaveDataManager.UserPresentList[i].num + "個";
-				}else if(SaveDataManager.UserPresentList[i].type == 5)
+				}else if(SaveDataManager.UserPresentList[i].type == (int)GeneralDefine.GIFT_TYPE_ID.ITEM)
 				{
 					// Find returns null for an objectId absent from the master list, and reading
 					// name would then throw.
 					item.Find ("PresentItemName").GetComponent<Text> ().text = SaveDataManager.MasterData.MasterItemList.Find (f => f.id == SaveDataManager.UserPresentList[i].objectId).name +  "　" + SaveDataManager.UserPresentList[i].num + "個";
-				}else if(SaveDataManager.UserPresentList[i].type == 3)
+				}else if(SaveDataManager.UserPresentList[i].type == (int)GeneralDefine.GIFT_TYPE_ID.PARTS)
 				{
 					item.Find ("PresentItemName").GetComponent<Text> ().text =  SaveDataManager.MasterData.MasterPartsList.Find (f => f.id == SaveDataManager.UserPresentList[i].objectId).name + "　" + SaveDataManager.UserPresentList[i].num + "個" ;
 				}
@@ -111,16 +111,16 @@ namespace PresentBox
 				item.name = SaveDataManager.USD.ReceivedPresentList [i].id.ToString ();
 				item.Find ("PresentTitle").GetComponent<Text> ().text = SaveDataManager.USD.ReceivedPresentList[i].message;
 
-				if (SaveDataManager.USD.ReceivedPresentList [i].type == 1)
+				if (SaveDataManager.USD.ReceivedPresentList [i].type == (int)GeneralDefine.GIFT_TYPE_ID.NORMA_METAL)
 				{
 					item.Find ("PresentItemName").GetComponent<Text> ().text = "メタル　" + SaveDataManager.USD.ReceivedPresentList[i].num + "個";
-				} else if (SaveDataManager.USD.ReceivedPresentList [i].type == 2 || SaveDataManager.USD.ReceivedPresentList [i].type == 4)
+				} else if (SaveDataManager.USD.ReceivedPresentList [i].type == (int)GeneralDefine.GIFT_TYPE_ID.RARE_METAL_CHARGE || SaveDataManager.USD.ReceivedPresentList [i].type == (int)GeneralDefine.GIFT_TYPE_ID.RARE_METAL_FREE)
 				{
 					item.Find ("PresentItemName").GetComponent<Text> ().text = "レアメタル　" + SaveDataManager.USD.ReceivedPresentList[i].num + "個";
-				} else if (SaveDataManager.USD.ReceivedPresentList [i].type == 5)
+				} else if (SaveDataManager.USD.ReceivedPresentList [i].type == (int)GeneralDefine.GIFT_TYPE_ID.ITEM)
 				{
 					item.Find ("PresentItemName").GetComponent<Text> ().text = SaveDataManager.MasterData.MasterItemList.Find (f => f.id == SaveDataManager.USD.ReceivedPresentList [i].objectId).name + "　" + SaveDataManager.USD.ReceivedPresentList[i].num + "個";
-				} else if (SaveDataManager.USD.ReceivedPresentList [i].type == 3)
+				} else if (SaveDataManager.USD.ReceivedPresentList [i].type == (int)GeneralDefine.GIFT_TYPE_ID.PARTS)
 				{
 					item.Find ("PresentItemName").GetComponent<Text> ().text = SaveDataManager.MasterData.MasterPartsList.Find (f => f.id == SaveDataManager.USD.ReceivedPresentList [i].objectId).name + "　" + SaveDataManager.USD.ReceivedPresentList[i].num + "個" ;
 				}
@@ -192,7 +192,7 @@ namespace PresentBox
 			int PartsCnt = 0;
 			//まずはパーツを何個受け取るのかカウント
 			for (int i = 0; i < SaveDataManager.UserPresentList.Count; i++) {
-				if (SaveDataManager.UserPresentList [i].type == 3) {
+				if (SaveDataManager.UserPresentList [i].type == (int)GeneralDefine.GIFT_TYPE_ID.PARTS) {
 					PartsCnt += SaveDataManager.UserPresentList [i].num;
 				}
 			}
@@ -242,7 +242,7 @@ namespace PresentBox
 				SaveDataManager.USD.ReceivedPresentList.Add (GetPresentList [i]);
 
 
-				if (GetPresentList [i].type == 1) {
+				if (GetPresentList [i].type == (int)GeneralDefine.GIFT_TYPE_ID.NORMA_METAL) {
 
 					googleAnalytics.LogEvent ("メタル", "獲得", "プレゼント", GetPresentList [i].num);
 				}

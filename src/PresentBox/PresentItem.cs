@@ -36,7 +36,7 @@ namespace PresentBox
 			GetPresent = SaveDataManager.UserPresentList.Find (f => f.id == int.Parse(name));
 
 			//パーツを受け取る場合は、所持数に空きがあるかをチェックする
-			if(GetPresent.type == 3 && (SaveDataManager.UserGame.basePartsNum + SaveDataManager.UserGame.adjustPartsNum - SaveDataManager.UserPartsList.Count) < GetPresent.num)
+			if(GetPresent.type == (int)GeneralDefine.GIFT_TYPE_ID.PARTS && (SaveDataManager.UserGame.basePartsNum + SaveDataManager.UserGame.adjustPartsNum - SaveDataManager.UserPartsList.Count) < GetPresent.num)
 			{
 				Instantiate (PartsOverPopup, GameObject.Find ("Canvas").transform);
 				SoundManager.Instance.PlaySE (1);
@@ -66,21 +66,21 @@ namespace PresentBox
 			// nothing is logged or saved.
 			if (GetPresent != null) {
 				
-				if (GetPresent.type == 1) {
+				if (GetPresent.type == (int)GeneralDefine.GIFT_TYPE_ID.NORMA_METAL) {
 					ItemName.text = "メタル";
 					ItemImage.sprite = AssetBundleLoad.AssetLoadSprite ("itemicon", 1.ToString ());
 
 					GameObject.Find ("PresentBoxManager").GetComponent<PresentBoxManager> ().SetEventAnalyticsGetMetal (GetPresent.num);
-				} else if (GetPresent.type == 2 || GetPresent.type == 4) {
+				} else if (GetPresent.type == (int)GeneralDefine.GIFT_TYPE_ID.RARE_METAL_CHARGE || GetPresent.type == (int)GeneralDefine.GIFT_TYPE_ID.RARE_METAL_FREE) {
 					ItemName.text = "レアメタル";
 					ItemImage.sprite = AssetBundleLoad.AssetLoadSprite ("itemicon", 2.ToString ());
-				} else if (GetPresent.type == 5) {
+				} else if (GetPresent.type == (int)GeneralDefine.GIFT_TYPE_ID.ITEM) {
 					//該当のアイテム
 					MasterItemHash item = SaveDataManager.MasterData.MasterItemList.Find (f => f.id == GetPresent.objectId);
 					ItemName.text = item.name;
 					ItemImage.sprite = AssetBundleLoad.AssetLoadSprite ("itemicon", item.id.ToString ());
 
-				} else if (GetPresent.type == 3) {
+				} else if (GetPresent.type == (int)GeneralDefine.GIFT_TYPE_ID.PARTS) {
 					//該当のパーツ
 					MasterPartsHash Parts = SaveDataManager.MasterData.MasterPartsList.Find (f => f.id == GetPresent.objectId);
 					ItemName.text = Parts.name;
